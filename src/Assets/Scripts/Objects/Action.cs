@@ -1,0 +1,9 @@
+namespace Controls
+{
+	public abstract class Action
+	{
+		protected Action()
+		{
+		}
+	}
+}

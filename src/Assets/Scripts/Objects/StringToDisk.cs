@@ -1,0 +1,6 @@
+public static class StringToDisk
+{
+	public static void Write(string fileName, string text)
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ChallengeModeButtonScript : GameOptionsButtonScript {
+
+    public ChallengeModeButtonScript() {}
+
+    public void Next() {
+        GameGlobal.CurrentChallengeLevel++;
+    }
+
+    public void Prev() {
+        GameGlobal.CurrentChallengeLevel--;
+    }
+
+}
