@@ -130,7 +130,7 @@ public class Ball : PlayObject
 			this.wasScored = value;
 			if (this.wasScored)
 			{
-				Player player = CharacterManager.GetPlayer(this.playerIdWhoShotTheBall);
+				Player player = CharacterManager.AllPlayers.Find(p => p.UserId == this.playerIdWhoShotTheBall);
 				if (player != null && this.hitPole && !player.IsAi)
 				{
 					GameGlobal.SceneScript.LogAchievement_OffThePost();

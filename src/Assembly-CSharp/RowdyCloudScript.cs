@@ -192,8 +192,8 @@ public class RowdyCloudScript : MonoBehaviour
                                 velocity: new Vector3(Random.Range(-0.05f, 0.05f), 0, Random.Range(-0.05f, 0.05f)),
                                 scale: GameGlobal.SceneScript.Scale,
                                 color: (RandomUtility.Bool ? GameGlobal.ActiveGame.GetColorSet(p.IsHomeTeam).Primary : GameGlobal.ActiveGame.GetColorSet(p.IsHomeTeam).PrimaryShine),
-                                sortOrder: spriteScript.GetRenderer(0).sortingOrder + 10,
-                                lifetime: Random.Range(0.5f, 1f));
+                                sortingOrder: spriteScript.GetRenderer(0).sortingOrder + 10,
+                                lifeTime: Random.Range(0.5f, 1f));
                         }
                     }
                 }

@@ -139,8 +139,8 @@ public class SignScript : MonoBehaviour
     public void SetSignScores(bool homeTeamScore, int points)
     {
         // determine score to show
-        nextHomeScore = homeTeamScore ? homeScore + points : homeScore;
-        nextAwayScore = !homeTeamScore ? awayScore + points : awayScore;
+        nextHomeScore = homeTeamScore ? nextHomeScore + points : nextHomeScore;
+        nextAwayScore = !homeTeamScore ? nextAwayScore + points : nextAwayScore;
 
         tickDelayTimer = 1;
     }

@@ -54,6 +54,7 @@ public class AndroidAchievements : StatsAndAchievementsBase
             achievementCheck.Update(Time.deltaTime);
             if (achievementCheck.Ticks > 2)
             {
+                achievementCheck.Reset();
                 System.Collections.Generic.List<Achievement> keylist = new System.Collections.Generic.List<Achievement>(achievementsAchieved.Keys);
 
                 foreach (Achievement entry in keylist)

@@ -30,7 +30,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
     int CurrentControllerIndex;
     ControllerUiScript controllerUiScript;
     string[] suffixes = new string[] { "-A", "-B", "-C", "-D", "-start", "-back", "-deadzone" };
-    Player AugiePlayer;
+    Rewired.Player AugiePlayer;
     ControllerMap controllerMap;
     float scale;
     Transform twoDee;
@@ -815,6 +815,13 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
             Debug.LogError("bad parse data: " + PlayerPrefs.GetString("ElementAssignmentStrings"));
             Debug.LogError("last key: " + debugK);
         }
+        foreach (Joystick stick in ReInput.controllers.Joysticks)
+        {
+            if (PlayerPrefs.HasKey(GetDeadzoneKey(stick.name)))
+            {
+                stick.calibrationMap.Axes[0].deadZone = stick.calibrationMap.Axes[1].deadZone = PlayerPrefs.GetFloat(GetDeadzoneKey(stick.name));
+            }
+        }
 
 
     }
@@ -888,7 +895,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
 
         foreach (string key in deadzones.Keys)
         {
-            PlayerPrefs.SetFloat(string.Format("{0}-deadzone", key), deadzones[key]);
+            PlayerPrefs.SetFloat(key, deadzones[key]);
         }
 
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using Rewired;
-using SolsaBex;
 
 public abstract class SceneScript : MonoBehaviour
 {
@@ -219,7 +218,7 @@ public abstract class SceneScript : MonoBehaviour
         Metrics.ClearAll();
         Cursor.visible = false;
 
-        MouseScript.Enabled = true;
+        MouseScript.Enabled = false;
         MouseScript.Draw = false;
 
         foreach (GameGlobal.ControllerInfo ci in GameGlobal.AssignedControllers.Values)
@@ -265,7 +264,7 @@ public abstract class SceneScript : MonoBehaviour
             Debug.LogError("No camera object!");
         }
 
-        Camera cameraComponent = cameraObject.GetComponent<Camera>();
+        cameraComponent = cameraObject.GetComponent<Camera>();
         if (cameraComponent == null)
         {
             // whoah whoah!
@@ -1312,8 +1311,8 @@ public abstract class SceneScript : MonoBehaviour
                     && GameGlobal.AssignedControllers[player.ControllerConfigurationId].JoystickId == args.controllerId)
             {
                 // rewire joystick to player
-                player.AugiePlayer.controllers.ClearAllControllers();
-                player.AugiePlayer.controllers.AddController<Rewired.Joystick>(args.controllerId, true);
+                player.SolronexPlayer.controllers.ClearAllControllers();
+                player.SolronexPlayer.controllers.AddController<Rewired.Joystick>(args.controllerId, true);
                 break;
             }
         }

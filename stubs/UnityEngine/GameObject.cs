@@ -75,7 +75,16 @@ namespace UnityEngine
 			{
 				Type blank = type == typeof(Collider) ? typeof(BoxCollider) : type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider2D) ? typeof(BoxCollider2D) : type;
 				if (typeof(Component).IsAssignableFrom(blank) && !blank.IsAbstract && blank != typeof(Component) && blank != typeof(Behaviour) && blank != typeof(MonoBehaviour))
-					return AddComponent(blank);
+				{
+					Component made = AddComponent(blank);
+					MonoBehaviour script = made as MonoBehaviour;
+					// a script that takes trigger messages had its trigger collider on the scene or prefab object
+					if (script != null && !comps.Exists(c => c is Collider2D) && (Messages.Has(script, Msg.OnTriggerEnter2D) || Messages.Has(script, Msg.OnTriggerStay2D) || Messages.Has(script, Msg.OnTriggerExit2D)))
+						((Collider2D)AddComponent(typeof(BoxCollider2D))).isTrigger = true;
+					if (script != null && !comps.Exists(c => c is Collider) && (Messages.Has(script, Msg.OnTriggerEnter) || Messages.Has(script, Msg.OnTriggerStay) || Messages.Has(script, Msg.OnTriggerExit)))
+						((Collider)AddComponent(typeof(BoxCollider))).isTrigger = true;
+					return made;
+				}
 			}
 			return null;
 		}

@@ -16,7 +16,7 @@ public class FreeForAllSceneScript : SceneScript {
 
     protected override void init() {
         GameGlobal.GameMode = GameGlobal.GameModes.FreeForAll;
-        GameGlobal.ActiveGame.MaxPoints = GameGlobal.ActiveGame.MaxPoints;
+        GameGlobal.ActiveGame.MaxPoints = GameGlobal.MaxPoints;
         bool statsCounted = false;
         GameGlobal.ActiveGame.Goalies = false;
         base.init();
@@ -142,7 +142,7 @@ public class FreeForAllSceneScript : SceneScript {
                 arenaScript.SetFanExcitementLevel(Fans.ExcitementLevels.Excited);
                 arenaScript.UpdateFans(cameraScript.transform.position);
                 foreach (Player p in CharacterManager.AllPlayers) {
-                    if (p.StartButtonPressed() || Input.GetKey(KeyCode.Space)) {
+                    if (p.StartButtonPressed(true, true) || Input.GetKey(KeyCode.Space)) {
                         SceneSelectorScript.PostGameSceneChange();
                     }
                 }

@@ -61,7 +61,7 @@ public class TeamManager : MonoBehaviour {
 
     public int Score
     {
-        get { return score; }
+        get { return (isHomeTeam) ? GameGlobal.ActiveGame.HomeTeamScore : GameGlobal.ActiveGame.AwayTeamScore; }
         set { 
             score = value;
             if (isHomeTeam)

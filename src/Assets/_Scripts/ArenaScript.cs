@@ -658,7 +658,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             }
             else if (this.setCheerVolume > 0)
             {
-                this.AudioScript.Play(ArenaAudioScript.Sounds.crowdLoop, this.cheerVolume, -1);
+                this.AudioScript.Play(ArenaAudioScript.Sounds.crowdLoop, 0, this.cheerVolume);
             }
         }
         else

@@ -163,9 +163,9 @@ public class SceneSelectorScript : MonoBehaviour {
         {
             case GameGlobal.GameModes.Practice:
             case GameGlobal.GameModes.FreeForAll:
-                return isHomeTeam ? Character.Teams.Unisex : Character.Teams.Alpha;
+                return isHomeTeam ? Character.Teams.Away : Character.Teams.Home;
             default:
-                return isHomeTeam ? Character.Teams.Alpha : Character.Teams.Unisex;
+                return isHomeTeam ? Character.Teams.Home : Character.Teams.Away;
 
         }
     }

@@ -217,11 +217,11 @@ public static class GameGlobal
     {
         get
         {
-            return activeGame.MaxPlayers;
+            return ActiveGame.MaxPlayers;
         }
         set
         {
-            activeGame.MaxPlayers = value;
+            ActiveGame.MaxPlayers = value;
         }
     }
 
@@ -229,7 +229,7 @@ public static class GameGlobal
     {
         get
         {
-            return activeGame.MinPlayers;
+            return ActiveGame.MinPlayers;
         }
     }
 
@@ -384,11 +384,11 @@ public static class GameGlobal
 
     public static void SetNextMinPlayers()
     {
-        activeGame.NextMinPlayersIndex();
+        ActiveGame.NextMinPlayersIndex();
     }
     public static void SetPrevMinPlayers()
     {
-        activeGame.PrevMinPlayersIndex();
+        ActiveGame.PrevMinPlayersIndex();
     }
 
     public static GameSave.QuarterTime Time

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.Controls;
 using UnityEngine;
 
 
@@ -13,7 +12,7 @@ public class BandMember : NPC
 
     public override float MaxSpeed
     { 
-        get { return ((AudioScript.BONK_SFX_VOLUME_MODIFIER)); }
+        get { return ((BONK_SFX_VOLUME_MODIFIER)); }
     }
 
     public override float Mass
@@ -62,7 +61,7 @@ public class BandMember : NPC
 
         if (knockedDown)
         {
-            PlaySFX(HitSfx, 0, GlobalOptions.SoundVolumeLevel * AudioScript.BONK_SFX_VOLUME_MODIFIER);
+            PlaySFX(HitSfx, 0, GlobalOptions.SoundVolumeLevel * BONK_SFX_VOLUME_MODIFIER);
         }
 
         return knockedDown;
@@ -148,7 +147,7 @@ public class BandMember : NPC
         }
         else if (colliderScript.Collided)
         {
-            Stun(transform.up);
+            Stun(transform.up, 1);
             colliderScript.ResetCollided();
         }
 

@@ -264,7 +264,7 @@ public class Goalie : NPC
         if (setBall)
         {
             GameObject ballSprite = ballSpriteScript.GetSprite(0);
-            SpriteScript.SetSprite(ballSprite,CharacterSpriteScript.SpriteOrder.BallHead);
+            SpriteScript.SetSprite(ballSprite,(int)GoalieSpriteScript.SpriteLayers.ballInFront);
         }
         return setBall;
     }
@@ -276,7 +276,7 @@ public class Goalie : NPC
         {
             lostBall = base.LoseBall(loseDirection);
 
-            SpriteScript.SetSprite(null, CharacterSpriteScript.SpriteOrder.BallHead);
+            SpriteScript.SetSprite(null, (int)GoalieSpriteScript.SpriteLayers.ballInFront);
         }
         return lostBall;
     }

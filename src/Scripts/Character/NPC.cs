@@ -1,4 +1,3 @@
-using Assets.Scripts.Controls;
 using System;
 using UnityEngine;
 
@@ -57,7 +56,7 @@ public abstract class NPC : Character
     public override void BallStolen()
     {
         base.BallStolen();
-        spriteScript.SetSprite(null);
+        spriteScript.SetSprite(null, (int)NpcSpriteScript.SpriteLayers.ballInFront);
     }
 
     public static NPC Create(NpcTypes type, GameObject obby, Teams team = Teams.None)
@@ -125,8 +124,6 @@ public abstract class NPC : Character
 
     public void LateUpdate()
     {
-        base.Update();
-
         if (!HasBall)
         {
             SpriteScript.HideBallCarrierHighlight();

@@ -31,7 +31,7 @@ public class GameOptionsButtonScript : SpriteFontText {
         {
             if (sceneScript == null)
             {
-                sceneScript = GameObject.Find("Scene").GetComponent<TeamSelectionSceneScript>();
+                sceneScript = GameObject.Find("Scene").GetComponent<PlayerPickerBaseScene>();
             }
             return sceneScript;
         }

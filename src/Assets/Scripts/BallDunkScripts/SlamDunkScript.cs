@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Controls;
-using NS;
-using PlayerData;
 
 public class SlamDunkScript : MonoBehaviour
 {		
@@ -379,7 +377,7 @@ public class SlamDunkScript : MonoBehaviour
                     lifeTime = 5;
                     break;
             }
-            var p = NS.Particles.AddParticle(effect, lifeTime, new List<NS.Particles.Behaviors> { NS.Particles.Behaviors.AnimateOnce, NS.Particles.Behaviors.LifeTime }, 8, Vector3.zero, Vector3.zero, 1f, Color.white, 30001, dunkScale, RandomUtility.Bool);
+            var p = Particles.AddParticle(effect, lifeTime, new List<Particles.Behaviors> { Particles.Behaviors.AnimateOnce, Particles.Behaviors.LifeTime }, 8, Vector3.zero, Vector3.zero, 1f, Color.white, 30001, dunkScale, RandomUtility.Bool);
             p.SetParent(this.transform);
             p.SetScale(dunkScale);
             p.SetPosition(new Vector3(UnityEngine.Random.Range(-5f, 5f), yPos), true);

@@ -21,7 +21,10 @@ public class HalfTimesTextScript : MonoBehaviour {
 		{
 			spriteText.Transform.localScale = new Vector3(2f, 1, 1);
 		}
-		spriteText.Transform.localScale = new Vector3(1, 1, 1);
+		else
+		{
+			spriteText.Transform.localScale = new Vector3(1, 1, 1);
+		}
 		spriteText.Color = Color.white;
 		spriteText.CenterText();
 	}

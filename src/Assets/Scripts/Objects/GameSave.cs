@@ -110,7 +110,7 @@ public class GameSave
 			TeamManager.InitColorSets();
 		}
 		HomeColorSet = TeamManager.ColorSets[GameResources.LanguageKeys.ColorSet_PrimaryBasic].Home;
-		AwayColorSet = TeamManager.ColorSets[GameResources.LanguageKeys.ColorSet_SecondaryBasic].Home;
+		AwayColorSet = TeamManager.ColorSets[GameResources.LanguageKeys.ColorSet_SecondaryBasic].Away;
 
 		for (int i=0; i<7; i++)
 		{

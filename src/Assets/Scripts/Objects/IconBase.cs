@@ -101,7 +101,7 @@ public class IconBase
         }
 
         playerIconScript.transform.position = new Vector3(playerIconScript.transform.position.x, pps.transform.position.y, playerIconScript.transform.position.z);
-        playerIconScript.SetShape(isHomeTeam ? PlayerIconScript.Shapes.Square : PlayerIconScript.Shapes.Triangle);
+        playerIconScript.SetShape(isHomeTeam ? PlayerIconScript.Shapes.HomePointUp : PlayerIconScript.Shapes.AwayPointUp);
         if (!SceneSelectorScript.IsEnemies())
         {
             playerIconScript.SetColors(GameGlobal.ActiveGame.GetColorFlippedForAway(true, isHomeTeam), GameGlobal.ActiveGame.GetColorFlippedForAway(false, isHomeTeam));

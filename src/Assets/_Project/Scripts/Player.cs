@@ -103,7 +103,7 @@ public abstract class Player : Character
     public bool CanPass = false;
     public Player PassToPlayer = null;
 
-    public CameraVisibilities IsOnCamera = CameraVisibilities.NotLookedAt;       
+    public CameraVisibilities IsOnCamera = CameraVisibilities.On;       
 
     public int HatTricks = 0;
 
@@ -542,7 +542,7 @@ public abstract class Player : Character
         {
             transform.eulerAngles = new Vector3(0f, Mathf.Atan2(moveDirection.x, moveDirection.y) * Mathf.Rad2Deg, 0f);
         }
-        if ((((CurrentAction != AnimationActionManager.Actions.None && CurrentAction != AnimationActionManager.Actions.Charging) || (FrozenDuringShot && shotCharge > 0f))
+        if ((((CurrentAction != AnimationActionManager.Actions.Chilling && CurrentAction != AnimationActionManager.Actions.Charging) || (FrozenDuringShot && shotCharge > 0f))
             && (CurrentAction != AnimationActionManager.Actions.Fighting || (FrozenDuringAttackTimeout && !AttackReady))) || GameGlobal.SceneScript.GameState == SceneScript.GameStates.Dunking)
         {
             move = 0f;
@@ -727,7 +727,7 @@ public abstract class Player : Character
             }
             else
             {
-                if (!ShootButtonTemporarilyDisabled && (CurrentAction == AnimationActionManager.Actions.None || CurrentAction == AnimationActionManager.Actions.Charging) && !passButtonDown())
+                if (!ShootButtonTemporarilyDisabled && (CurrentAction == AnimationActionManager.Actions.Chilling || CurrentAction == AnimationActionManager.Actions.Charging) && !passButtonDown())
                 {
                     if (shotCharge > 0f)
                     {
@@ -754,7 +754,7 @@ public abstract class Player : Character
             if ((!passButtonTemporarilyDisabled && passButtonDown()) || shotBlocked)
             {
                 ResetIdleTimer();
-                if (CurrentAction == AnimationActionManager.Actions.None)
+                if (CurrentAction == AnimationActionManager.Actions.Chilling)
                 {
                     SetAnimationState(AnimationActionManager.Actions.Passing, CharacterSpriteScript.AnimationStates.PassStart);
                 }
@@ -887,7 +887,7 @@ public abstract class Player : Character
 
                             break;
                         case "NpcCollider":
-                            Npc npcHit = CharacterManager.GetNpc(objectCollided.gameObject);
+                            NPC npcHit = CharacterManager.GetNpc(objectCollided.gameObject);
                             characterialized = npcHit;
 
                             if (npcHit != null && !npcHit.IsProtected)
@@ -1457,7 +1457,8 @@ public abstract class Player : Character
                 play = player.AddComponent<BasketballPlayer>();
                 if (GameGlobal.SceneScript != null)
                 {
-                    ((BasketballPlayer)play).TheirHoopPosition = isHomeTeam ? GameGlobal.SceneScript.HomeTeamManager.TheirHoopPosition : GameGlobal.SceneScript.AwayTeamManager.TheirHoopPosition;
+                    Vector3 theirHoop = isHomeTeam ? GameGlobal.SceneScript.HomeTeamManager.TheirHoopPosition : GameGlobal.SceneScript.AwayTeamManager.TheirHoopPosition;
+                    ((BasketballPlayer)play).TheirHoopPosition = new Vector2(theirHoop.x, theirHoop.z);
                 }
                 break;
             case PlayerTypes.Rollergirl:

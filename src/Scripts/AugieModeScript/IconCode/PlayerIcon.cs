@@ -43,7 +43,7 @@ public class PlayerIcon : IconBase
 		{
 			if ( this.controllerInfo != null )
 			{
-				return new Vector3( this.controllerInfo.AugiePlayer.GetAxis( "X" ), this.controllerInfo.AugiePlayer.GetAxis( "Y" ) );
+				return new Vector3( this.controllerInfo.SolronexPlayer.GetAxis( "X" ), this.controllerInfo.SolronexPlayer.GetAxis( "Y" ) );
 			}
 			return Vector3.zero;
 		}
@@ -115,7 +115,7 @@ public class PlayerIcon : IconBase
 
 	public Rewired.Player AugiePlayer
 	{
-		get { return this.controllerInfo != null ? this.controllerInfo.AugiePlayer : null; }
+		get { return this.controllerInfo != null ? this.controllerInfo.SolronexPlayer : null; }
 	}
 
 	public bool HitStart
@@ -174,12 +174,12 @@ public class PlayerIcon : IconBase
 					playerIconScript.DebugMovement = Movement;
 				}
 
-				if ( this.controllerInfo.AugiePlayer.GetButtonDown( "A" ) )
+				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) )
 				{
 					this.hitA = true;
 				}
 
-				if ( this.controllerInfo.AugiePlayer.GetButtonDown( "B" ) || this.controllerInfo.AugiePlayer.GetButtonDown( "back" ) )
+				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "back" ) )
 				{
 					this.hitStart = false;
 					this.hitCancel = true;
@@ -187,14 +187,14 @@ public class PlayerIcon : IconBase
 			}
 			else
 			{
-				if ( this.controllerInfo.AugiePlayer.GetButtonDown( "B" ) || this.controllerInfo.AugiePlayer.GetButtonDown( "back" ) )
+				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "back" ) )
 				{
 					this.hitCancel = true;
 				}
 			}
 
-			bool hitStart = this.controllerInfo.AugiePlayer.GetButtonDown( "start" );
-			hitStart |= this.controllerInfo.AugiePlayer.GetButtonDown( "A" );
+			bool hitStart = this.controllerInfo.SolronexPlayer.GetButtonDown( "start" );
+			hitStart |= this.controllerInfo.SolronexPlayer.GetButtonDown( "A" );
 			if ( hitStart )
 			{
 				this.hitStart = true;
@@ -203,7 +203,7 @@ public class PlayerIcon : IconBase
 
 			if ( this.playerIconScript.HasChild )
 			{
-				if ( this.controllerInfo.AugiePlayer.GetButtonDown( "A" ) || this.controllerInfo.AugiePlayer.GetButtonDown( "B" ) )
+				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) )
 				{
 					if ( this.playerIconScript.DropChild() )
 					{
@@ -214,7 +214,7 @@ public class PlayerIcon : IconBase
 					}
 				}
 			}
-			else if ( playerIconScript.TouchingCpu && this.controllerInfo.AugiePlayer.GetButtonDown( "A" ) )
+			else if ( playerIconScript.TouchingCpu && this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) )
 			{
 				if ( this.playerIconScript.GrabChild() )
 				{
@@ -240,18 +240,18 @@ public class PlayerIcon : IconBase
 			controllerInfo.PlayerId = playerId;
 		}
 		KeyboardMap keyboardMap = keyboardSet.Map;
-		controllerInfo.AugiePlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
+		controllerInfo.SolronexPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
 
 		// add a keyboard map
-		controllerInfo.AugiePlayer.controllers.maps.ClearAllMaps( false );
-		controllerInfo.AugiePlayer.controllers.maps.AddMap<KeyboardMap>( keyboardMap.controllerId, keyboardMap, true );
+		controllerInfo.SolronexPlayer.controllers.maps.ClearAllMaps( false );
+		controllerInfo.SolronexPlayer.controllers.maps.AddMap<KeyboardMap>( keyboardMap.controllerId, keyboardMap, true );
 
 
 		// handle mouse maps
 		if ( keyboardSet.HasMouse )
 		{
-			controllerInfo.AugiePlayer.controllers.maps.AddMap<MouseMap>( keyboardSet.MouseMap.controllerId, keyboardSet.MouseMap, true );
-			controllerInfo.AugiePlayer.controllers.hasMouse = true;
+			controllerInfo.SolronexPlayer.controllers.maps.AddMap<MouseMap>( keyboardSet.MouseMap.controllerId, keyboardSet.MouseMap, true );
+			controllerInfo.SolronexPlayer.controllers.hasMouse = true;
 			Debug.Log( "mouse added" );
 		}
 
@@ -271,19 +271,19 @@ public class PlayerIcon : IconBase
 		{
 			controllerInfo.PlayerId = playerId;
 		}
-		controllerInfo.AugiePlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
+		controllerInfo.SolronexPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
 
 		// add joystick to player
-		controllerInfo.AugiePlayer.controllers.maps.ClearAllMaps( false );
-		controllerInfo.AugiePlayer.controllers.AddController( joystick, true );
+		controllerInfo.SolronexPlayer.controllers.maps.ClearAllMaps( false );
+		controllerInfo.SolronexPlayer.controllers.AddController( joystick, true );
 		// setup joystick index
 		controllerInfo.JoystickId = joystickId;
-		controllerInfo.LastAugiePlayerId = controllerInfo.PlayerId;
+		controllerInfo.LastSolronexPlayerId = controllerInfo.PlayerId;
 
 		// load default keyboard bindings in case we need them later
-		ControllerData.Info controllerData = ControllerData.GetControllerInfo( controllerInfo.AugiePlayer, GameGlobal.CustomButtonAssignments );
+		ControllerData.Info controllerData = ControllerData.GetControllerInfo( controllerInfo.SolronexPlayer, GameGlobal.CustomButtonAssignments );
 		// clear the keyboard and mouse, since we can't guarantee they're not overwriting the other device's buttons.
-		controllerInfo.AugiePlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
+		controllerInfo.SolronexPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
 
 		return !controllerData.Error;
 	}
@@ -305,18 +305,18 @@ public class PlayerIcon : IconBase
 	/// <returns><c>true</c>, if start was pressed, <c>false</c> otherwise.</returns>
 	internal bool HitStartExpoOverride()
 	{
-		return this.controllerInfo != null && this.controllerInfo.AugiePlayer != null ? this.controllerInfo.AugiePlayer.GetButtonDown( "start" ) : false;
+		return this.controllerInfo != null && this.controllerInfo.SolronexPlayer != null ? this.controllerInfo.SolronexPlayer.GetButtonDown( "start" ) : false;
 	}
 
 
 	internal void RemoveKeyboards()
 	{
-		if ( this.controllerInfo == null || this.controllerInfo.AugiePlayer == null )
+		if ( this.controllerInfo == null || this.controllerInfo.SolronexPlayer == null )
 		{
 			return;
 		}
 
-		controllerInfo.AugiePlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
+		controllerInfo.SolronexPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
 	}
 	#endregion
 }

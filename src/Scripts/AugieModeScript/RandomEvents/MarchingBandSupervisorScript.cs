@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using RandomUtility = GameGlobal.RandomUtility;
 
 public class MarchingBandSupervisorScript : MonoBehaviour
 {

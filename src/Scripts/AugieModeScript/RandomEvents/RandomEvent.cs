@@ -38,7 +38,7 @@ public abstract class RandomEvent
 
 		// court holds:
 		START_COURT,
-
+		CheerLead,
 		END_COURT,
 
 
@@ -84,7 +84,7 @@ public abstract class RandomEvent
 		}
 
 		eventsByArenaType = new Dictionary<ArenaScript.FloorTypes, List<Types>>();
-		for ( int i = (int)ArenaScript.FloorTypes.Hardwood; i < (int)ArenaScript.FloorTypes.NumOfFloorTypes; ++i )
+		for ( int i = (int)ArenaScript.FloorTypes.Turf; i < (int)ArenaScript.FloorTypes.END; ++i )
 		{
 			eventsByArenaType.Add( (ArenaScript.FloorTypes)i, new List<Types>() );
 		}
@@ -192,6 +192,9 @@ public abstract class RandomEvent
 				}
 
 				newEvent = new MarchingBandEvent();
+				break;
+				case Types.CheerLead:
+				newEvent = new CheerLeadEvent();
 				break;
 				default:
 				newEvent = new BananaPeelEvent();

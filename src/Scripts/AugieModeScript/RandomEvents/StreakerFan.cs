@@ -1,5 +1,4 @@
 using UnityEngine;
-using RandomUtility = GameGlobal.RandomUtility;
 
 public class StreakerFan : MonoBehaviour
 {

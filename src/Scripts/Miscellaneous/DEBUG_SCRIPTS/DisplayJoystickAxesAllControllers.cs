@@ -17,7 +17,7 @@ public class DisplayJoystickAxesAllControllers : MonoBehaviour {
         }
 
         foreach (int AugieControllerId in GameGlobal.AssignedControllers.Keys) {
-            Rewired.Player aPlayer = GameGlobal.AssignedControllers[AugieControllerId].AugiePlayer;
+            Rewired.Player aPlayer = GameGlobal.AssignedControllers[AugieControllerId].SolronexPlayer;
             aPlayer.controllers.ClearAllControllers();
         }
 
@@ -26,7 +26,7 @@ public class DisplayJoystickAxesAllControllers : MonoBehaviour {
             foreach (Joystick c in ReInput.controllers.Joysticks)
             {
                 if (GameGlobal.AssignedControllers[AugieControllerId].JoystickId == c.id) {
-                    Rewired.Player aPlayer = ReInput.players.GetPlayer(GameGlobal.AssignedControllers[AugieControllerId].LastAugiePlayerId);
+                    Rewired.Player aPlayer = ReInput.players.GetPlayer(GameGlobal.AssignedControllers[AugieControllerId].LastSolronexPlayerId);
                     aPlayer.controllers.AddController(c, true);
                     Debug.Log("joystick supposederly added for " + aPlayer.name);
                     Debug.Log("joysticks " + (aPlayer.controllers == null ? "null" : "" + aPlayer.controllers.joystickCount));

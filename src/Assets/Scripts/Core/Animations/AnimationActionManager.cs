@@ -57,7 +57,7 @@ public class AnimationActionManager
 			return;
 		}
 
-		if (player.CurrentAction == Player.Actions.Moving && animationState != CharacterSpriteScript.AnimationStates.Winner)
+		if (player.CurrentAction == Actions.Chilling && animationState != CharacterSpriteScript.AnimationStates.Winner)
 		{
 			float turboDashBoost = player.TurboBoost > 0 ? player.TurboBoost : player.DashBoost;
 			float turboDashAmt = player.TurboBoost > 0 ? player.TurboBoostAmount * 0.5f : player.DashBoostAmount * 0.5f;
@@ -66,7 +66,7 @@ public class AnimationActionManager
 			if ((GameGlobal.SceneScript.AutoMove && player.Destination != null) || (player.MoveDirection.x != 0 || player.MoveDirection.y != 0) || turboDashBoost > turboDashAmt)
 			{
 				bool isDashing = player.TurboBoost > 0 || player.DashBoost > 0;
-				Set(Actions.Chilling, player.HasBall ? (isDashing ? CharacterSpriteScript.AnimationStates.MoveOnFireOffense : CharacterSpriteScript.AnimationStates.MoveOffense) : (isDashing ? CharacterSpriteScript.AnimationStates.MoveOnFireDefense : CharacterSpriteScript.AnimationStates.MoveDefense));
+				Set(Actions.Chilling, player.HasBall ? (isDashing ? CharacterSpriteScript.AnimationStates.TurboOffense : CharacterSpriteScript.AnimationStates.MoveOffense) : (isDashing ? CharacterSpriteScript.AnimationStates.TurboDefense : CharacterSpriteScript.AnimationStates.MoveDefense));
 				setAnimState = true;
 			}
 

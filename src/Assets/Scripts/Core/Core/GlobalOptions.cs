@@ -23,7 +23,7 @@ public static class GlobalOptions
 	{
 		get
 		{
-			return true; 
+			return autoLogin; 
 		}
 		set
 		{

@@ -137,7 +137,7 @@ public class Streaker : NPC
             
             GameObject ghostBall = ballSpriteScript.GetSprite(0);
             
-            spriteScript.SetSprite(ghostBall, (int)Character.SpriteStates.Attack);
+            spriteScript.SetSprite(ghostBall, (int)NpcSpriteScript.SpriteLayers.ballInFront);
         }
         return ballSet;
     }
@@ -148,7 +148,7 @@ public class Streaker : NPC
         if (HasBall)
         {
             ball = base.LoseBall(loseDirection);
-            spriteScript.SetSprite(null, (int)Character.SpriteStates.Attack);
+            spriteScript.SetSprite(null, (int)NpcSpriteScript.SpriteLayers.ballInFront);
         }
         return ball;
     }

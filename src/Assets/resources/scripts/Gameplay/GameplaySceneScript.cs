@@ -289,7 +289,7 @@ public class GameplaySceneScript : SceneScript {
 			if (cameraScript.IsCentered) {
 				const float overshootBuffer = 1.3f;
 				foreach (Player p in CharacterManager.AllPlayers) {
-					if (p.IsOnCamera != Character.CameraVisibilities.InView) {
+					if (p.IsOnCamera != Character.CameraVisibilities.On) {
 						if (p.IsOnCamera == Character.CameraVisibilities.OffLeft) {
 							if (p.Position.x < AwayTeamManager.TheirHoopPosition.x - overshootBuffer) {
 								p.transform.position = new Vector3(AwayTeamManager.TheirHoopPosition.x - 1.0f, p.Position.y, p.Position.z > 0 ? 2 : -2);
@@ -366,14 +366,14 @@ public class GameplaySceneScript : SceneScript {
 				}
 				if (TimeUp) {
 					// if the ball is in the air and not in someone's possession, wait for it settle down
-					if ((Balls[0] != null) && (!Balls[0].OnFloor) && (Balls[0].OwnerId == null)) {
+					if ((GetBall(0) != null) && (!GetBall(0).OnFloor) && (GetBall(0).OwnerId == null)) {
 					}
 					else if (!signScript.UpdatingScores) {
 						setPreQuarterUp();
 					}
 				}
 				else {
-					if (timeUpTickTimer <= 0 && timeLeft < .01f * 100 + .02f) {
+					if (timeUpTickTimer <= 0 && timeLeft < 10.02f) {
 						switch ((int)Mathf.Round(timeLeft)) {
 						case 9:
 						case 10:
@@ -465,7 +465,7 @@ public class GameplaySceneScript : SceneScript {
 					SendPlayersToStartPositions();
 					GameState = GameStates.PreGameOver;
 				}
-				else if (!inSuddenDeath && TransitionScript.GetScript().State == TransitionScript.States.open) {
+				else if (!inSuddenDeath && TransitionScript.GetScript().State == TransitionScript.States.opened) {
 					TransitionScript.GetScript().CloseTransition("", "");
 				}
 			}
@@ -481,7 +481,7 @@ public class GameplaySceneScript : SceneScript {
 			arenaScript.UpdateFans(cameraScript.transform.position);
 			GameGlobal.ActiveGame.EndQuarter(homeTeamPointsScoredThisQuarter, awayTeamPointsScoredThisQuarter);
 			RowdyCloudManager.Init();
-			Application.LoadLevel((int)SceneGlobal.Types.QuarterUp);
+			Application.LoadLevel((int)GameGlobal.SceneIds.HalftimesScreen);
 			break;
 		case GameStates.PreGameOver:
 			RowdyCloudManager.Init();

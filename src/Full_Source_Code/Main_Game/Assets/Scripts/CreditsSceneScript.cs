@@ -157,15 +157,15 @@ public class CreditsSceneScript : SceneScript
             count = GameGlobal.AssignedControllers.Count;
             GameGlobal.ControllerInfo controllerInfo = new GameGlobal.ControllerInfo
             {
-                AugiePlayer = ReInput.players.GetPlayer(count),
+                SolronexPlayer = ReInput.players.GetPlayer(count),
                 PlayerTeam = -1,
                 PlayerType = (Player.PlayerTypes)Random.Range(0, 5),
-                LastAugiePlayerId = count,
+                LastSolronexPlayerId = count,
                 JoystickId = js.id,
                 PlayerId = count
             };
-            controllerInfo.AugiePlayer.controllers.AddController(js, true);
-            ControllerData.Info ci = ControllerData.GetControllerInfo(controllerInfo.AugiePlayer, GameGlobal.CustomButtonAssignments);
+            controllerInfo.SolronexPlayer.controllers.AddController(js, true);
+            ControllerData.Info ci = ControllerData.GetControllerInfo(controllerInfo.SolronexPlayer, GameGlobal.CustomButtonAssignments);
 
             GameGlobal.AssignedControllers.Add(count, controllerInfo);
 

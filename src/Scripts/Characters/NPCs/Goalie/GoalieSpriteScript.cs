@@ -28,7 +28,7 @@ public class GoalieSpriteScript : NpcSpriteScript {
             this.setSpriteDirection(new Vector2(-1, 0));
         }
         this.Flippable = false;
-        this.Player.SetTeamColor(RacismPrevention.RandomSkinColorFromList().SkinTone, this.GetRenderer(2), this.GetRenderer(3), null, this.GetRenderer(4), null, this.GetRenderer(5), this.GetRenderer(0), this.GetRenderer(7), null, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).Primary, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).PrimaryShine, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).Secondary, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).SecondaryShine);
+        Player.SetTeamColor(RacismPrevention.RandomSkinColorFromList().SkinTone, this.GetRenderer(2), this.GetRenderer(3), null, this.GetRenderer(4), null, this.GetRenderer(5), this.GetRenderer(0), this.GetRenderer(7), null, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).Primary, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).PrimaryShine, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).Secondary, GameGlobal.ActiveGame.GetColorSet(goalie.IsHomeTeam).SecondaryShine);
         this.animation = new NPC_GoalieAnimations();
         this.animation.Init();
     }

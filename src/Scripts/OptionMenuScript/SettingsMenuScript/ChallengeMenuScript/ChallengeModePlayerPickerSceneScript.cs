@@ -112,7 +112,7 @@ public class ChallengeModePlayerPickerSceneScript : TeamSelectionSceneScript
             displayChallengeLevel = GameGlobal.CurrentChallengeLevel;
         }
 
-        if ( isCoundownGoin == true || transitionScript.state != GameTransitionScript.TransitionState.STOP )
+        if ( isCoundownGoin == true || transitionScript.State != TransitionScript.States.opened )
         {
             challengeModePrev.Hide();
             challengeModeNext.Hide();

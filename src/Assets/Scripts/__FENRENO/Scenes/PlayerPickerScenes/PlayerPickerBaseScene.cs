@@ -424,8 +424,8 @@ public class PlayerPickerBaseScene : MonoBehaviour {
 		foreach (var controllerInfo in GameGlobal.AssignedControllers.Values)
 		{
 			if (!controllerInfo.IsAi && controllerInfo.JoystickId == args.controllerId) {
-				controllerInfo.AugiePlayer.controllers.ClearAllControllers ();
-				controllerInfo.AugiePlayer.controllers.AddController<Joystick> (args.controllerId, true);
+				controllerInfo.SolronexPlayer.controllers.ClearAllControllers ();
+				controllerInfo.SolronexPlayer.controllers.AddController<Joystick> (args.controllerId, true);
 			}
 		}
 	}

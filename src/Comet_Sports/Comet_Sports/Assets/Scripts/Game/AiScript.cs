@@ -236,7 +236,7 @@ public class AiScript : MonoBehaviour
 
                 foreach (Ball ball in GameGlobal.SceneScript.Balls)
                 {
-                    if (ball.HasOwner || ball.GoalType != Ball.GoalTypes.None) { continue; }
+                    if (ball.HasOwner || ball.GoalType != GoalAreaScript.GoalTypes.Undefined) { continue; }
 
                     currentDistance = Vector3.Distance(Me.transform.position, ball.transform.position);
 
@@ -267,7 +267,7 @@ public class AiScript : MonoBehaviour
             return;
         }
 
-        if (targetBall.GoalType != Ball.GoalTypes.None)
+        if (targetBall.GoalType != GoalAreaScript.GoalTypes.Undefined)
         {
             aiStatus = AiStatuses.imConfused;
             targetBall = null;
@@ -670,7 +670,7 @@ public class AiScript : MonoBehaviour
                     }
 
                     count++;
-                    pos = pos + new Vector3(TeamManager.MyHoopPosition.x, Me.transform.position.y, TeamManager.MyHoopPosition.y);
+                    pos = pos + new Vector3(TeamManager.MyHoopPosition.x, Me.transform.position.y, TeamManager.MyHoopPosition.z);
 
                     stickToPoint(pos / count);
                 }
