@@ -481,7 +481,7 @@ public class Ball : PlayObject
 
 	public void Update()
 	{
-		if (GameGlobal.SceneScript != null && GameGlobal.SceneScript.Paused)
+		if ((GameGlobal.SceneScript != null && GameGlobal.SceneScript.Paused) || this.DeleteNow)
 		{
 			return;
 		}
@@ -642,6 +642,10 @@ public class Ball : PlayObject
 
 	private void LateUpdate()
 	{
+		if (this.DeleteNow)
+		{
+			return;
+		}
 		this.UpdateLetter(this.ballSpriteScript.GetRenderer(0).sortingOrder + 1, this.ballSpriteScript.GetSprite(0).transform.localPosition);
 	}
 

@@ -38,6 +38,10 @@ public class BallSpriteScript : BaseSpriteScript
 
 	public override void Update()
 	{
+		if (GetRenderer(0) == null)	// its sprites are gone (DestroyAll): the ball is being removed
+		{
+			return;
+		}
 		if (ball.HasAnimation)
 		{
 			GetRenderer(0).sprite = GameResources.GetBallFrame(ball.Type, ball.transform.eulerAngles);

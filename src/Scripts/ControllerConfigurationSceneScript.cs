@@ -1105,7 +1105,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
 
         if(isKeyboard)
         {
-            customKeyboardAssignments.Clear();
+            customKeyboardAssignments[currentKeyboardIndex].Clear();
             customMouseButtonAssignments.Clear();
             
             KeyboardHelper.DeleteCustomAssignments(currentKeyboardIndex);

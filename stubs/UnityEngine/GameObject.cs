@@ -77,6 +77,9 @@ namespace UnityEngine
 				if (typeof(Component).IsAssignableFrom(blank) && !blank.IsAbstract && blank != typeof(Component) && blank != typeof(Behaviour) && blank != typeof(MonoBehaviour))
 				{
 					Component made = AddComponent(blank);
+					// the scene's or prefab's audio source held its clip, its collider a physic material
+					if (made is AudioSource) ((AudioSource)made).clip = new AudioClip { name = name };
+					if (made is Collider) ((Collider)made).sharedMaterial = new PhysicMaterial { name = name };
 					MonoBehaviour script = made as MonoBehaviour;
 					// a script that takes trigger messages had its trigger collider on the scene or prefab object
 					if (script != null && !comps.Exists(c => c is Collider2D) && (Messages.Has(script, Msg.OnTriggerEnter2D) || Messages.Has(script, Msg.OnTriggerStay2D) || Messages.Has(script, Msg.OnTriggerExit2D)))
@@ -104,13 +107,17 @@ namespace UnityEngine
 		}
 
 		// By name, or by path "a/b/c" (a leading '/' means from the root), among active objects.
-		// A path no object holds gets a blank placeholder (once per path in a scene).
+		// A path no object holds gets a blank placeholder (once per path in a scene; below an existing root object, once per
+		// path below that object, as each instance of a prefab holds its own children).
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.TrimStart('/').Split('/');
 			foreach (GameObject g in Engine.objects)
 				if (g.activeInHierarchy && Matches(g, parts, name.StartsWith("/"))) return g;
-			if (!Engine.placeholderPaths.Add(name.TrimStart('/'))) return null;
+			Transform root = parts.Length > 1 ? Engine.objects.Find(g => g.tr.parentTr == null && g.name == parts[0] && !g.destroyed)?.tr : null;
+			HashSet<string> made = Engine.placeholderPaths;
+			if (root != null && !Engine.placeholderChildren.TryGetValue(root, out made)) Engine.placeholderChildren[root] = made = new HashSet<string>();
+			if (!made.Add(root != null ? string.Join("/", parts, 1, parts.Length - 1) : name.TrimStart('/'))) return null;
 			Transform at = null;
 			foreach (string p in parts)
 			{

@@ -23,10 +23,11 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; }
 	}
 
-	// A blank sprite is 100 x 100 pixels (one unit at 100 pixels per unit).
+	// A blank sprite is 1024 x 1024 pixels, an art sheet's usual size (10.24 units at 100 pixels per unit): the arena lays its tiles
+	// and the fans' seats out by the sprites' widths.
 	public class Sprite : Object
 	{
-		public Rect rect = new Rect(0, 0, 100, 100);
+		public Rect rect = new Rect(0, 0, 1024, 1024);
 		public Texture2D texture;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
 	}

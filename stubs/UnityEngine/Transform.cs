@@ -53,7 +53,12 @@ namespace UnityEngine
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		// on scene or prefab content (a placeholder) a child it lacks gets a blank placeholder
+		public Transform GetChild(int index)
+		{
+			while (index >= children.Count && go.placeholder && !go.destroyed) Placeholders.Make("Child " + children.Count, this);
+			return children[index];
+		}
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

@@ -272,6 +272,18 @@ public static partial class GameResources
 		BallType_Tennis,
 		BallType_Soccer,
 		BallType_Base,
+
+		QuickMatch,
+		Practice,
+		ChallengeMode,
+		Credits,
+		Controls,
+		Options,
+		Music,
+		Sound,
+		Language,
+		XInput,
+		Back,
 	}
 
 	// the table's rows: key name, then the text in English, American, British and Spanish (GlobalOptions.Languages order)

@@ -87,5 +87,17 @@ public static partial class GameResources
 		new string[] { "BallType_Tennis", "TENNIS BALL", "TENNIS BALL", "TENNIS BALL", "PELOTA DE TENIS" },
 		new string[] { "BallType_Soccer", "SOCCER BALL", "SOCCER BALL", "SOCCER BALL", "BALÓN DE FÚTBOL" },
 		new string[] { "BallType_Base", "BASEBALL", "BASEBALL", "BASEBALL", "PELOTA DE BÉISBOL" },
+
+		new string[] { "QuickMatch", "QUICK MATCH", "QUICK MATCH", "QUICK MATCH", "PARTIDO RÁPIDO" },
+		new string[] { "Practice", "PRACTICE", "PRACTICE", "PRACTICE", "PRÁCTICA" },
+		new string[] { "ChallengeMode", "CHALLENGE", "CHALLENGE", "CHALLENGE", "DESAFÍO" },
+		new string[] { "Credits", "CREDITS", "CREDITS", "CREDITS", "CRÉDITOS" },
+		new string[] { "Controls", "CONTROLS", "CONTROLS", "CONTROLS", "CONTROLES" },
+		new string[] { "Options", "OPTIONS", "OPTIONS", "OPTIONS", "OPCIONES" },
+		new string[] { "Music", "MUSIC", "MUSIC", "MUSIC", "MÚSICA" },
+		new string[] { "Sound", "SOUND", "SOUND", "SOUND", "SONIDO" },
+		new string[] { "Language", "LANGUAGE", "LANGUAGE", "LANGUAGE", "IDIOMA" },
+		new string[] { "XInput", "XINPUT", "XINPUT", "XINPUT", "XINPUT" },
+		new string[] { "Back", "BACK", "BACK", "BACK", "VOLVER" },
 	};
 }

@@ -140,14 +140,16 @@ public class SpriteFontText : MonoBehaviour {
 	public void Hide()
 	{
 		initSpriteText();
-		spriteText.Active = false;
+		if (spriteText != null)
+			spriteText.Active = false;
 		this.gameObject.SetActive(false);
 	}
 	
 	public void Show()
 	{
 		initSpriteText();
-		spriteText.Active = true;
+		if (spriteText != null)
+			spriteText.Active = true;
 		this.gameObject.SetActive(true);
 	}
 	

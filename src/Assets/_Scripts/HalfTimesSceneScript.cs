@@ -220,7 +220,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
                     subheadlineText =
                         scoreDelta < 20
                         ? subheadlineText
-                        : GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.FreePretzelFor____Team);
+                        : formatTeamText(GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.FreePretzelFor____Team), homeTeamIsWinning, false);
                 }
             }
             else

@@ -13,7 +13,7 @@ public class TestVelocityScript : MonoBehaviour {
     public Ball.Types BallType = Ball.Types.Base;
     public bool ChargeShot;
     public Player.PlayerTypes PlayerType = Player.PlayerTypes.Basketman;
-    public Player.PlayerTypes StopLogAtPlayer = Player.PlayerTypes.Basketman;
+    public Player.PlayerTypes StopLogAtPlayer = Player.PlayerTypes.END;
 
     public Vector3 QuickShotVector;
     public Vector3 ChargeShotVector;

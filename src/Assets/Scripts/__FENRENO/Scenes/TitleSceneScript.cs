@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,6 +12,10 @@ public class TitleSceneScript : MonoBehaviour
 	private GameObject mainCanvas;
 	private GameObject optionsCanvas;
 	private GameObject menuToNavigate;
+	// the texts, shown again in the language picked in the options window
+	private List<GameOptionsButtonScript> buttons = new List<GameOptionsButtonScript>();
+	private Dictionary<SpriteText, GameResources.LanguageKeys> labels = new Dictionary<SpriteText, GameResources.LanguageKeys>();
+	private GlobalOptions.Languages language;
 
 	void Start()
 	{
@@ -21,14 +26,15 @@ public class TitleSceneScript : MonoBehaviour
 
 		mainCanvas = addCanvas("Canvas");
 		Transform panel = mainCanvas.transform.Find("Panel");
-		addButton(panel, "QUICK MATCH").onClick.AddListener(() => startMode(GameGlobal.GameModes.QuickMatch, 4));
-		addButton(panel, "PRACTICE").onClick.AddListener(() => startMode(GameGlobal.GameModes.Practice, 4));
-		addButton(panel, "CHALLENGE").onClick.AddListener(() => startMode(GameGlobal.GameModes.ChallengeMode, 4));
-		addButton(panel, GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.FreeForAll)).onClick.AddListener(() => startMode(GameGlobal.GameModes.FreeForAll, 4));
-		addButton(panel, "CREDITS").onClick.AddListener(() => startMode(GameGlobal.GameModes.Credits, 5));
-		addButton(panel, "CONTROLS").onClick.AddListener(() => Application.LoadLevel(3));
-		addButton(panel, "OPTIONS").onClick.AddListener(() => showMenu(optionsCanvas, GameGlobal.UI_IDs.TitleOptionsMenu));
-		addButton(panel, GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.Quit)).onClick.AddListener(() =>
+		language = GlobalOptions.CurrentLanguage;
+		addButton(panel, GameResources.LanguageKeys.QuickMatch).onClick.AddListener(() => startMode(GameGlobal.GameModes.QuickMatch, 4));
+		addButton(panel, GameResources.LanguageKeys.Practice).onClick.AddListener(() => startMode(GameGlobal.GameModes.Practice, 4));
+		addButton(panel, GameResources.LanguageKeys.ChallengeMode).onClick.AddListener(() => startMode(GameGlobal.GameModes.ChallengeMode, 4));
+		addButton(panel, GameResources.LanguageKeys.FreeForAll).onClick.AddListener(() => startMode(GameGlobal.GameModes.FreeForAll, 4));
+		addButton(panel, GameResources.LanguageKeys.Credits).onClick.AddListener(() => startMode(GameGlobal.GameModes.Credits, 5));
+		addButton(panel, GameResources.LanguageKeys.Controls).onClick.AddListener(() => Application.LoadLevel(3));
+		addButton(panel, GameResources.LanguageKeys.Options).onClick.AddListener(() => showMenu(optionsCanvas, GameGlobal.UI_IDs.TitleOptionsMenu));
+		addButton(panel, GameResources.LanguageKeys.Quit).onClick.AddListener(() =>
 		{
 			GameGlobal.UI_ID = GameGlobal.UI_IDs.TitleQuitMenu;
 			Application.Quit();
@@ -36,17 +42,17 @@ public class TitleSceneScript : MonoBehaviour
 
 		optionsCanvas = addCanvas("OptionsCanvas");
 		panel = optionsCanvas.transform.Find("Panel");
-		addRow<GameOptionsPlusMinus>(panel, "MUSIC").Action = GameOptionsPlusMinus.PlusMinusActions.MusicVolume;
-		addRow<GameOptionsPlusMinus>(panel, "SOUND").Action = GameOptionsPlusMinus.PlusMinusActions.SoundVolume;
-		addRow<GameOptionsPlusMinus>(panel, "LANGUAGE").Action = GameOptionsPlusMinus.PlusMinusActions.Language;
-		GameOptionsCheckbox xinput = addRow<GameOptionsCheckbox>(panel, "XINPUT");
+		addRow<GameOptionsPlusMinus>(panel, GameResources.LanguageKeys.Music).Action = GameOptionsPlusMinus.PlusMinusActions.MusicVolume;
+		addRow<GameOptionsPlusMinus>(panel, GameResources.LanguageKeys.Sound).Action = GameOptionsPlusMinus.PlusMinusActions.SoundVolume;
+		addRow<GameOptionsPlusMinus>(panel, GameResources.LanguageKeys.Language).Action = GameOptionsPlusMinus.PlusMinusActions.Language;
+		GameOptionsCheckbox xinput = addRow<GameOptionsCheckbox>(panel, GameResources.LanguageKeys.XInput);
 		xinput.Action = GameOptionsCheckbox.CheckBoxActions.UseXInput;
-		Button checkButton = addButton(xinput.transform, string.Empty);
+		Button checkButton = addButton(xinput.transform, GameResources.LanguageKeys.None);
 		checkButton.name = "CheckButton";
 		checkButton.transform.localPosition = Vector3.zero;
 		checkButton.GetComponent<GameOptionsButtonScript>().UseDefaultImages = false;
 		checkButton.onClick.AddListener(xinput.Toggle);
-		addButton(panel, "BACK").onClick.AddListener(() => showMenu(mainCanvas, GameGlobal.UI_IDs.TitlePlayMenu));
+		addButton(panel, GameResources.LanguageKeys.Back).onClick.AddListener(() => showMenu(mainCanvas, GameGlobal.UI_IDs.TitlePlayMenu));
 
 		showMenu(mainCanvas, GameGlobal.UI_IDs.TitlePlayMenu);
 	}
@@ -58,6 +64,18 @@ public class TitleSceneScript : MonoBehaviour
 		{
 			controllerUi.Init(menuToNavigate);
 			menuToNavigate = null;
+		}
+		if (language != GlobalOptions.CurrentLanguage)
+		{
+			language = GlobalOptions.CurrentLanguage;
+			foreach (GameOptionsButtonScript button in buttons)
+			{
+				button.SetText(button.LanguageKey);
+			}
+			foreach (KeyValuePair<SpriteText, GameResources.LanguageKeys> label in labels)
+			{
+				label.Key.SetText(GameResources.GetCurrentLanguageText(label.Value));
+			}
 		}
 		if ((controllerUi.BackButtonHit || Input.GetKeyDown(KeyCode.Escape)) && GameGlobal.UI_ID == GameGlobal.UI_IDs.TitleOptionsMenu)
 		{
@@ -90,9 +108,9 @@ public class TitleSceneScript : MonoBehaviour
 		return canvas;
 	}
 
-	private Button addButton(Transform parent, string text)
+	private Button addButton(Transform parent, GameResources.LanguageKeys text)
 	{
-		GameObject buttonObject = new GameObject(text);
+		GameObject buttonObject = new GameObject(text.ToString());
 		buttonObject.transform.SetParent(parent, false);
 		buttonObject.transform.localPosition = new Vector3(0f, 240f - 60f * parent.childCount, 0f);
 		Button button = buttonObject.AddComponent<Button>();
@@ -100,20 +118,22 @@ public class TitleSceneScript : MonoBehaviour
 		GameOptionsButtonScript buttonScript = buttonObject.AddComponent<GameOptionsButtonScript>();
 		buttonScript.ControllerSelectable = true;
 		buttonScript.SetText(text);
+		buttons.Add(buttonScript);
 		return button;
 	}
 
 	// an option row of the options window, with its label at the left
-	private T addRow<T>(Transform panel, string label) where T : MonoBehaviour
+	private T addRow<T>(Transform panel, GameResources.LanguageKeys label) where T : MonoBehaviour
 	{
-		GameObject row = new GameObject(label);
+		GameObject row = new GameObject(label.ToString());
 		row.AddComponent<RectTransform>();
 		row.transform.SetParent(panel, false);
 		row.transform.localPosition = new Vector3(0f, 240f - 60f * panel.childCount, 0f);
-		SpriteText labelText = new SpriteText("font", GameResources.GetAllSprites(), GameResources.FontCharacterIndexes, GameResources.DEFAULT_CHARACTER_INDEX, GameResources.GetCharSize("font"), 101, label);
+		SpriteText labelText = new SpriteText("font", GameResources.GetAllSprites(), GameResources.FontCharacterIndexes, GameResources.DEFAULT_CHARACTER_INDEX, GameResources.GetCharSize("font"), 101, GameResources.GetCurrentLanguageText(label));
 		labelText.Transform.SetParent(row.transform, false);
 		labelText.Transform.localPosition = new Vector3(-400f, -2f, 0f);
 		labelText.Transform.localScale = new Vector3(100f, 100f, 100f);
+		labels.Add(labelText, label);
 		return row.AddComponent<T>();
 	}
 }

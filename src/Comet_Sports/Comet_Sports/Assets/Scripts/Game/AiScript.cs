@@ -704,6 +704,7 @@ public class AiScript : MonoBehaviour
 
     void LateUpdate()
     {
+        if (Me == null) { return; }
         if (callPassToTarget == true)
         {
             callPassToTarget = false;

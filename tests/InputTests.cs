@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using KeyActions = ControllerConfigurationSceneScript.KeyActions;
+
+// issue 5: keyboard sets joined to Rewired players, saved keys, and the match's controls
+public class InputTests
+{
+	// a keyboard player joins as the picker joins it: an icon takes the keyboard set
+	static Rewired.Player join(KeyboardHelper.Set set)
+	{
+		PlayerIcon icon = new PlayerIcon(0, (GameObject)Object.Instantiate(GameResources.GetMiscPrefab("PlayerIcon")), 1);
+		icon.SetController(set);
+		return icon.AugiePlayer;
+	}
+
+	static bool pressed(KeyCode key, Rewired.Player player)
+	{
+		Engine.PressKey(key);
+		Engine.Frame();
+		return player.GetButtonDown("A");
+	}
+
+	[Fact]
+	public void KeyboardSetsKeysReachItsPlayer()
+	{
+		Game.Start();
+		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 1));
+		Rewired.Player player = join(KeyboardHelper.CustomSets[0]);
+		Assert.True(pressed(KeyCode.Z, player));
+		Engine.Frame();
+		Assert.False(player.GetButtonDown("A"));
+		Engine.HoldKey(KeyCode.LeftArrow);
+		Engine.Frame();
+		Assert.Equal(-1f, player.GetAxis("X"));
+	}
+
+	[Fact]
+	public void SavedKeysReplaceTheirDefaultsUntilDeleted()
+	{
+		Game.Start();
+		ControllerConfigurationSceneScript.SaveCustomControls(
+			new List<Dictionary<KeyActions, KeyCode>> { new Dictionary<KeyActions, KeyCode> { { KeyActions.A, KeyCode.Q }, { KeyActions.Left, KeyCode.A } } },
+			new Dictionary<ControllerConfigurationSceneScript.Actions, int>(),
+			new Dictionary<string, ControllerConfigurationSceneScript.RewiredElementAssignment>(), new Dictionary<string, float>());
+		Game.Start(0, freshPrefs: false);	// the game starts again with the saved keys
+		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 1));
+
+		Rewired.Player player = join(KeyboardHelper.CustomSets[0]);
+		Assert.False(pressed(KeyCode.Z, player));
+		Engine.Frame();
+		Assert.True(pressed(KeyCode.Q, player));
+		Engine.HoldKey(KeyCode.A);
+		Engine.Frame();
+		Assert.Equal(-1f, player.GetAxis("X"));
+		Engine.ReleaseKey(KeyCode.A);
+		Engine.HoldKey(KeyCode.LeftArrow);
+		Engine.Frame();
+		Assert.Equal(0f, player.GetAxis("X"));
+		Engine.ReleaseKey(KeyCode.LeftArrow);
+		Engine.HoldKey(KeyCode.RightArrow);	// the other side of the axis keeps its default
+		Engine.Frame();
+		Assert.Equal(1f, player.GetAxis("X"));
+		Engine.ReleaseKey(KeyCode.RightArrow);
+
+		KeyboardHelper.DeleteCustomAssignments(0);
+		Assert.False(PlayerPrefs.HasKey("KB0_A"));
+		player = join(KeyboardHelper.CustomSets[0]);
+		Engine.Frame();
+		Assert.True(pressed(KeyCode.Z, player));
+	}
+
+	// the match's human: its controller configuration id (as Player.ControllerConfigurationId) and controller
+	static int human(out GameGlobal.ControllerInfo human)
+	{
+		foreach (KeyValuePair<int, GameGlobal.ControllerInfo> info in GameGlobal.AssignedControllers)
+		{
+			human = info.Value;
+			if (!human.IsAi) return info.Key;
+		}
+		human = null;
+		return -1;
+	}
+
+	[Fact]
+	public void AHumansStartPausesTheMatch()
+	{
+		Game.QuickMatchWithKeyboardPlayer();
+		Engine.Run(150);
+		Assert.False(GameGlobal.SceneScript.Paused);
+		Game.Press(KeyCode.Return);
+		Assert.True(GameGlobal.SceneScript.Paused);
+	}
+
+	[Fact]
+	public void AResetMakesAHeldButtonWaitForItsRelease()
+	{
+		Game.QuickMatchWithKeyboardPlayer();
+		GameGlobal.ControllerInfo info;
+		int id = human(out info);
+		Assert.Same(KeyboardHelper.CustomSets[0], info.KeyboardSet);
+		Engine.HoldKey(KeyCode.Z);
+		Engine.Frame();
+		Assert.True(info.SolronexPlayer.GetButtonDown("A"));
+		Controls.SportsballControllers.ResetAllButtons(id);
+		Engine.Run(3);
+		Assert.False(info.SolronexPlayer.GetButton("A"));
+		Assert.False(info.SolronexPlayer.GetButtonDown("A"));
+		Engine.ReleaseKey(KeyCode.Z);
+		Engine.Frame();
+		Assert.True(pressed(KeyCode.Z, info.SolronexPlayer));
+	}
+}
