@@ -82,6 +82,7 @@ namespace UnityEngine
 			pendingScene = -1;
 			foreach (GameObject g in objects.ToArray()) if (g.tr.parentTr == null && !g.dontDestroy) Lifecycle.DestroyNow(g);
 			behaviours.RemoveAll(b => b.destroyed);
+			foreach (GameObject g in objects) g.settled = true;
 			placeholderPaths.Clear();
 			placeholderChildren.Clear();
 			LoadedScene = index;

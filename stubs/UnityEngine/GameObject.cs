@@ -11,7 +11,7 @@ namespace UnityEngine
 		internal Transform tr;
 		internal readonly List<Component> comps = new List<Component>();
 		// asset: a prefab (not in the scene); placeholder: stands in for scene or prefab content that isn't written
-		internal bool activeSelfValue = true, asset, placeholder, dontDestroy;
+		internal bool activeSelfValue = true, asset, placeholder, dontDestroy, settled;
 		public string tag = "Untagged";
 		public int layer;
 
@@ -74,7 +74,9 @@ namespace UnityEngine
 			if (placeholder && !destroyed)
 			{
 				Type blank = type == typeof(Collider) ? typeof(BoxCollider) : type == typeof(Renderer) ? typeof(MeshRenderer) : type == typeof(Collider2D) ? typeof(BoxCollider2D) : type;
-				if (typeof(Component).IsAssignableFrom(blank) && !blank.IsAbstract && blank != typeof(Component) && blank != typeof(Behaviour) && blank != typeof(MonoBehaviour))
+				// content kept from a scene that is gone (DontDestroyOnLoad) had all the game's scripts it holds by then
+				bool settledScript = settled && blank.Assembly != typeof(GameObject).Assembly;
+				if (typeof(Component).IsAssignableFrom(blank) && !blank.IsAbstract && blank != typeof(Component) && blank != typeof(Behaviour) && blank != typeof(MonoBehaviour) && !settledScript)
 				{
 					Component made = AddComponent(blank);
 					// the scene's or prefab's audio source held its clip, its collider a physic material
