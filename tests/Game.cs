@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -59,11 +60,27 @@ public static class Game
 		BootToTitle();
 		Press(KeyCode.Space);
 		Assert.True(RunUntil(() => Engine.LoadedScene == 4));
+		TakeASlotAndStart();
+	}
+
+	// in a picker: the keyboard player joins (Z), moves its icon onto a slot, takes it and starts -> the match scene
+	public static void TakeASlotAndStart()
+	{
 		Engine.Run(60);
 		Press(KeyCode.Z, 10);
 		Hold(KeyCode.LeftArrow, 40);
 		Press(KeyCode.Z);
 		Press(KeyCode.Return);
 		Assert.True(RunUntil(() => Engine.LoadedScene == 5, 900));
+	}
+
+	public static Player Human { get { return CharacterManager.AllPlayers.First(p => !p.IsAi); } }
+
+	// the arena's floor is scene content (not written): the tip-off ball is taken as the player's ball collider would take it
+	public static void TipOff(SceneScript scene, Player player)
+	{
+		Assert.True(RunUntil(() => scene.GameState == SceneScript.GameStates.TipOff && scene.Balls.Count > 0, 1800));
+		player.GrabBall(scene.Balls[0]);
+		Assert.True(RunUntil(() => scene.GameState == SceneScript.GameStates.Playing, 10));
 	}
 }

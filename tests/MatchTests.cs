@@ -14,7 +14,6 @@ public class MatchTests
 		GameGlobal.ActiveGame.QuarterTimeIndex = 0;	// 30 s
 		GameGlobal.ActiveGame.NumberOfHalftimes = halftimes;
 		GameGlobal.ActiveGame.SuddenDeathOvertime = suddenDeath;
-		GameGlobal.ActiveGame.RandomEventFrequencies[RandomEvent.Types.Streaker] = 0;	// the stands' seats come from the floor sprite's size
 		return started();
 	}
 
@@ -26,11 +25,8 @@ public class MatchTests
 
 	static Player tipOff(GameplaySceneScript scene)
 	{
-		Assert.True(Game.RunUntil(() => scene.GameState == SceneScript.GameStates.TipOff && scene.Balls.Count > 0));
-		Player human = CharacterManager.AllPlayers.First(p => !p.IsAi);
-		human.GrabBall(scene.Balls[0]);
-		Assert.True(Game.RunUntil(() => scene.GameState == SceneScript.GameStates.Playing, 10));
-		return human;
+		Game.TipOff(scene, Game.Human);
+		return Game.Human;
 	}
 
 	static Ball score(Player shooter, GoalAreaScript.GoalTypes type, bool intoTheirGoal = true)

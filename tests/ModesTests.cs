@@ -14,11 +14,7 @@ public class ModesTests
 		Game.Press(KeyCode.Space);
 		if (Game.RunUntil(() => Engine.LoadedScene == 4, 60))
 		{
-			Engine.Run(60);
-			Game.Press(KeyCode.Z, 10);
-			Game.Hold(KeyCode.LeftArrow, 40);
-			Game.Press(KeyCode.Z);
-			Game.Press(KeyCode.Return);
+			Game.TakeASlotAndStart();
 		}
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 5, 900));
 		Engine.Frame();
@@ -31,14 +27,6 @@ public class ModesTests
 		ball.HomeTeamScore = homeTeamScore;
 		ball.GoalType = GoalAreaScript.GoalTypes.Net;
 		ball.WasScored = true;
-	}
-
-	// the arena's floor is scene content (not written): the tip-off ball is taken as the player's ball collider takes it
-	private static void tipOff(GameplaySceneScript match, Player player)
-	{
-		Assert.True(Game.RunUntil(() => match.GameState == SceneScript.GameStates.TipOff && match.Balls.Count > 0, 1800));
-		player.GrabBall(match.Balls[0]);
-		Assert.True(Game.RunUntil(() => match.GameState == SceneScript.GameStates.Playing, 10));
 	}
 
 	[Fact]
@@ -104,12 +92,12 @@ public class ModesTests
 	{
 		Game.BootToTitle();
 		ChallengeModeSceneScript challenge = open<ChallengeModeSceneScript>(2);
-		Player human = CharacterManager.AllPlayers.First(p => !p.IsAi);
-		tipOff(challenge, human);
+		Player human = Game.Human;
+		Game.TipOff(challenge, human);
 		Ball ball = human.Ball;
 		human.LoseBall(Vector3.zero);
 		score(ball, human, homeScores);
-		tipOff(challenge, human);
+		Game.TipOff(challenge, human);
 		challenge.timeLeft = 0f;
 		Assert.True(Game.RunUntil(() => challenge.GameState == SceneScript.GameStates.GameOver, 900));
 		Assert.Equal(0, GameGlobal.ActiveGame.QuarterNumber);	// one period

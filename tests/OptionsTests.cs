@@ -79,16 +79,23 @@ public class OptionsTests
 		}
 	}
 
-	[Fact]
-	public void PickerGameOptionIsSavedForItsModeAndBackAfterRestart()
+	// the Quick Match picker's options window, opened as its options button's wiring does
+	static OptionsScript openQuickMatchOptions()
 	{
 		Game.BootToTitle();
 		Game.Press(KeyCode.Space);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 4));
 		Engine.Run(10);
-		// the options button and the CPU menu's buttons are wired in the scene: their methods, as the wiring calls them
 		OptionsScript options = GameObject.Find("2D").GetComponent<OptionsScript>();
 		options.OpenOptions();
+		return options;
+	}
+
+	[Fact]
+	public void PickerGameOptionIsSavedForItsModeAndBackAfterRestart()
+	{
+		// the options button and the CPU menu's buttons are wired in the scene: their methods, as the wiring calls them
+		OptionsScript options = openQuickMatchOptions();
 		options.OpenCpuOptions();
 		Assert.Equal(GameGlobal.UI_IDs.CpuMenu, GameGlobal.UI_ID);
 		GameOptionsPlusMinus cpuLevel = GameObject.Find("2D/CpuOptionCanvas/Panel/CpuLevel").GetComponent<GameOptionsPlusMinus>();
@@ -114,12 +121,7 @@ public class OptionsTests
 	[Fact]
 	public void AtLeastOneBallStaysInPlay()
 	{
-		Game.BootToTitle();
-		Game.Press(KeyCode.Space);
-		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 4));
-		Engine.Run(10);
-		OptionsScript options = GameObject.Find("2D").GetComponent<OptionsScript>();
-		options.OpenOptions();
+		OptionsScript options = openQuickMatchOptions();
 		options.OpenBallOptions();
 		foreach (BallTypeOptionsScript ball in OptionsMenus.BallsOptionCanvas.GetComponentsInChildren<BallTypeOptionsScript>())
 		{
