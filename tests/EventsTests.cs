@@ -165,8 +165,6 @@ public class EventsTests
 	{
 		match(Player.PlayerTypes.Soccerman, type, floor);
 		tipOff();
-		// hamboni and band come only while Find of their name is null; the stand-in answers it with a placeholder: taken away
-		foreach (string name in new[] { "hamboni", MarchingBandEvent.SUPERVISOR_NAME }) Object.Destroy(GameObject.Find(name));
 		Assert.True(Game.RunUntil(() => Object.FindObjectsOfType(actor).Length > 0, 60 * 25));
 		Component it = (Component)Object.FindObjectsOfType(actor).First();
 		if (contact == null)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's GameObject (components, activity, Find with placeholders for scene content) and the lifecycle calls: plain, for this game's code to run; not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -119,6 +120,7 @@ namespace UnityEngine
 			Transform root = parts.Length > 1 ? Engine.objects.Find(g => g.tr.parentTr == null && g.name == parts[0] && !g.destroyed)?.tr : null;
 			HashSet<string> made = Engine.placeholderPaths;
 			if (root != null && !Engine.placeholderChildren.TryGetValue(root, out made)) Engine.placeholderChildren[root] = made = new HashSet<string>();
+			if (parts.Length == 1 && CodeNames.Has(parts[0])) return null;
 			if (!made.Add(root != null ? string.Join("/", parts, 1, parts.Length - 1) : name.TrimStart('/'))) return null;
 			Transform at = null;
 			foreach (string p in parts)
@@ -146,6 +148,45 @@ namespace UnityEngine
 			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>();
 			else g.AddComponent<BoxCollider>();
 			return g;
+		}
+	}
+
+	// The names the game's code (Assembly-CSharp) gives objects it makes itself (new GameObject("x"), .name = "x"): no scene
+	// holds such an object, so Find of one that isn't there answers null ("is the hamboni still around?"). Read from its IL.
+	internal static class CodeNames
+	{
+		static HashSet<string> names;
+
+		internal static bool Has(string name)
+		{
+			if (names == null)
+			{
+				names = new HashSet<string>();
+				foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+					if (a.GetName().Name == "Assembly-CSharp") foreach (Type t in a.GetTypes()) Read(t);
+			}
+			return names.Contains(name);
+		}
+
+		// ldstr "x" right before newobj GameObject(string) or a call of Object.set_name
+		static void Read(Type t)
+		{
+			const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+			foreach (System.Reflection.MethodBase m in t.GetMethods(all).Cast<System.Reflection.MethodBase>().Concat(t.GetConstructors(all)))
+			{
+				byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+				for (int i = 0; il != null && i + 10 <= il.Length; i++)
+				{
+					if (il[i] != 0x72 || il[i + 4] != 0x70 || (il[i + 5] != 0x73 && il[i + 5] != 0x6F && il[i + 5] != 0x28)) continue;
+					try
+					{
+						System.Reflection.MethodBase called = m.Module.ResolveMethod(BitConverter.ToInt32(il, i + 6));
+						if ((called.IsConstructor && called.DeclaringType == typeof(GameObject)) || called.Name == "set_name")
+							names.Add(m.Module.ResolveString(BitConverter.ToInt32(il, i + 1)));
+					}
+					catch (ArgumentException) { }
+				}
+			}
 		}
 	}
 

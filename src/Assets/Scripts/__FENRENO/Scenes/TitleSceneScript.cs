@@ -22,7 +22,7 @@ public class TitleSceneScript : MonoBehaviour
 		AudioSource music = GameObject.Find("Main Camera").GetComponent<AudioSource>();
 		music.volume = GlobalOptions.MusicVolumeLevel;
 		music.Play();
-		controllerUi = new GameObject("ControllerUi").AddComponent<ControllerUiScript>();
+		controllerUi = ControllerUiScript.GetControllerUiScript();	// scene content, as in the picker and the set-up
 
 		mainCanvas = addCanvas("Canvas");
 		Transform panel = mainCanvas.transform.Find("Panel");
