@@ -48,7 +48,7 @@ public class TransitionScript : MonoBehaviour
 
 	private SpriteText addText(float y)
 	{
-		SpriteText text = new SpriteText("font", GameResources.GetAllSprites(), GameResources.FontCharacterIndexes, GameResources.DEFAULT_CHARACTER_INDEX, 0.08f, SORTING_ORDER + 2, string.Empty);
+		SpriteText text = new SpriteText("font", GameResources.GetAllSprites(), GameResources.FontCharacterIndexes, GameResources.DEFAULT_CHARACTER_INDEX, GameResources.GetCharSize("font"), SORTING_ORDER + 2, string.Empty);
 		text.Transform.SetParent(wipe, false);
 		text.Transform.localPosition = new Vector3(0f, y, 0f);
 		return text;

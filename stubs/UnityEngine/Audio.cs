@@ -25,7 +25,6 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 }

@@ -154,7 +154,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine("error: " + Text(message)); }
 		static string Text(object m) { return m == null ? "Null" : m.ToString(); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 

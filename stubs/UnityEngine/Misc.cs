@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(GameObject)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new[] { Load<T>(path) }; }
 		public static Object Load(string path, Type type)

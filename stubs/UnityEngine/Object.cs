@@ -24,7 +24,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -52,9 +51,7 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, false, Vector3.zero, Quaternion.identity); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 	}
 
 	public class Component : Object
@@ -64,10 +61,6 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
 	public class Behaviour : Component
@@ -216,7 +209,7 @@ namespace UnityEngine
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Assembly standIn = typeof(Object).Assembly;
 
-		internal static Object Clone(Object original, bool place, Vector3 pos, Quaternion rot)
+		internal static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject root = original as GameObject ?? (original is Component ? ((Component)original).go : null);
@@ -233,8 +226,8 @@ namespace UnityEngine
 			GameObject clone = CopyTree(root, null, map, pairs);
 			foreach (var p in pairs) CopyFields(p.Key, p.Value, map);
 			clone.name = root.name + "(Clone)";
-			clone.transform.localPosition = place ? pos : root.transform.position;
-			clone.transform.localRotation = place ? rot : root.transform.rotation;
+			clone.transform.localPosition = root.transform.position;
+			clone.transform.localRotation = root.transform.rotation;
 			Lifecycle.Activate(clone);
 			return map[original];
 		}

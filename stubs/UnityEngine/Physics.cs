@@ -91,7 +91,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
 		public Vector3 relativeVelocity { get; internal set; }
 	}
 

@@ -49,7 +49,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; ownMaterial = true; }
 		}
-		public virtual Bounds bounds { get { return Physics.Box(this); } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -58,9 +57,8 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX;
 		// The sprite's size at 100 pixels per unit, scaled like the object.
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{

@@ -17,8 +17,6 @@ namespace UnityEngine.UI
 		{
 			readonly List<Action> listeners = new List<Action>();
 			public void AddListener(Action call) { listeners.Add(call); }
-			public void RemoveListener(Action call) { listeners.Remove(call); }
-			public void RemoveAllListeners() { listeners.Clear(); }
 			public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
 		}
 

@@ -157,4 +157,8 @@ public class CheerLeadSpriteScript : NpcSpriteScript
 
 		base.Update();
 	}
+
+	public override void LateUpdate()
+	{
+	}
 }

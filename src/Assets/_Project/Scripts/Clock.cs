@@ -22,6 +22,6 @@ public class Clock
 	public void Reset(float timeUntilTick)
 	{
 		TimeUntilTick = timeUntilTick;
-		timePassed = 0f;
+		Reset();
 	}
 }
