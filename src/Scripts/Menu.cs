@@ -25,12 +25,8 @@ public class Menu
 	private GameObject gameObject;
 	private SpriteRenderer cursor;
 	private float cursorSize;
-	private string fontName;
-	private Dictionary<string, Sprite> allSprites;
-	private Dictionary<char, int> characterIndexes;
-	private int defaultCharacterIndex;
 	private float charSize;
-	private int sortingOrder;
+	private System.Func<string, SpriteText> newText;	// a line in the menu's font
 	private float lineSpacing;
 
 	private List<Item> items = new List<Item>();
@@ -42,12 +38,8 @@ public class Menu
 	public Menu(Transform parent, string title, Sprite cursorSprite, float cursorSize, string fontName, Dictionary<string, Sprite> allSprites, Dictionary<char, int> characterIndexes, int defaultCharacterIndex, float charSize, int sortingOrder, float scale, float lineSpacing, Vector3 position)
 	{
 		this.cursorSize = cursorSize;
-		this.fontName = fontName;
-		this.allSprites = allSprites;
-		this.characterIndexes = characterIndexes;
-		this.defaultCharacterIndex = defaultCharacterIndex;
 		this.charSize = charSize;
-		this.sortingOrder = sortingOrder;
+		newText = text => new SpriteText(fontName, allSprites, characterIndexes, defaultCharacterIndex, charSize, sortingOrder, text);
 		this.lineSpacing = lineSpacing;
 
 		gameObject = new GameObject("Menu");
@@ -144,7 +136,7 @@ public class Menu
 
 	private SpriteText addText(string text, float y)
 	{
-		SpriteText spriteText = new SpriteText(fontName, allSprites, characterIndexes, defaultCharacterIndex, charSize, sortingOrder, text);
+		SpriteText spriteText = newText(text);
 		spriteText.Transform.SetParent(gameObject.transform, false);
 		spriteText.Transform.localPosition = new Vector3(0f, y, 0f);
 		spriteText.CenterText();
