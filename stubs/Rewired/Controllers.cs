@@ -17,7 +17,7 @@ namespace Rewired
 	{
 		public int id { get; private set; }
 		public ControllerElementType elementType { get; private set; }
-		public string name { get; private set; }
+		internal string name { get; private set; }
 
 		internal ControllerElementIdentifier(int id, ControllerElementType elementType, string name)
 		{
@@ -31,7 +31,6 @@ namespace Rewired
 	{
 		public bool success;
 		public ControllerType controllerType;
-		public int controllerId;
 		public ControllerElementType elementType;
 		public int elementIdentifierId;
 		public KeyCode keyboardKey;
@@ -40,7 +39,6 @@ namespace Rewired
 		{
 			success = true;
 			controllerType = controller.type;
-			controllerId = controller.id;
 			elementType = element.elementType;
 			elementIdentifierId = element.id;
 			keyboardKey = controller.type == ControllerType.Keyboard ? (KeyCode)element.id : KeyCode.None;
@@ -231,7 +229,6 @@ namespace Rewired
 		internal override bool IsButtonDown(int elementId) { int i = elementId - axes.Length; return i >= 0 && i < buttons.Length && buttons[i]; }
 
 		// Not Rewired API: the virtual device's hardware, set by tests or the host (held until changed).
-		public void SetAxis(int axisIndex, float value) { axes[axisIndex] = Mathf.Clamp(value, -1f, 1f); }
 		public void SetButton(int buttonIndex, bool down) { buttons[buttonIndex] = down; }
 	}
 }

@@ -1,6 +1,6 @@
 // Not part of Rewired: the Rewired stand-in's virtual joysticks, for tests and the host (plain; not Rewired's code).
 // Plugging one in raises ReInput.ControllerConnectedEvent; unplugging raises ControllerPreDisconnectEvent, takes it from
-// every player, then raises ControllerDisconnectedEvent. Its state is set with Joystick.SetAxis / SetButton and read at the next frame.
+// every player, then raises ControllerDisconnectedEvent. Its buttons are set with Joystick.SetButton and read at the next frame.
 namespace Rewired
 {
 	public static class VirtualInput

@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return new[] { Load<T>(path) }; }
-		public static Object Load(string path, Type type)
+		internal static Object Load(string path, Type type)
 		{
 			if (type == typeof(Object)) type = typeof(GameObject);
 			string key = type.FullName + ":" + path;

@@ -78,7 +78,7 @@ namespace UnityEngine
 				Messages.Send(mb, value ? Msg.OnEnable : Msg.OnDisable);
 			}
 		}
-		public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
+		internal bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -98,20 +98,14 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 
-	// A running coroutine: resumes after Update (null, WaitForSeconds, another coroutine) or after the physics step (WaitForFixedUpdate).
+	// A running coroutine: resumes after Update (null, another coroutine) or after the physics step (WaitForFixedUpdate).
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done, fixedStep;
 		internal int resumeFrame;
-		internal float resumeTime;
 		Coroutine waitingOn;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
@@ -120,7 +114,7 @@ namespace UnityEngine
 		{
 			if (done || fixedStep != fixedPhase) return false;
 			if (waitingOn != null) return waitingOn.done;
-			return Time.frameCount >= resumeFrame && Time.time >= resumeTime;
+			return Time.frameCount >= resumeFrame;
 		}
 
 		internal void Step()
@@ -136,11 +130,9 @@ namespace UnityEngine
 				if (!more) { stack.Pop(); continue; }
 				object y = e.Current;
 				fixedStep = false;
-				resumeTime = 0;
 				resumeFrame = Time.frameCount + 1;
 				if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
-				if (y is WaitForSeconds) { resumeTime = Time.time + ((WaitForSeconds)y).seconds; }
-				else if (y is WaitForFixedUpdate) { fixedStep = true; if (!Engine.physicsDone) resumeFrame = Time.frameCount; }
+				if (y is WaitForFixedUpdate) { fixedStep = true; if (!Engine.physicsDone) resumeFrame = Time.frameCount; }
 				else if (y is Coroutine) waitingOn = (Coroutine)y;
 				return;
 			}

@@ -60,7 +60,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
+		internal bool enabled = true;
 		public PhysicMaterial sharedMaterial;
 		public PhysicMaterial material
 		{
@@ -70,12 +70,12 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 center, size = Vector3.one;
+		internal Vector3 center, size = Vector3.one;
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
-		public float radius = 0.5f;
+		internal Vector3 center;
+		internal float radius = 0.5f;
 	}
 	public class Collider2D : Behaviour
 	{
@@ -83,22 +83,19 @@ namespace UnityEngine
 	}
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		internal Vector2 size = Vector2.one;
 	}
 
 	public class Collision
 	{
 		public GameObject gameObject { get; internal set; }
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
 		public Vector3 relativeVelocity { get; internal set; }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Collider collider { get; internal set; }
+		internal Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
@@ -112,7 +109,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = ~4;
 		// touching pairs after the last step: true for a trigger pair
 		internal static readonly Dictionary<KeyValuePair<Component, Component>, bool> contacts = new Dictionary<KeyValuePair<Component, Component>, bool>(PairComparer.Instance);
@@ -203,8 +200,8 @@ namespace UnityEngine
 					Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
 					PushApart(ra, rb, d, overlap);
 					Msg cm = was ? Msg.OnCollisionStay : Msg.OnCollisionEnter;
-					Collision ca = new Collision { gameObject = b.go, collider = (Collider)b, rigidbody = rb, relativeVelocity = vb - va };
-					Collision cb = new Collision { gameObject = a.go, collider = (Collider)a, rigidbody = ra, relativeVelocity = va - vb };
+					Collision ca = new Collision { gameObject = b.go, relativeVelocity = vb - va };
+					Collision cb = new Collision { gameObject = a.go, relativeVelocity = va - vb };
 					events.Add(() => Tell(a, ra, cm, ca));
 					events.Add(() => Tell(b, rb, cm, cb));
 				}
@@ -222,8 +219,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					events.Add(() => Tell(a, ra, Msg.OnCollisionExit, new Collision { gameObject = b.go, collider = (Collider)b, rigidbody = rb }));
-					events.Add(() => Tell(b, rb, Msg.OnCollisionExit, new Collision { gameObject = a.go, collider = (Collider)a, rigidbody = ra }));
+					events.Add(() => Tell(a, ra, Msg.OnCollisionExit, new Collision { gameObject = b.go }));
+					events.Add(() => Tell(b, rb, Msg.OnCollisionExit, new Collision { gameObject = a.go }));
 				}
 			}
 			contacts.Clear();
@@ -281,7 +278,7 @@ namespace UnityEngine
 					if (!Enter(Box(c), origin, dir, out t) || t > best) continue;
 					best = t;
 					hit = true;
-					hitInfo = new RaycastHit { point = origin + dir * t, distance = t, collider = (Collider)c };
+					hitInfo = new RaycastHit { point = origin + dir * t, collider = (Collider)c };
 				}
 			}
 			return hit;

@@ -28,15 +28,14 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Rect rect = new Rect(0, 0, 1024, 1024);
-		public Texture2D texture;
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { rect = rect }; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public Material sharedMaterial;
+		internal Material sharedMaterial;
 		[NonSerialized] bool ownMaterial;
 		// This renderer's own copy of its shared material, made at first use.
 		public Material material
@@ -88,7 +87,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5;
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		internal float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		// The object named "Main Camera", else the first camera (scene content: a placeholder "Main Camera" when there is none).
 		public static Camera main
@@ -135,9 +134,8 @@ namespace UnityEngine
 		static int w = 1920, h = 1080;
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
-		public static bool fullScreen { get; set; }
 		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
-		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
 	}
 
 	public static class Cursor

@@ -6,9 +6,7 @@ namespace UnityEngine.UI
 {
 	public class Image : MonoBehaviour
 	{
-		public Sprite sprite;
-		Sprite over;
-		public Sprite overrideSprite { get { return over ?? sprite; } set { over = value; } }
+		public Sprite overrideSprite { get; set; }
 	}
 
 	public class Button : MonoBehaviour, EventSystems.IPointerClickHandler
@@ -17,7 +15,7 @@ namespace UnityEngine.UI
 		{
 			readonly List<Action> listeners = new List<Action>();
 			public void AddListener(Action call) { listeners.Add(call); }
-			public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+			internal void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
 		}
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();

@@ -2,26 +2,26 @@
 // and Ticks counts the whole periods passed since the last Reset
 public class Clock
 {
-	public float TimeUntilTick = 1f;
-	private float timePassed;
+    public float TimeUntilTick = 1f;
+    private float timePassed;
 
-	public float TimePassed { get { return timePassed; } }
+    public float TimePassed { get { return timePassed; } }
 
-	public int Ticks { get { return (int)(timePassed / TimeUntilTick); } }
+    public int Ticks { get { return (int)(timePassed / TimeUntilTick); } }
 
-	public void Update(float deltaTime)
-	{
-		timePassed += deltaTime;
-	}
+    public void Update(float deltaTime)
+    {
+        timePassed += deltaTime;
+    }
 
-	public void Reset()
-	{
-		timePassed = 0f;
-	}
+    public void Reset()
+    {
+        timePassed = 0f;
+    }
 
-	public void Reset(float timeUntilTick)
-	{
-		TimeUntilTick = timeUntilTick;
-		Reset();
-	}
+    public void Reset(float timeUntilTick)
+    {
+        TimeUntilTick = timeUntilTick;
+        Reset();
+    }
 }

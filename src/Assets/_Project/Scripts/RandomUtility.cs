@@ -1,5 +1,5 @@
 public static class RandomUtility
 {
-	// heads or tails
-	public static bool Bool { get { return UnityEngine.Random.Range(0, 2) == 0; } }
+    // heads or tails
+    public static bool Bool { get { return UnityEngine.Random.Range(0, 2) == 0; } }
 }
