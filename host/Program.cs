@@ -46,7 +46,7 @@ public static class Program
 			{
 				continue;
 			}
-			int count;
+			int count, x, y;
 			KeyCode key;
 			if (words[0] == "quit")
 			{
@@ -55,6 +55,10 @@ public static class Program
 			else if (words[0] == "wait" && words.Length == 2 && int.TryParse(words[1], out count))
 			{
 				run(count);
+			}
+			else if (words[0] == "mouse" && words.Length == 3 && int.TryParse(words[1], out x) && int.TryParse(words[2], out y))
+			{
+				Engine.MoveMouse(x, y);
 			}
 			else if (!Enum.TryParse(words[words.Length - 1], out key) || !Enum.IsDefined(key) || words.Length > 2)
 			{

@@ -110,4 +110,24 @@ public class InputTests
 		Engine.Frame();
 		Assert.True(pressed(KeyCode.Z, info.SolronexPlayer));
 	}
+
+	[Fact]
+	public void TheMouseAimsTheShotItsButtonReadies()
+	{
+		Game.QuickMatchWithKeyboardPlayer();
+		Assert.True(Game.RunUntil(() => GameGlobal.SceneScript is GameplaySceneScript && GameGlobal.SceneScript != null, 10));
+		Game.TipOff(GameGlobal.SceneScript, Game.Human);
+		Ball ball = Game.Human.Ball;
+		Engine.HoldKey(KeyCode.RightArrow);	// the arrows aim right
+		Engine.Run(5);
+		Engine.HoldKey(KeyCode.Mouse0);	// the left button is A: the shot is readied while it is held
+		Engine.Run(5);
+		Engine.MoveMouse(0, 200);		// up the screen: away from the camera on the floor
+		Engine.Run(5);
+		Engine.ReleaseKey(KeyCode.Mouse0);
+		Assert.True(Game.RunUntil(() => !Game.Human.HasBall, 60));
+		Engine.Run(2);
+		Vector3 v = ball.Rigidbody.velocity;
+		Assert.True(v.z > Mathf.Abs(v.x), "the ball left at " + v);
+	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// the mouse as a second aiming stick: Position is its offset from the centre of the screen (x, z on the floor),
-// taken as a stick by Player and put back to the centre after each read
+// the mouse as a second aiming stick: Position is how far it has moved since the last ResetToCenter (x right, z up the
+// screen), taken as a stick by Player, which puts the centre back where the mouse is after each read
 public class MouseScript
 {
 	private static MouseScript active;
@@ -22,12 +22,21 @@ public class MouseScript
 		}
 	}
 
-	private Vector3 position = Vector3.zero;
+	private const float PIXELS_PER_STICK = 100f;	// a move of this many pixels makes a full stick
 
-	public Vector3 Position { get { return position; } }
+	private Vector3 center = Vector3.zero;
+
+	public Vector3 Position
+	{
+		get
+		{
+			Vector3 moved = (Input.mousePosition - center) / PIXELS_PER_STICK;
+			return new Vector3(moved.x, 0f, moved.y);
+		}
+	}
 
 	public void ResetToCenter()
 	{
-		position = Vector3.zero;
+		center = Input.mousePosition;
 	}
 }

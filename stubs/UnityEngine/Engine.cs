@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's frame loop, scenes, time, keyboard input, PlayerPrefs and the console (Engine is this stand-in's own driver for the host and tests): plain, for this game's code to run; not Unity's code.
+// Stand-in for the Unity player's frame loop, scenes, time, keyboard and mouse input, PlayerPrefs and the console (Engine is this stand-in's own driver for the host and tests): plain, for this game's code to run; not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,6 +98,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.presses.Add(key); }
 		public static void HoldKey(KeyCode key) { Input.held.Add(key); }
 		public static void ReleaseKey(KeyCode key) { Input.held.Remove(key); }
+		public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
 
 		public static void Reset()
 		{
@@ -175,8 +176,11 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			held.Clear(); presses.Clear(); now.Clear(); before.Clear(); pressedLast.Clear();
+			mousePosition = Vector3.zero;
 		}
 
+		// the pointer, in screen pixels from the bottom left, where the host last put it
+		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKey(KeyCode key) { return now.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return now.Contains(key) && !before.Contains(key); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyByName(name)); }
