@@ -126,6 +126,11 @@ public class EventsTests
 	public void ThreeGoalsInARowByOnePlayerThrowHats()
 	{
 		match();
+		// the arena's walls stand at its ends on x, as the scene's arena is turned (scene content, not written)
+		ArenaScript arena = (ArenaScript)Object.FindObjectsOfType(typeof(ArenaScript)).Single();
+		float end = arena.Floor3dWidth * 0.5f;
+		arena.transform.Find("3D wall-left").position = new Vector3(-end, 0, 0);
+		arena.transform.Find("3D wall-right").position = new Vector3(end, 0, 0);
 		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(Game.RunUntil(() => scene.GameState == SceneScript.GameStates.TipOff && scene.Balls.Count > 0, 1200));
@@ -134,7 +139,11 @@ public class EventsTests
 		}
 		Assert.Equal(1, human.HatTricks);
 		Assert.Equal(Fans.ExcitementLevels.Bonkers, Fans.ExcitementLevel);
-		// the hats fall over the scoring half, between the middle and the arena's wall: the walls are scene content, at 0 here
+		// the fans over the scoring half throw their hats there
+		Object[] hats = Object.FindObjectsOfType(typeof(HatScript));
+		Assert.NotEmpty(hats);
+		float side = human.IsHomeTeam ? 1f : -1f;
+		Assert.All(hats, h => Assert.InRange(((HatScript)h).transform.parent.position.x * side, 0f, end));
 	}
 
 	[Fact]

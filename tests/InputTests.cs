@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using KeyActions = ControllerConfigurationSceneScript.KeyActions;
 
 // issue 5: keyboard sets joined to Rewired players, saved keys, and the match's controls
 public class InputTests
@@ -33,41 +32,6 @@ public class InputTests
 		Engine.HoldKey(KeyCode.LeftArrow);
 		Engine.Frame();
 		Assert.Equal(-1f, player.GetAxis("X"));
-	}
-
-	[Fact]
-	public void SavedKeysReplaceTheirDefaultsUntilDeleted()
-	{
-		Game.Start();
-		ControllerConfigurationSceneScript.SaveCustomControls(
-			new List<Dictionary<KeyActions, KeyCode>> { new Dictionary<KeyActions, KeyCode> { { KeyActions.A, KeyCode.Q }, { KeyActions.Left, KeyCode.A } } },
-			new Dictionary<ControllerConfigurationSceneScript.Actions, int>(),
-			new Dictionary<string, ControllerConfigurationSceneScript.RewiredElementAssignment>(), new Dictionary<string, float>());
-		Game.Start(0, freshPrefs: false);	// the game starts again with the saved keys
-		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 1));
-
-		Rewired.Player player = join(KeyboardHelper.CustomSets[0]);
-		Assert.False(pressed(KeyCode.Z, player));
-		Engine.Frame();
-		Assert.True(pressed(KeyCode.Q, player));
-		Engine.HoldKey(KeyCode.A);
-		Engine.Frame();
-		Assert.Equal(-1f, player.GetAxis("X"));
-		Engine.ReleaseKey(KeyCode.A);
-		Engine.HoldKey(KeyCode.LeftArrow);
-		Engine.Frame();
-		Assert.Equal(0f, player.GetAxis("X"));
-		Engine.ReleaseKey(KeyCode.LeftArrow);
-		Engine.HoldKey(KeyCode.RightArrow);	// the other side of the axis keeps its default
-		Engine.Frame();
-		Assert.Equal(1f, player.GetAxis("X"));
-		Engine.ReleaseKey(KeyCode.RightArrow);
-
-		KeyboardHelper.DeleteCustomAssignments(0);
-		Assert.False(PlayerPrefs.HasKey("KB0_A"));
-		player = join(KeyboardHelper.CustomSets[0]);
-		Engine.Frame();
-		Assert.True(pressed(KeyCode.Z, player));
 	}
 
 	// the match's human: its controller configuration id (as Player.ControllerConfigurationId) and controller

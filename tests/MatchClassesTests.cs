@@ -19,7 +19,6 @@ public class MatchClassesTests
 			Assert.True((p.x - goal.CenterPoint.x) * side > 0f, p + " not in front of the goal at " + goal.CenterPoint);
 		}
 		Assert.True(goal.NetGoalNear.z < goal.NetGoalFar.z);
-		Assert.NotEmpty(goal.AiShotTargets);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +36,7 @@ public class OptionsTests
 		Game.Press(KeyCode.Space);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 3));
 		Engine.Run(5);
-		return GameObject.Find("Scene").GetComponent<ControllerConfigurationSceneScript>();
+		return (ControllerConfigurationSceneScript)Object.FindObjectsOfType(typeof(ControllerConfigurationSceneScript)).Single();
 	}
 
 	// the popup polls the keyboard for the key, saves when it is up again
@@ -185,6 +186,7 @@ public class OptionsTests
 	{
 		ControllerConfigurationSceneScript setUp = openControllerSetUp();
 		remapKey(setUp.SetA1, KeyCode.K);
+		remapKey(setUp.SetLeft, KeyCode.A);	// one side of the X axis
 		Game.Press(KeyCode.Escape);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 2));
 		Assert.Equal((int)KeyCode.K, PlayerPrefs.GetInt("KB0_A"));
@@ -194,7 +196,7 @@ public class OptionsTests
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 4));
 		Engine.Run(60);
 		Game.Press(KeyCode.K, 10);		// joins
-		Game.Hold(KeyCode.LeftArrow, 40);
+		Game.Hold(KeyCode.A, 40);
 		Game.Press(KeyCode.K);			// takes a slot
 		Game.Press(KeyCode.Return);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 5, 900));

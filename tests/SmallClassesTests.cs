@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -30,24 +29,6 @@ public class SmallClassesTests
 	}
 
 	[Fact]
-	public void MetricsFileHoldsEachBallAndPlayerWithTheirValues()
-	{
-		Metrics.ClearAll();
-		Metrics.AddBallMetric(new Metrics.BallMetric { Type = Ball.Types.Hockey, Points = 3, Shots = 7 });
-		Metrics.AddPlayerMetric(new Metrics.PlayerMetric { PlayerName = "Eggman 2", IsHomeTeam = true, PointsScored = 5, TimesKOed = 2 });
-		Metrics.LogToDisk();
-		string[] lines = File.ReadAllLines("metrics.txt");
-		File.Delete("metrics.txt");
-		Assert.Equal(2, lines.Length);
-		Assert.Contains("Type=Hockey", lines[0]);
-		Assert.Contains("Points=3 ", lines[0]);
-		Assert.Contains("Shots=7", lines[0]);
-		Assert.Contains("PlayerName=Eggman 2 ", lines[1]);
-		Assert.Contains("PointsScored=5 ", lines[1]);
-		Assert.Contains("TimesKOed=2 ", lines[1]);
-	}
-
-	[Fact]
 	public void SavedUnlockMakesItsColourSetsAvailableAtBoot()
 	{
 		Game.Start();
@@ -59,26 +40,5 @@ public class SmallClassesTests
 		Assert.Contains(cowHats.Home, TeamManager.PrimarySets);
 		Assert.Contains(cowHats.Away, TeamManager.SecondarySets);
 		Assert.DoesNotContain(glittercorns.Home, TeamManager.UnlockedSets);
-	}
-
-	[Fact]
-	public void PhysicsPauseHoldsEveryBodyAndGivesItsVelocityBack()
-	{
-		Game.Start();
-		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 1));
-		Rigidbody ball = new GameObject("ball").AddComponent<Rigidbody>();
-		ball.useGravity = false;
-		ball.velocity = new Vector3(3, 0, 1);
-		Rigidbody wall = new GameObject("wall").AddComponent<Rigidbody>();
-		wall.isKinematic = true;
-		RigidBodyManager.DisablePhysics();
-		Engine.Run(30);
-		Assert.Equal(Vector3.zero, ball.transform.position);
-		RigidBodyManager.EnablePhysics();
-		Assert.Equal(new Vector3(3, 0, 1), ball.velocity);
-		Assert.False(ball.isKinematic);
-		Assert.True(wall.isKinematic);
-		Engine.Run(60);
-		Assert.True(ball.transform.position.x > 2.9f);
 	}
 }

@@ -20,7 +20,7 @@ public class StartTests
 		Game.Press(KeyCode.Space);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 4));
 		Assert.Equal(GameGlobal.GameModes.QuickMatch, GameGlobal.GameMode);
-		Assert.NotNull(GameObject.Find("Scene").GetComponent<TeamSelectionSceneScript>());
+		Assert.Single(Object.FindObjectsOfType(typeof(TeamSelectionSceneScript)));
 	}
 
 	[Fact]
@@ -37,6 +37,6 @@ public class StartTests
 		Assert.NotNull(human);
 		Assert.Equal(-1, human.PlayerTeam);
 		Assert.True(cpus > 0);
-		Assert.NotNull(GameObject.Find("Scene").GetComponent<GameplaySceneScript>());
+		Assert.True(Game.RunUntil(() => Object.FindObjectsOfType(typeof(GameplaySceneScript)).Length == 1, 2));	// the mode's scene script, added by the selector
 	}
 }

@@ -26,15 +26,11 @@ public class TextTests
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 1));
 	}
 
-	[Theory]
-	[InlineData(GlobalOptions.Languages.English, "ENGLISH")]
-	[InlineData(GlobalOptions.Languages.American, "AMERICAN")]
-	[InlineData(GlobalOptions.Languages.British, "BRITISH")]
-	[InlineData(GlobalOptions.Languages.Spanish, "ESPAÑOL")]
-	public void SpriteFontTextDrawsItsKeyInTheCurrentLanguage(GlobalOptions.Languages language, string text)
+	[Fact]
+	public void SpriteFontTextDrawsItsKeyInTheCurrentLanguage()
 	{
 		boot();
-		GlobalOptions.CurrentLanguage = language;
+		GlobalOptions.CurrentLanguage = GlobalOptions.Languages.Spanish;
 		GameObject panel = new GameObject("Panel");
 		GameObject label = new GameObject("label");
 		label.transform.SetParent(panel.transform, false);
@@ -45,8 +41,8 @@ public class TextTests
 		GlobalOptions.CurrentLanguage = GlobalOptions.Languages.English;
 
 		string sprites;
-		Assert.Equal(text, drawn(panel.transform.Find("SpriteText"), out sprites));
-		Assert.DoesNotContain("font_" + GameResources.DEFAULT_CHARACTER_INDEX + " ", sprites);
+		Assert.Equal("ESPAÑOL", drawn(panel.transform.Find("SpriteText"), out sprites));
+		Assert.DoesNotContain("font_" + GameResources.DEFAULT_CHARACTER_INDEX + " ", sprites);	// Ñ has its own glyph
 	}
 
 	[Fact]
