@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		[NonSerialized] internal Vector3 force, torque;
 
@@ -40,7 +40,7 @@ namespace UnityEngine
 			float m = mass > 0 ? mass : 1;
 			velocity += f / m * dt;
 			angularVelocity += t / m * dt;
-			if (useGravity) velocity.y += Physics.gravity.y * dt;
+			velocity.y += Physics.gravity.y * dt;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Frozen(i)) velocity[i] = 0;
@@ -68,23 +68,13 @@ namespace UnityEngine
 			set { sharedMaterial = value; }
 		}
 	}
-	public class BoxCollider : Collider
-	{
-		internal Vector3 center, size = Vector3.one;
-	}
-	public class SphereCollider : Collider
-	{
-		internal Vector3 center;
-		internal float radius = 0.5f;
-	}
+	public class BoxCollider : Collider { }
+	public class SphereCollider : Collider { }
 	public class Collider2D : Behaviour
 	{
 		public bool isTrigger;
 	}
-	public class BoxCollider2D : Collider2D
-	{
-		internal Vector2 size = Vector2.one;
-	}
+	public class BoxCollider2D : Collider2D { }
 
 	public class Collision
 	{
@@ -132,13 +122,7 @@ namespace UnityEngine
 		internal static Bounds Box(Component c)
 		{
 			Vector3 s = c.transform.lossyScale, p = c.transform.position;
-			s = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-			BoxCollider b = c as BoxCollider;
-			SphereCollider sp = c as SphereCollider;
-			if (b != null) return new Bounds(p + Vector3.Scale(b.center, s), Vector3.Scale(b.size, s));
-			if (sp != null) return new Bounds(p + Vector3.Scale(sp.center, s), s * (sp.radius * 2));
-			BoxCollider2D b2 = c as BoxCollider2D;
-			return new Bounds(p, b2 != null ? Vector3.Scale(new Vector3(b2.size.x, b2.size.y, 1), s) : s);
+			return new Bounds(p, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)));
 		}
 
 		static bool Live(Component c)
