@@ -571,7 +571,7 @@ public abstract class Character : PlayObject
         bool finished = false;
         bool error = false;
         Vector3 nextNode = GetNextNode(out finished, out error);
-        if (finished)
+        if (finished && !error)
         {
             Vector3 target = Destination.Value;
             gameObject.transform.position = new Vector3(target.x, gameObject.transform.position.y, target.z);

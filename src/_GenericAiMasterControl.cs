@@ -14,13 +14,13 @@ public class GenericAiMasterControl : AiMasterControl {
 	void setUpTeam(List<Player> team, out Player fast, out Player med, out Player brute){
 		fast = null;
 		foreach(Player p in team){
-			if(fast == null || fast.MovementForce+fast.MaxSpeed > p.MovementForce+p.MaxSpeed)
+			if(fast == null || fast.MovementForce+fast.MaxSpeed < p.MovementForce+p.MaxSpeed)
 				fast = p;
 		}
 		brute = null;
 		foreach(Player p in team){
 			if(p != fast){
-				if(brute == null || brute.AttackPoints + brute.MaxHitPoints > p.AttackPoints + p.MaxHitPoints)
+				if(brute == null || brute.AttackPoints + brute.MaxHitPoints < p.AttackPoints + p.MaxHitPoints)
 					brute = p;
 			}
 		}

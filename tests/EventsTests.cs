@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -156,10 +157,36 @@ public class EventsTests
 		scene.SlamDunk(human, human.Ball);
 		Assert.Equal(SceneScript.GameStates.Dunking, scene.GameState);
 		SlamDunkScript dunk = (SlamDunkScript)Object.FindObjectsOfType(typeof(SlamDunkScript)).Single();
+		Transform hoop = dunk.transform.Find("SlamDunkBG/HoopCenter");
+		hoop.localPosition = new Vector3(hoop.localPosition.x, 1.5f, 0f);	// the scene's hoop stands above the dunker (scene content)
 		Assert.True(Game.RunUntil(() => dunk.DunkDistance > human.SlamDunkButtonMin + 0.1f && dunk.DunkDistance < human.SlamDunkButtonMax - 0.1f, 300));
 		Game.Press(KeyCode.Z, 0);
+		Assert.Equal(1.5f, dunk.transform.Find("SlamDunkBall").localPosition.y, 3);	// the dunked ball starts at the hoop
 		Assert.True(Game.RunUntil(() => scene.GameState == SceneScript.GameStates.Scored, 600));
 		Assert.Equal(7, human.IsHomeTeam ? GameGlobal.ActiveGame.HomeTeamScore : GameGlobal.ActiveGame.AwayTeamScore);
+	}
+
+	// knocked down a third time, the streaker leaves once it is up again: its sprites go with it, without an error in that frame
+	[Fact]
+	public void AStreakerKnockedDownThreeTimesLeaves()
+	{
+		match(Player.PlayerTypes.Soccerman, RandomEvent.Types.Streaker, ArenaScript.FloorTypes.Blacktop);
+		tipOff();
+		Assert.True(Game.RunUntil(() => Object.FindObjectsOfType(typeof(Streaker)).Length > 0, 60 * 25));
+		Streaker streaker = (Streaker)Object.FindObjectsOfType(typeof(Streaker)).First();
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			for (int i = 0; i < 3; i++) streaker.Knockdown(Vector3.forward, true, true);
+			Assert.True(Game.RunUntil(() => streaker == null, 600));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("error:", log.ToString());
 	}
 
 	// each event on its floor, by its frequency option (the others set to never): it comes, and what it sends onto the floor

@@ -157,6 +157,7 @@ public class OptionsTests
 			ControllerConfigurationSceneScript setUp = openControllerSetUp();
 			setUp.SetA1();
 			Engine.Run(2);
+			Game.Press(KeyCode.K);		// a key is no joystick button: the popup waits on
 			pad.SetButton(6, true);		// element 8: after the 2 axes
 			Engine.Run(2);
 			pad.SetButton(6, false);
@@ -206,6 +207,10 @@ public class OptionsTests
 	[Fact]
 	public void KeyboardResetGivesTheDefaultsAndTakesNewKeys()
 	{
+		// a joystick's button saved before: the keyboard's reset leaves it
+		GameGlobal.CustomButtonAssignments = new Dictionary<string, ControllerConfigurationSceneScript.RewiredElementAssignment> {
+			{ "Saved Pad-A_1", new ControllerConfigurationSceneScript.RewiredElementAssignment(Rewired.ControllerType.Joystick, Rewired.ControllerElementType.Button,
+				9, Rewired.AxisRange.Positive, KeyCode.None, Rewired.ModifierKeyFlags.None, 2, Rewired.Pole.Positive, false) } };
 		ControllerConfigurationSceneScript setUp = openControllerSetUp();
 		remapKey(setUp.SetA1, KeyCode.K);
 		setUp.ResetButtonConfigToDefault();
@@ -214,6 +219,7 @@ public class OptionsTests
 		remapKey(setUp.SetB1, KeyCode.J);
 		Game.Press(KeyCode.Escape);
 		Assert.True(Game.RunUntil(() => Engine.LoadedScene == 2));
+		Assert.Equal("Saved Pad-A_1", PlayerPrefs.GetString("ElementAssignmentStrings"));
 
 		restart();
 		Assert.Equal(KeyCode.Z, KeyboardHelper.CustomSets[0].Map.GetFirstButtonMapWithAction("A").keyCode);

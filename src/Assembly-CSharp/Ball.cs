@@ -399,6 +399,7 @@ public class Ball : PlayObject
 	public void SetScored(int points, int bonusPoints)
 	{
 		this.scoreAdded = true;
+		this.bonusPoints = bonusPoints;
 		this.metric.Points += points;
 	}
 

@@ -71,6 +71,12 @@ public class PlayerPickScript : MonoBehaviour
         locky.enabled = false;
         rendy = GetComponent<SpriteRenderer>();
 
+        foreach (var item in allText)
+        {
+            item.Destroy();
+        }
+        allText.Clear();
+        allRenderers.Clear();
         allRenderers.Add(portrait);
         allRenderers.Add(portraitC1);
         allRenderers.Add(portraitC2);

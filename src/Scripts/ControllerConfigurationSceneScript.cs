@@ -529,7 +529,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
                 foreach (ControllerPollingInfo cpi in allD)
                 {
 
-                    if (cpi.success)
+                    if (cpi.success && cpi.controllerType == ControllerType.Joystick)
                     {
                         if (uniqueSticks[CurrentControllerIndex].GetButtonTimePressedById(cpi.elementIdentifierId) > 10f)
                         {
@@ -1118,7 +1118,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         }
         
 
-        customButtonAssignments = new Dictionary<string, RewiredElementAssignment>();
+        customButtonAssignments = customButtonAssignments.Where(a => isKeyboard || !a.Key.StartsWith(currentStick.name + "-")).ToDictionary(a => a.Key, a => a.Value);
         currentStick = null;
     }
 

@@ -26,6 +26,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 
 	private int frame;
 	private Player.PlayerTypes playerType = Player.PlayerTypes.undefined;
+	private bool isHomeTeam;
 	private float playerAlpha = 1f;
 	private int sortingOrderOverride;
 	private bool hasSortingOrderOverride;
@@ -112,7 +113,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 				break;
 			case SpriteLayers.turboEmpty:
 				sr.sprite = GameResources.GetSprite("turbo-empty");
-				sr.color = GameGlobal.ActiveGame.GetColorSet(Player.IsHomeTeam).SecondaryShine;
+				sr.color = GameGlobal.ActiveGame.GetColorSet(isHomeTeam).SecondaryShine;
 				break;
 			case SpriteLayers.turboMeter:
 				sr.sprite = GameResources.GetSprite("turbo-meter");
@@ -270,6 +271,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 
 		Scale = scale;
 		playerType = type;
+		this.isHomeTeam = isHomeTeam;
 		Init();
 
 		switch (type)

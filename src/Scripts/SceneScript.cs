@@ -134,7 +134,7 @@ public abstract class SceneScript : MonoBehaviour
     {
         get
         {
-            return currentMenu.Active;
+            return currentMenu != null && currentMenu.Active;
         }
     }
 

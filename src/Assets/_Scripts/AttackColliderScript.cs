@@ -17,6 +17,7 @@ public class AttackColliderScript : UnityEngine.MonoBehaviour
             if (this.hitOver)
             {
                 this.HitGameObject = null;
+                this.hitResetTimer = 0;
             }
         }
     }
@@ -74,5 +75,6 @@ public class AttackColliderScript : UnityEngine.MonoBehaviour
     private void OnTriggerExit(UnityEngine.Collider other)
     {
         this.HitGameObject = null;
+        this.hitResetTimer = 0;
     }
 }

@@ -86,6 +86,8 @@ public static class CharacterManager  {
 	public static void RemovePlayer(Player player) {
 		RemoveCharacter(player);
 		allPlayers.Remove(player);
+		homeTeam.Remove(player);
+		awayTeam.Remove(player);
 	}
 	
 	public static void RemoveCharacter(Character character) {

@@ -278,6 +278,7 @@ public static class GameGlobal
     public static void ResetChallengeMode()
     {
         PlayerPrefs.SetInt("ChallengeLevel", 0);
+        PlayerPrefs.SetInt("CurrentChallengeLevel", 0);
     }
 
     public static int DefaultMaxPoints()

@@ -32,6 +32,7 @@ public class LightScript : MonoBehaviour {
         animTimer += Time.deltaTime;
 
         if (!impacted && animTimer > 1.0f) {
+                animTimer = 0;
                 frame = (frame == 1 ? 2 : 1);
                 spriteScript.GetRenderer(0).sprite = GameResources.GetSprite("light-" + frame);
         } else if (impacted) {

@@ -395,7 +395,7 @@ public class Goalie : NPC
                         float playerY = (Mathf.Atan2(delta.x, delta.z) * Mathf.Rad2Deg) + 180;
 
                         float possibleLimit = Mathf.Abs(playerY - currentRotation);
-                        float igonrePossibleLimit = Mathf.Abs((playerY - 360) - currentRotation);
+                        float igonrePossibleLimit = 360 - possibleLimit;
 
                         float distance = possibleLimit < igonrePossibleLimit ? possibleLimit : igonrePossibleLimit;
 
@@ -547,7 +547,7 @@ public class Goalie : NPC
             {
                 lastBallPostions.Add(new Vector3(ball.transform.position.x, ball.transform.position.y, ball.transform.position.z));
 
-                if (lastBallPostions.Count > DynamicConcentrationLevel)
+                if (lastBallPostions.Count > Mathf.Max(DynamicConcentrationLevel, 1))
                 {
                     lastBallPostions.RemoveAt(0);
                 }

@@ -224,8 +224,9 @@ public class BaseSpriteScript : MonoBehaviour
 
 		Destroy(Shadow);
 
-		sprites = null;
-		renderers = null;
+		sprites.Clear();
+		renderers.Clear();
+		enabled = false;
 		Destroy(gameObject);
 	}
 	public static int GetSortOrderByZ(float z)

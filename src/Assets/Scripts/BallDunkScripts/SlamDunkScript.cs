@@ -313,7 +313,7 @@ public class SlamDunkScript : MonoBehaviour
                 ballRenderer.sortingOrder = 30101;
                 ballGameObject.transform.localPosition = new Vector3(playerSlam.transform.localPosition.x + ballPositionOffset2.x, playerSlam.transform.localPosition.y + ballPositionOffset2.y, 0);
 				if (isLegitDunk) {
-                    ballGameObject.transform.localPosition = new Vector3(hoopPosition.localPosition.x - DunkedBallAdjust, hoopPosition.localPosition.z);
+                    ballGameObject.transform.localPosition = new Vector3(hoopPosition.localPosition.x - DunkedBallAdjust, hoopPosition.localPosition.y);
 					scored = true;
 					ballGrav = .1f;
                 }

@@ -54,6 +54,7 @@ public static class Fans
 		int seatCtr = 0;
 
 		fanPositions = new Dictionary<string, float>();
+		seatSkipBegins = seatSkipEnds = -1;
 
 		for(int r = 0; r < ROWS; r++)
 		{

@@ -53,7 +53,7 @@ public class GoalAreaScript : MonoBehaviour {
 		timer = 0;
 		// for hoop2, retrigger hoop1 since it detects the goal in the other direction
 		if (MatchedGoalScript != null && GoalType == GoalTypes.Hoop2) {
-			MatchedGoalScript.SetTrigger(false);
+			MatchedGoalScript.SetTrigger(true);
 		}
 	}
 	
@@ -61,7 +61,7 @@ public class GoalAreaScript : MonoBehaviour {
 		if (!IsReady) {
 			StartCoroutine (active? SetTriggerTrue() : SetTriggerFalse ());
 		} else {
-			boxCollider.isTrigger = true;
+			boxCollider.isTrigger = active;
 		}
 	}
 
@@ -72,7 +72,7 @@ public class GoalAreaScript : MonoBehaviour {
 
 	IEnumerator SetTriggerFalse() {
 		yield return new WaitForFixedUpdate();
-		boxCollider.isTrigger = true;
+		boxCollider.isTrigger = false;
 	}
 
 	// Use this for initialization

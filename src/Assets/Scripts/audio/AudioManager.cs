@@ -27,7 +27,7 @@ public class AudioManager : MonoBehaviour
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play();
-		Destroy(go, clip.length);
+		Destroy(go, clip.length / pitch);
 		return source;
 	}
 	 
@@ -53,7 +53,7 @@ public class AudioManager : MonoBehaviour
 		source.volume = volume;
 		source.pitch = pitch;
 		source.Play();
-		Destroy(go, clip.length);
+		Destroy(go, clip.length / pitch);
 		return source;
 	}
 }

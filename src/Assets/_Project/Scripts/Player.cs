@@ -1148,7 +1148,7 @@ public abstract class Player : Character
         dashBoost = 0f;
         turboBoost = 0f;
         attackBoost = 0f;
-        Rigidbody.velocity = Rigidbody.velocity * 2f;
+        Rigidbody.velocity = Vector3.zero;
         moveClock.Reset(SlowestMovementTimeUntilTick);
     }
 

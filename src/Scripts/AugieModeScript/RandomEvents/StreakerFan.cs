@@ -95,7 +95,7 @@ public class StreakerFan : MonoBehaviour
 				animClock.Reset();
 
 
-				float x = gameObject.transform.localScale.x;
+				float x = Mathf.Abs(gameObject.transform.localScale.x);
 				float z = gameObject.transform.localScale.z;
 
 				gameObject.transform.localScale = new Vector3( ( GameGlobal.LastKnownBallPosition.x < gameObject.transform.position.x ? x : -x ), z, z );

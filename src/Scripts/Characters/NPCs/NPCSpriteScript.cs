@@ -27,6 +27,7 @@ public abstract class NpcSpriteScript : CharacterSpriteScript {
             GameObject npc = this.GetSprite(((int)(NpcSpriteScript.SpriteLayers.sprite)));
             if ((ball != null)) {
                 ball.transform.position = (this.Character.BallLocation + npc.transform.position) + ballHandlingPosition;
+                ball.SetActive(true);
             }
         }
         else 

@@ -329,8 +329,8 @@ public class BaseballPlayer : Player
 
 	public override Vector2 ChargeShotVector()
 	{
-		float x = this.QuickShotPower * 0.9f;
-		float y = this.QuickShotPower * 0.3f;
+		float x = this.ChargeShotPower * 0.9f;
+		float y = this.ChargeShotPower * 0.3f;
 		return new Vector2(x, y);
 	}
 

@@ -724,6 +724,7 @@ public class GameplaySceneScript : SceneScript {
 		int intendedSeat = -1;
 		for (int i = 0; i < GameGlobal.ActiveGame.RandomEventFrequencies[RandomEvent.Types.Streaker]; i++) {
 			intendedSeat = -1;
+			numFails = 0;
 			while (intendedSeat == -1 || (intendedSeat >= Fans.SeatSkipBegins && intendedSeat <= Fans.SeatSkipEnds)) {
 				// make sure it's not a seat directly in the way of the ref or in a seat that we've promised a streaker to already
 				intendedSeat = UnityEngine.Random.Range(5, Fans.SeatsPerRow - 5);
@@ -736,6 +737,7 @@ public class GameplaySceneScript : SceneScript {
 				numFails++;
 				if (numFails > 50) {
 					Debug.LogError("couldn't find a seat for the streaker");
+					intendedSeat = -1;
 					break;
 				}
 			}
