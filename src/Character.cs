@@ -378,7 +378,7 @@ public abstract class Character : PlayObject
                     float deltaX = transform.position.x - teammate.Transform.position.x;
                     float angle = Mathf.Atan2(deltaX, deltaZ) * Mathf.Rad2Deg + 180f;
                     float difference = Mathf.Abs(angle - facing);
-                    float wrappedDifference = Mathf.Abs(angle - 360f - facing);
+                    float wrappedDifference = 360f - difference;
                     float angleDifference = difference < wrappedDifference ? difference : wrappedDifference;
                     if (angleDifference < smallestAngle && !teammate.HasBall)
                     {

@@ -73,6 +73,8 @@ public class FreeForAllAiMasterControl : AiMasterControl {
 	}
 	void newJerk(){
 		jerk = CharacterManager.AllPlayers[Random.Range(0,CharacterManager.AllPlayers.Count)];
+		if(jerk == leader)
+			jerk = null;
 	}
 	void defaultBallGet(bool looseBall, Player p){	
 		if(looseBall){

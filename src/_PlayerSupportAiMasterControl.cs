@@ -180,7 +180,7 @@ public class PlayerSupportAiMasterControl : AiMasterControl {
 				if(p.AiStatus == AiScript.AiStatuses.badAttackPosition){
 					p.SetAiCommand(AiScript.AiCommands.positionToProtectGoal,isHomeTeam,null);
 				}
-				if(GameGlobal.ActiveGame.CpuLevel <= 1 && Random.Range(0,10) > (GameGlobal.ActiveGame.CpuLevel+2)*3){
+				if(GameGlobal.ActiveGame.CpuLevel <= 1 && Random.Range(0,11) > (GameGlobal.ActiveGame.CpuLevel+2)*3){
 					p.SetAiCommand(AiScript.AiCommands.goInCirclesLikeAnAsshole, isHomeTeam,null);
 				}
 			}

@@ -34,7 +34,7 @@ public class ModesTests
 	{
 		Game.BootToTitle();
 		PracticeModeSceneScript practice = open<PracticeModeSceneScript>(1);
-		Assert.True(Game.RunUntil(() => practice.Balls.Count >= 3, 900));
+		Assert.True(Game.RunUntil(() => practice.Balls.Count == 1, 900));	// by default with a goalie: one ball at a time
 		Player me = Assert.Single(CharacterManager.AllPlayers);
 		Ball ball = practice.Balls[0];
 		score(ball, me);
@@ -43,7 +43,7 @@ public class ModesTests
 		Assert.True(Game.RunUntil(() => !practice.Balls.Contains(ball), 300));
 		Assert.Equal(0, GameGlobal.ActiveGame.HomeTeamScore);
 		Assert.Equal(0, me.MyPoints);
-		Assert.True(Game.RunUntil(() => practice.Balls.Count >= 3, 5));
+		Assert.True(Game.RunUntil(() => practice.Balls.Count == 1, 5));
 
 		Game.Press(KeyCode.Escape, 10);
 		Assert.True(practice.Paused);

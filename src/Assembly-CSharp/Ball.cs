@@ -498,7 +498,7 @@ public class Ball : PlayObject
 			}
 			else
 			{
-				this.idleTime = Mathf.Min(this.idleTime - UnityEngine.Time.deltaTime * 0.5f, 1f);
+				this.idleTime = Mathf.Clamp(this.idleTime - UnityEngine.Time.deltaTime * 0.5f, 0f, 1f);
 			}
 		}
 		else

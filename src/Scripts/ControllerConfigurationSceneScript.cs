@@ -200,6 +200,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         {
             action = (KeyActions)i;
             label = string.Empty;
+            keyCode = string.Empty;
 
             actionName = action.ToString();
             textCount = 10;
@@ -302,7 +303,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
                 }
                 else
                 {
-                    label = "default missing";
+                    keyCode = "default missing";
                     ActionElementMap[] mouseMaps = KeyboardHelper.CustomSets[currentKeyboardIndex].MouseMap.GetButtonMapsWithAction(actionName);
                     foreach (ActionElementMap m in mouseMaps)
                     {

@@ -186,7 +186,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 	{
 		base.SetActive(active);
 
-		Player.User.SetIconActive(true);
+		Player.User.SetIconActive(active);
 	}
 
 	protected override void updateBall(float deltaTime, Vector3 ballHandlingPosition,bool isInFront, Vector3 ballHandlingRotation)

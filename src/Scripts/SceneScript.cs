@@ -437,7 +437,7 @@ public abstract class SceneScript : MonoBehaviour
             }
         }
 
-        if (Input.GetKey(KeyCode.F11))
+        if (Input.GetKeyDown(KeyCode.F11))
         {
             // capture image from camera
             Application.CaptureScreenshot("SCREENSHOT-" + DateTime.Now.Ticks.ToString() + ".PNG");
@@ -946,7 +946,7 @@ public abstract class SceneScript : MonoBehaviour
                     Debug.LogError("Set ball failed!");
                 }
                 FollowCharacter(character);
-                return true;
+                return success;
             }
         }
         return false;
@@ -1158,7 +1158,10 @@ public abstract class SceneScript : MonoBehaviour
     {
         foreach (Character c in CharacterManager.AllCharacters)
         {
-            c.LoseBall(Vector3.zero);
+            if (c.Ball == b)
+            {
+                c.LoseBall(Vector3.zero);
+            }
         }
     }
 
@@ -1300,6 +1303,13 @@ public abstract class SceneScript : MonoBehaviour
         ReInput.ControllerConnectedEvent += OnControllerConnected;
         ReInput.ControllerDisconnectedEvent += OnControllerDisconnected;
         ReInput.ControllerPreDisconnectEvent += OnControllerPreDisconnect;
+    }
+
+    void OnDestroy()
+    {
+        ReInput.ControllerConnectedEvent -= OnControllerConnected;
+        ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+        ReInput.ControllerPreDisconnectEvent -= OnControllerPreDisconnect;
     }
 
     void OnControllerConnected(ControllerStatusChangedEventArgs args)

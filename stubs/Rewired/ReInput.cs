@@ -22,6 +22,7 @@ namespace Rewired
 			public int allPlayerCount { get { return players.Count + 1; } }	// the game's players and the System player
 
 			public Player GetPlayer(int playerId) { return AllPlayers.FirstOrDefault(p => p.id == playerId); }
+			public Player GetSystemPlayer() { return system; }
 		}
 
 		public sealed class ControllerHelper

@@ -562,10 +562,10 @@ public static class GameGlobal
             case GameModes.Practice:
                 {
                     key = key + GameGlobal.GameOptions.GoaliesOn;
-                    GameGlobal.ActiveGame.Goalies = (PlayerPrefs.GetInt(key) == 0 ? false : true);
+                    GameGlobal.ActiveGame.Goalies = (PlayerPrefs.GetInt(key, 1) == 0 ? false : true);
 
                     key = GameGlobal.GAME_OPTIONS_KEY + GameGlobal.GameMode.ToString() + GameOptions.CpuGoalieLevel;
-                    GameGlobal.ActiveGame.GoalieLevel = PlayerPrefs.GetInt(key);
+                    GameGlobal.ActiveGame.GoalieLevel = PlayerPrefs.GetInt(key, 1);
                     break;
                 }
             case GameModes.QuickMatch:

@@ -85,7 +85,7 @@ public static class Particles {
             }
 
             // update times:
-            timeAlive += Time.deltaTime;
+            timeAlive += deltaTime;
             animationTimer += deltaTime;
 
             // animate? 

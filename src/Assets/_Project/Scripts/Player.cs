@@ -395,7 +395,7 @@ public abstract class Player : Character
     public bool ShootButtonTemporarilyDisabled { get { return temporarilyDisableShootButtonTimer > 0f || justPickedUpBall; } }
     public bool HitOver { get { return attackColliderScript.HitOver; } set { attackColliderScript.HitOver = value; } }
     public bool IsHomeTeam { get { return this.Team == Teams.Home; } }
-    public override bool IsProtected { get { return !this.IsShooting && this.TurboBoost > TURBO_EFFECT_PERCENT; } }
+    public override bool IsProtected { get { return !this.IsShooting && this.TurboBoost > TurboBoostAmount * TURBO_EFFECT_PERCENT; } }
     public bool IsShooting
     {
         get

@@ -148,7 +148,7 @@ public static class ControllerData
 		if (ControllerInfos.ContainsKey(stickName))
 		{
 			ret = ControllerInfos[stickName];
-			rwPlayer.controllers.maps.ClearAllMaps(true);
+			rwPlayer.controllers.maps.ClearMaps<JoystickMap>(true);
 			rwPlayer.controllers.maps.AddMap(joystick, ret.ControllerMap);
 		}
 		else

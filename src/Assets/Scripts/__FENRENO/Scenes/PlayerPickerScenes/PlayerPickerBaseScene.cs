@@ -419,6 +419,13 @@ public class PlayerPickerBaseScene : MonoBehaviour {
 		ReInput.ControllerPreDisconnectEvent += OnControllerPreDisconnect;
 	}
 
+	void OnDestroy()
+	{
+		ReInput.ControllerConnectedEvent -= OnControllerConnected;
+		ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+		ReInput.ControllerPreDisconnectEvent -= OnControllerPreDisconnect;
+	}
+
 	private void OnControllerConnected(ControllerStatusChangedEventArgs args)
 	{
 		foreach (var controllerInfo in GameGlobal.AssignedControllers.Values)

@@ -145,11 +145,20 @@ public class TeamSelectionSceneScript : PlayerPickerBaseScene
 		{
 			return;
 		}
+		// a joystick's A as its maps have it (the controller set-up's buttons included), read through the System player
+		Rewired.Player joiner = ReInput.players.GetSystemPlayer();
 		foreach (Joystick stick in ReInput.controllers.Joysticks)
 		{
 			if (stick.GetAnyButton() && !playerIcons.Exists(pi => pi.JoystickId == stick.id))
 			{
-				createPlayerIcon().SetController(stick);
+				joiner.controllers.AddController(stick, false);
+				ControllerData.GetControllerInfo(joiner, GameGlobal.CustomButtonAssignments);
+				bool pressedA = joiner.GetButton("A");
+				joiner.controllers.ClearAllControllers();
+				if (pressedA)
+				{
+					createPlayerIcon().SetController(stick);
+				}
 			}
 		}
 		foreach (KeyboardHelper.Set set in KeyboardHelper.CustomSets)
