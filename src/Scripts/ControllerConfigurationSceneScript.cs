@@ -1116,10 +1116,16 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
             AugiePlayer.controllers.maps.LoadMap(currentStick.type, currentStick.id, 0, 0);
             controllerMap = AugiePlayer.controllers.maps.GetMap(currentStick.type, currentStick.id, 0, 0);
 
+            for (int i = 0; i < (int)Actions.END; i++)
+            {
+                for (int j = 1; j <= ControllerData.MAX_CUSTOM_BUTTONS; j++)
+                {
+                    customButtonAssignments.Remove(GetKey(currentStick.name, ((Actions)i).ToString(), j));
+                }
+            }
         }
         
 
-        customButtonAssignments = customButtonAssignments.Where(a => isKeyboard || !a.Key.StartsWith(currentStick.name + "-")).ToDictionary(a => a.Key, a => a.Value);
         currentStick = null;
     }
 
