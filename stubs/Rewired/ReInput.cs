@@ -1,6 +1,6 @@
 // Stand-in for the Rewired input asset's ReInput: plain, for this game's code to run; not Rewired's code.
 // When first used it reads the game's input configuration (players, actions, default maps), the file InputConfiguration.txt
-// beside the program (it ships with the game: src/Assets/Scripts/__FENRENO/InputConfiguration.txt), and polls every
+// beside the program (it ships with the game: src/InputConfiguration.txt), and polls every
 // controller and player at the start of each frame (UnityEngine.Engine.FrameStarted).
 using System;
 using System.Collections.Generic;
