@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// issue 12: the stats of a match reach AndroidAchievements (put on "StatsAndAchievements" at boot), which reports each
+// The stats of a match reach AndroidAchievements (put on "StatsAndAchievements" at boot), which reports each
 // achievement earned once through Social.ReportProgress; the game over writes the match's metrics file.
 public class AchievementsTests
 {

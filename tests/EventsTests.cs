@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// issue 11: what happens in a match, in the match scene (5) of a Quick Match. The arena's floor and goal zones are scene
+// What happens in a match, in the match scene (5) of a Quick Match. The arena's floor and goal zones are scene
 // content (not written): where a contact would have started something, the test sends the contact's message itself.
 public class EventsTests
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// issue 5: keyboard sets joined to Rewired players, saved keys, and the match's controls
+// Keyboard sets joined to Rewired players, saved keys, and the match's controls
 public class InputTests
 {
 	// a keyboard player joins as the picker joins it: an icon takes the keyboard set

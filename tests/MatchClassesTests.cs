@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// issue 6: the match's goals, CPU team control and brawls, as the match scene builds them
+// The match's goals, CPU team control and brawls, as the match scene builds them
 public class MatchClassesTests
 {
 	static bool isHomeTeam(AiMasterControl control)

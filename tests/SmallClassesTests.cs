@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// issue 3: the small classes' rules that jobs rest on
+// The small classes' rules that jobs rest on
 public class SmallClassesTests
 {
 	[Fact]

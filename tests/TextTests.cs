@@ -2,7 +2,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// issue 4: the game's texts drawn with the sprite fonts
+// The game's texts drawn with the sprite fonts
 public class TextTests
 {
 	// the characters a SpriteText draws (one glyph object per character, spaces left out) and its glyphs' sprites
