@@ -57,7 +57,7 @@ public class Ball : PlayObject
 	{
 		get
 		{
-			return this.lifeTime > 0.3f || this.transform.position.y < 1f;
+			return this.lifeTime > NO_SCORE_UNTIL || this.transform.position.y < 1f;
 		}
 	}
 
@@ -224,46 +224,46 @@ public class Ball : PlayObject
 		}
 	}
 
-	private static void setBallScaleAndMass(Ball.Types type, GameObject obby)
+	private static void setBallScaleAndMass(Ball.Types type, GameObject ballObject)
 	{
-		UnityEngine.Rigidbody component = obby.GetComponent<UnityEngine.Rigidbody>();
+		UnityEngine.Rigidbody body = ballObject.GetComponent<UnityEngine.Rigidbody>();
 		switch (type)
 		{
 		case Ball.Types.Credits:
-			component.mass = 8f;
-			float num = 0.38f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 8f;
+			float size = 0.38f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Base:
-			component.mass = 0.155f;
-			num = 0.25f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 0.155f;
+			size = 0.25f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Basket:
-			component.mass = 0.623f;
-			num = 0.31f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 0.623f;
+			size = 0.31f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Bowling:
-			component.mass = 10f;
-			num = 0.29f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 10f;
+			size = 0.29f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Soccer:
-			component.mass = 0.425f;
-			num = 0.3f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 0.425f;
+			size = 0.3f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Tennis:
-			component.mass = 0.15f;
-			num = 0.24f;
-			obby.transform.localScale = new UnityEngine.Vector3(num, num, num);
+			body.mass = 0.15f;
+			size = 0.24f;
+			ballObject.transform.localScale = new UnityEngine.Vector3(size, size, size);
 			return;
 		case Ball.Types.Foot:
-			component.mass = 0.425f;
+			body.mass = 0.425f;
 			return;
 		case Ball.Types.Hockey:
-			component.mass = 0.17f;
+			body.mass = 0.17f;
 			return;
 		default:
 			return;
@@ -272,23 +272,23 @@ public class Ball : PlayObject
 
 	private static void addBallSfx(Ball ball, Ball.Types type)
 	{
-		UnityEngine.AudioSource component = UnityEngine.GameObject.Find(string.Format("SFX Ball-{0}-{1}", type, GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower())).GetComponent<UnityEngine.AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Floor, component);
-		component = UnityEngine.GameObject.Find(string.Format("SFX Ball-{0}-pole", type)).GetComponent<AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Pole, component);
+		UnityEngine.AudioSource audioSource = UnityEngine.GameObject.Find(string.Format("SFX Ball-{0}-{1}", type, GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower())).GetComponent<UnityEngine.AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Floor, audioSource);
+		audioSource = UnityEngine.GameObject.Find(string.Format("SFX Ball-{0}-pole", type)).GetComponent<AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Pole, audioSource);
 		if (ball.type == Ball.Types.Bowling)
 		{
-			component = UnityEngine.GameObject.Find(string.Format("SFX Ball-Bowling-Roll-{0}", GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower())).GetComponent<AudioSource>();
-			ball.sfx.Add(Ball.SFXes.Roll, component);
+			audioSource = UnityEngine.GameObject.Find(string.Format("SFX Ball-Bowling-Roll-{0}", GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower())).GetComponent<AudioSource>();
+			ball.sfx.Add(Ball.SFXes.Roll, audioSource);
 		}
-		component = UnityEngine.GameObject.Find("SFX Ball-Wall").GetComponent<AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Wall, component);
-		component = UnityEngine.GameObject.Find("SFX Ball-Net").GetComponent<AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Net, component);
-		component = UnityEngine.GameObject.Find("SFX Ball-Rim").GetComponent<UnityEngine.AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Rim, component);
-		component = UnityEngine.GameObject.Find("SFX Hit").GetComponent<UnityEngine.AudioSource>();
-		ball.sfx.Add(Ball.SFXes.Hit, component);
+		audioSource = UnityEngine.GameObject.Find("SFX Ball-Wall").GetComponent<AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Wall, audioSource);
+		audioSource = UnityEngine.GameObject.Find("SFX Ball-Net").GetComponent<AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Net, audioSource);
+		audioSource = UnityEngine.GameObject.Find("SFX Ball-Rim").GetComponent<UnityEngine.AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Rim, audioSource);
+		audioSource = UnityEngine.GameObject.Find("SFX Hit").GetComponent<UnityEngine.AudioSource>();
+		ball.sfx.Add(Ball.SFXes.Hit, audioSource);
 	}
 
 	public static Ball CreateForTest(Ball.Types type, UnityEngine.Vector3 position)
@@ -296,52 +296,50 @@ public class Ball : PlayObject
 		UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(GameResources.GetBallPrefab(type));
 		gameObject.tag = "Ball";
 		UnityEngine.Object.Destroy(gameObject.GetComponent<BallSpriteScript>());
-		Ball component = gameObject.GetComponent<Ball>();
-		component.type = type;
+		Ball ball = gameObject.GetComponent<Ball>();
+		ball.type = type;
 		gameObject.transform.position = position;
-		UnityEngine.Rigidbody component2 = gameObject.GetComponent<UnityEngine.Rigidbody>();
-		component2.isKinematic = true;
-		component2.Sleep();
+		UnityEngine.Rigidbody body = gameObject.GetComponent<UnityEngine.Rigidbody>();
+		body.isKinematic = true;
+		body.Sleep();
 		Ball.setBallScaleAndMass(type, gameObject);
 		if (type != Ball.Types.Foot && type != Ball.Types.Hockey)
 		{
-			UnityEngine.SphereCollider component3 = gameObject.GetComponent<UnityEngine.SphereCollider>();
-			component3.material = GameResources.GetPhysicMaterial("ball-" + type + " physic material");
+			gameObject.GetComponent<UnityEngine.SphereCollider>().material = GameResources.GetPhysicMaterial("ball-" + type + " physic material");
 		}
-		component2.isKinematic = false;
-		component2.WakeUp();
-		component.ballScale = gameObject.transform.localScale;
-		Ball.addBallSfx(component, type);
-		return component;
+		body.isKinematic = false;
+		body.WakeUp();
+		ball.ballScale = gameObject.transform.localScale;
+		Ball.addBallSfx(ball, type);
+		return ball;
 	}
 
-	public static Ball Create(Ball.Types type, GameObject obby, BallSpriteScript ballSpriteScript, int id, float scale, UnityEngine.Vector3 position)
+	public static Ball Create(Ball.Types type, GameObject ballObject, BallSpriteScript ballSpriteScript, int id, float scale, UnityEngine.Vector3 position)
 	{
-		obby.tag = "Ball";
-		Ball component = obby.GetComponent<Ball>();
-		component.id = id;
-		component.type = type;
-		component.ballSpriteScript = ballSpriteScript;
-		component.ballSpriteScript.Init(10 + id, component, scale);
-		obby.transform.position = position;
-		UnityEngine.Rigidbody component2 = obby.GetComponent<UnityEngine.Rigidbody>();
-		component2.isKinematic = true;
-		component2.Sleep();
-		Ball.setBallScaleAndMass(type, obby);
+		ballObject.tag = "Ball";
+		Ball ball = ballObject.GetComponent<Ball>();
+		ball.id = id;
+		ball.type = type;
+		ball.ballSpriteScript = ballSpriteScript;
+		ball.ballSpriteScript.Init(10 + id, ball, scale);
+		ballObject.transform.position = position;
+		UnityEngine.Rigidbody body = ballObject.GetComponent<UnityEngine.Rigidbody>();
+		body.isKinematic = true;
+		body.Sleep();
+		Ball.setBallScaleAndMass(type, ballObject);
 		if (type != Ball.Types.Foot && type != Ball.Types.Hockey)
 		{
-			UnityEngine.SphereCollider component3 = obby.GetComponent<UnityEngine.SphereCollider>();
-			component3.material = GameResources.GetPhysicMaterial("ball-" + type + " physic material");
+			ballObject.GetComponent<UnityEngine.SphereCollider>().material = GameResources.GetPhysicMaterial("ball-" + type + " physic material");
 		}
-		component2.isKinematic = false;
-		component2.WakeUp();
-		component.ballScale = obby.transform.localScale;
-		Ball.addBallSfx(component, type);
-		component.ballSpriteScript.Update();
-		component.metric.Type = type;
-		component.metric.StartTime = UnityEngine.Time.realtimeSinceStartup;
-		Metrics.AddBallMetric(component.metric);
-		return component;
+		body.isKinematic = false;
+		body.WakeUp();
+		ball.ballScale = ballObject.transform.localScale;
+		Ball.addBallSfx(ball, type);
+		ball.ballSpriteScript.Update();
+		ball.metric.Type = type;
+		ball.metric.StartTime = UnityEngine.Time.realtimeSinceStartup;
+		Metrics.AddBallMetric(ball.metric);
+		return ball;
 	}
 
 	public static float ScaledMass(Ball ball)
@@ -432,14 +430,13 @@ public class Ball : PlayObject
 		this.nextFixedUpdateChargeShot = chargeShot;
 		this.nextFixedUpdateWeaponizedChargeShot = weaponizedChargeShot;
 		base.gameObject.SetActive(true);
-		Collider component = base.gameObject.GetComponent<UnityEngine.Collider>();
-		component.isTrigger = true;
+		base.gameObject.GetComponent<UnityEngine.Collider>().isTrigger = true;
 	}
 
 	public void Lose(UnityEngine.Vector3 direction, UnityEngine.Vector3 spin)
 	{
 		this.lifeTime = 0f;
-		this.noPickupTimer = 0.08f;
+		this.noPickupTimer = NO_PICKUP_TIME_AFTER_SHOT;
 		base.gameObject.SetActive(true);
 		this.BallSpriteScript.SetActive(true);
 		this.BallSpriteScript.Update();
@@ -491,8 +488,7 @@ public class Ball : PlayObject
 		this.DebugHasOwnerId = this.OwnerId.HasValue;
 		if (this.OwnerId == null && this.transform.position.y > 0.5f)
 		{
-			bool flag = Mathf.Abs(this.Rigidbody.velocity.x) < 0.01f && Mathf.Abs(this.Rigidbody.velocity.y) < 0.01f && Mathf.Abs(this.Rigidbody.velocity.z) < 0.01f;
-			if (flag)
+			if (Mathf.Abs(this.Rigidbody.velocity.x) < 0.01f && Mathf.Abs(this.Rigidbody.velocity.y) < 0.01f && Mathf.Abs(this.Rigidbody.velocity.z) < 0.01f)
 			{
 				this.idleTime += UnityEngine.Time.deltaTime;
 			}
@@ -537,8 +533,7 @@ public class Ball : PlayObject
 			else
 			{
 				this.postScoreTimer -= UnityEngine.Time.deltaTime;
-				int num = (int)(this.postScoreTimer * 10f) % 2;
-				if (num == 0)
+				if ((int)(this.postScoreTimer * 10f) % 2 == 0)
 				{
 					this.ballSpriteScript.SetActive(true);
 				}
@@ -587,8 +582,7 @@ public class Ball : PlayObject
 	{
 		if (this.nextFixedUpdateShoot)
 		{
-			Collider component = base.gameObject.GetComponent<UnityEngine.Collider>();
-			component.isTrigger = false;
+			base.gameObject.GetComponent<UnityEngine.Collider>().isTrigger = false;
 			this.nextFixedUpdateShoot = false;
 			this.metric.Shots++;
 			this.onFloor = false;
@@ -598,18 +592,18 @@ public class Ball : PlayObject
 			this.Weaponized = (this.nextFixedUpdateChargeShot && this.nextFixedUpdateWeaponizedChargeShot);
 			if (!this.weaponized)
 			{
-				this.solidTimer = 0.54f;
+				this.solidTimer = SOLID_TIME_AFTER_SHOT;
 			}
 			base.transform.position = new UnityEngine.Vector3(this.nextFixedUpdateShootee.transform.position.x, (!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.BallReleaseHeightQuickShot : this.nextFixedUpdateShootee.BallReleaseHeightChargeShot, this.nextFixedUpdateShootee.transform.position.z);
-			float num = Ball.ScaledMass(this);
-			UnityEngine.Vector2 vector = (!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotVector() : this.nextFixedUpdateShootee.ChargeShotVector();
-			float num2 = num * ((!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotPower : this.nextFixedUpdateShootee.ChargeShotPower) * 2f;
+			float scaledMass = Ball.ScaledMass(this);
+			UnityEngine.Vector2 shotVector = (!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotVector() : this.nextFixedUpdateShootee.ChargeShotVector();
+			float power = scaledMass * ((!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotPower : this.nextFixedUpdateShootee.ChargeShotPower) * 2f;
 			this.nextFixedUpdateShootee.LoseBall(UnityEngine.Vector3.zero);
-			this.nextFixedUpdateShootee.transform.eulerAngles = new UnityEngine.Vector3(0f, Mathf.Atan2(this.nextFixedUpdateShootee.AimDirection.x, this.nextFixedUpdateShootee.AimDirection.y) * 57.29578f, 0f);
-			UnityEngine.Vector3 vector2 = this.nextFixedUpdateShootee.gameObject.transform.forward * num2 * vector.x + this.nextFixedUpdateShootee.gameObject.transform.up * num2 * vector.y;
-			float num3 = this.nextFixedUpdateShootee.ShotGoof();
-			UnityEngine.Vector3 vector3 = this.nextFixedUpdateShootee.gameObject.transform.right * num3;
-			vector2 += vector3;
+			this.nextFixedUpdateShootee.transform.eulerAngles = new UnityEngine.Vector3(0f, Mathf.Atan2(this.nextFixedUpdateShootee.AimDirection.x, this.nextFixedUpdateShootee.AimDirection.y) * Mathf.Rad2Deg, 0f);
+			UnityEngine.Vector3 force = this.nextFixedUpdateShootee.gameObject.transform.forward * power * shotVector.x + this.nextFixedUpdateShootee.gameObject.transform.up * power * shotVector.y;
+			float goof = this.nextFixedUpdateShootee.ShotGoof();
+			UnityEngine.Vector3 goofForce = this.nextFixedUpdateShootee.gameObject.transform.right * goof;
+			force += goofForce;
 			float shotChargePercent = this.nextFixedUpdateShootee.GetShotChargePercent();
 			if (this.nextFixedUpdateShootee.AutoAim && !this.nextFixedUpdateChargeShot)
 			{
@@ -618,13 +612,13 @@ public class Ball : PlayObject
 				this.nextFixedUpdateShootee.transform.LookAt(this.nextFixedUpdateShootee.TeamManager.TheirHoopPosition);
 				float y = this.nextFixedUpdateShootee.transform.eulerAngles.y;
 				this.nextFixedUpdateShootee.transform.eulerAngles = new UnityEngine.Vector3(x, y, z);
-				UnityEngine.Vector3 b = this.nextFixedUpdateShootee.gameObject.transform.forward * num2 * vector.x + this.nextFixedUpdateShootee.gameObject.transform.up * num2 * vector.y;
-				vector2 = vector2 * (1f - shotChargePercent) + b * shotChargePercent + vector3;
+				UnityEngine.Vector3 aimedForce = this.nextFixedUpdateShootee.gameObject.transform.forward * power * shotVector.x + this.nextFixedUpdateShootee.gameObject.transform.up * power * shotVector.y;
+				force = force * (1f - shotChargePercent) + aimedForce * shotChargePercent + goofForce;
 			}
-			UnityEngine.Vector3 vector4 = (!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotSpin : this.nextFixedUpdateShootee.ChargeShotSpin;
+			UnityEngine.Vector3 spin = (!this.nextFixedUpdateChargeShot) ? this.nextFixedUpdateShootee.QuickShotSpin : this.nextFixedUpdateShootee.ChargeShotSpin;
 			this.Rigidbody.angularVelocity = UnityEngine.Vector3.zero;
-			this.Rigidbody.AddRelativeTorque(vector4);
-			this.Lose(vector2, vector4);
+			this.Rigidbody.AddRelativeTorque(spin);
+			this.Lose(force, spin);
 			this.nextFixedUpdateShootee.ResetShotCharge();
 			this.nextFixedUpdateShootee = null;
 			this.nextFixedUpdateChargeShot = false;
@@ -661,15 +655,15 @@ public class Ball : PlayObject
 			this.WentUpThroughHoop = false;
 			LibraryAudioSource.PlayClipAt(this.sfx[Ball.SFXes.Floor].clip, this.Transform.position, -1f);
 			this.deweaponize = true;
-			float num = collision.relativeVelocity.y * this.Rigidbody.mass;
-			if (num > 35f)
+			float impact = collision.relativeVelocity.y * this.Rigidbody.mass;
+			if (impact > 35f)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(GameResources.GetMiscPrefab("Crack"));
-				SpriteRenderer component = gameObject.GetComponent<SpriteRenderer>();
-				component.sprite = GameResources.GetSprite("crack-" + GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower() + ((num < 62f) ? "2" : string.Empty));
-				component.sortingOrder = -998;
-				gameObject.transform.position = new UnityEngine.Vector3(this.ballSpriteScript.SpritePosition.x, this.ballSpriteScript.SpritePosition.y, this.ballSpriteScript.SpritePosition.z - 0.08f);
-				gameObject.transform.localScale = new UnityEngine.Vector3(this.ballSpriteScript.Scale * ((!RandomUtility.Bool) ? 1f : -1f), this.ballSpriteScript.Scale, this.ballSpriteScript.Scale * ((!RandomUtility.Bool) ? 1f : -1f));
+				GameObject crack = UnityEngine.Object.Instantiate<GameObject>(GameResources.GetMiscPrefab("Crack"));
+				SpriteRenderer crackRenderer = crack.GetComponent<SpriteRenderer>();
+				crackRenderer.sprite = GameResources.GetSprite("crack-" + GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower() + ((impact < 62f) ? "2" : string.Empty));
+				crackRenderer.sortingOrder = -998;
+				crack.transform.position = new UnityEngine.Vector3(this.ballSpriteScript.SpritePosition.x, this.ballSpriteScript.SpritePosition.y, this.ballSpriteScript.SpritePosition.z - 0.08f);
+				crack.transform.localScale = new UnityEngine.Vector3(this.ballSpriteScript.Scale * ((!RandomUtility.Bool) ? 1f : -1f), this.ballSpriteScript.Scale, this.ballSpriteScript.Scale * ((!RandomUtility.Bool) ? 1f : -1f));
 			}
 			return;
 		}
@@ -695,29 +689,28 @@ public class Ball : PlayObject
 		case "PlayerAway":
 		{
 			this.hitPole = false;
-			Character component2 = collision.gameObject.GetComponent<Character>();
-			if (component2 == null)
+			Character character = collision.gameObject.GetComponent<Character>();
+			if (character == null)
 			{
 				return;
 			}
-			if (!component2.IsProtected && !component2.IsInvincible)
+			if (!character.IsProtected && !character.IsInvincible)
 			{
 				if (this.IsSolid)
 				{
-					if (component2 != this.LastCharacterToHaveBall)
+					if (character != this.LastCharacterToHaveBall)
 					{
-						if (component2.Team != this.LastCharacterToHaveBall.Team || SceneSelectorScript.IsFrienemies())
+						if (character.Team != this.LastCharacterToHaveBall.Team || SceneSelectorScript.IsFrienemies())
 						{
-							float magnitude = collision.relativeVelocity.magnitude;
-							float num = magnitude * this.Rigidbody.mass;
-							UnityEngine.Vector3 normalized = (component2.transform.position - this.transform.position).normalized;
-							if (num > 30f)
+							float impact = collision.relativeVelocity.magnitude * this.Rigidbody.mass;
+							UnityEngine.Vector3 direction = (character.transform.position - this.transform.position).normalized;
+							if (impact > 30f)
 							{
-								component2.Knockdown(normalized, false, false, true, 1f, 1f, false);
+								character.Knockdown(direction, false, false, true, 1f, 1f, false);
 							}
-							else if (num > 1.5f)
+							else if (impact > 1.5f)
 							{
-								component2.Stun(normalized, 1);
+								character.Stun(direction, 1);
 							}
 						}
 					}
@@ -728,8 +721,8 @@ public class Ball : PlayObject
 		case "Pole":
 		{
 			this.deweaponize = true;
-			float num2 = Mathf.Abs(collision.relativeVelocity.x) + Mathf.Abs(collision.relativeVelocity.y) + Mathf.Abs(collision.relativeVelocity.z);
-			if (num2 > 2.5f)
+			float impactSpeed = Mathf.Abs(collision.relativeVelocity.x) + Mathf.Abs(collision.relativeVelocity.y) + Mathf.Abs(collision.relativeVelocity.z);
+			if (impactSpeed > 2.5f)
 			{
 				LibraryAudioSource.PlayClipAt(this.sfx[Ball.SFXes.Pole].clip, this.Transform.position, -1f);
 			}
@@ -742,8 +735,8 @@ public class Ball : PlayObject
 		{
 			this.hitPole = false;
 			this.deweaponize = true;
-			float num2 = Mathf.Abs(collision.relativeVelocity.x) + Mathf.Abs(collision.relativeVelocity.y) + Mathf.Abs(collision.relativeVelocity.z);
-			if (num2 > 2.5f)
+			float impactSpeed = Mathf.Abs(collision.relativeVelocity.x) + Mathf.Abs(collision.relativeVelocity.y) + Mathf.Abs(collision.relativeVelocity.z);
+			if (impactSpeed > 2.5f)
 			{
 				LibraryAudioSource.PlayClipAt(this.sfx[Ball.SFXes.Pole].clip, this.Transform.position, -1f);
 			}
