@@ -276,7 +276,7 @@ public class BaseballPlayer : Player
 	{
 		get
 		{
-			return MAX_DESTINATION_DISTANCE;
+			return 0.2f;
 		}
 	}
 
@@ -284,7 +284,7 @@ public class BaseballPlayer : Player
 	{
 		get
 		{
-			return STUN_INVINCIBLE_TIME;
+			return 0.8f;
 		}
 	}
 
@@ -300,7 +300,7 @@ public class BaseballPlayer : Player
 	{
 		get
 		{
-			return new Vector3(1f, STUN_INVINCIBLE_TIME, 0.7f);
+			return new Vector3(1f, 0.8f, 0.7f);
 		}
 	}
 
@@ -308,7 +308,7 @@ public class BaseballPlayer : Player
 	{
 		get
 		{
-			return new Vector3(0f, MAX_DESTINATION_DISTANCE, TURBO_EFFECT_PERCENT);
+			return new Vector3(0f, 0.2f, 0.35f);
 		}
 	}
 
@@ -323,7 +323,7 @@ public class BaseballPlayer : Player
 	public override Vector2 QuickShotVector()
 	{
 		float x = this.QuickShotPower * (0.4f - this.GetShotChargePercent() * 0.16f);
-		float y = this.QuickShotPower * (STUN_INVINCIBLE_TIME + this.GetShotChargePercent() * 0.1f);
+		float y = this.QuickShotPower * (0.8f + this.GetShotChargePercent() * 0.1f);
 		return new Vector2(x, y);
 	}
 
@@ -337,8 +337,8 @@ public class BaseballPlayer : Player
 	public override float ShotGoof()
 	{
 		float shotChargePercent = this.GetShotChargePercent();
-		float num = Random.Range(-9f, 9f) * shotChargePercent;
-		return num * BONK_SFX_VOLUME_MODIFIER;
+		float goof = Random.Range(-9f, 9f) * shotChargePercent;
+		return goof * 1.5f;
 	}
 
 	public override float BallLocationX
@@ -399,14 +399,14 @@ public class BaseballPlayer : Player
 		case 103:
 			return new Vector3(-0.2f * flipX, 0f, 0.1f);
 		case 129:
-			return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.04f);
+			return new Vector3(0.2f * flipX, 0f, 0.04f);
 		case 130:
 		case 131:
 			return new Vector3(-0.02f * flipX, 0f, 0.62f);
 		case 193:
 		case 194:
 		case 195:
-			return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.3f);
+			return new Vector3(0.2f * flipX, 0f, 0.3f);
 		case 241:
 			return new Vector3(-0.26f * flipX, 0f, 0.12f);
 		case 242:
@@ -425,10 +425,10 @@ public class BaseballPlayer : Player
 
 	public override Vector3 GetBallHandlingRotation(int frame, int flipX)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		bool flag = true;
+		float spinX = 0f;
+		float spinY = 0f;
+		float spinZ = 0f;
+		bool keepRotation = true;
 		switch (frame)
 		{
 		case 242:
@@ -436,15 +436,15 @@ public class BaseballPlayer : Player
 		case 244:
 		case 245:
 		case 246:
-			flag = false;
-			num = -400f * Time.deltaTime;
+			keepRotation = false;
+			spinX = -400f * Time.deltaTime;
 			break;
 		}
-		if (flag)
+		if (keepRotation)
 		{
 			return this.ballHandlingRotation;
 		}
-		this.ballHandlingRotation = new Vector3(this.ballHandlingRotation.x + num, this.ballHandlingRotation.y + num2, this.ballHandlingRotation.z + num3);
+		this.ballHandlingRotation = new Vector3(this.ballHandlingRotation.x + spinX, this.ballHandlingRotation.y + spinY, this.ballHandlingRotation.z + spinZ);
 		return this.ballHandlingRotation;
 	}
 }
