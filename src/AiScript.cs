@@ -118,11 +118,11 @@ public class AiScript : MonoBehaviour
         }
     }
 
-    float stickToPoint(PlayObject obby)
+    float stickToPoint(PlayObject target)
     {
-        if (obby != null)
+        if (target != null)
         {
-            return stickToPoint(obby.transform.position);
+            return stickToPoint(target.transform.position);
         }
         return 0;
     }
@@ -161,9 +161,8 @@ public class AiScript : MonoBehaviour
     bool checkRayForGoal(Vector3 aimAt, int range, int layerMask)
     {
         RaycastHit hit = new RaycastHit();
-        bool vision = (Physics.Raycast(transform.position, aimAt - transform.position, out hit, range, layerMask) == false
+        return (Physics.Raycast(transform.position, aimAt - transform.position, out hit, range, layerMask) == false
             || hit.transform.tag == "Player" || hit.transform.tag == "PlayerHome" || hit.transform.tag == "PlayerAway");
-        return vision;
     }
 
     void attackTarget()
@@ -322,18 +321,18 @@ public class AiScript : MonoBehaviour
 
         Vector3 myPosition = new Vector3(Mathf.Abs(Me.Position.x), 0, Me.Position.z);
 
-        int distanceToGoal = 5;
-        bool canSeeGoal = true;
+        int shotRange = 5;
+        bool shotBlocked = true;
 
         switch (Me.Type)
         {
             case Player.PlayerTypes.Basketman:
-                canSeeGoal = distanceToGoal < this.distanceToGoal;
+                shotBlocked = shotRange < this.distanceToGoal;
 
                 shotPoint = Me.TeamManager.TheirHoopPosition;
                 break;
             case Player.PlayerTypes.Batsman:
-                canSeeGoal = distanceToGoal < this.distanceToGoal;
+                shotBlocked = shotRange < this.distanceToGoal;
 
                 shotPoint = Me.TeamManager.TheirFieldGoalPosition;
                 if (Me.IsHomeTeam ? Me.Position.x > TeamManager.TheirGoalScript.HoopPoint.x : Me.Position.x < TeamManager.TheirGoalScript.HoopPoint.x)
@@ -344,7 +343,7 @@ public class AiScript : MonoBehaviour
                 break;
         }
 
-        if (distanceToGoal >= this.distanceToGoal && canSeeGoal)
+        if (shotRange >= this.distanceToGoal && shotBlocked)
         {
             int layerMask = 1 << LayerMask.NameToLayer("Goalie Box");
             layerMask = ~layerMask;
@@ -356,7 +355,7 @@ public class AiScript : MonoBehaviour
                 float sillyDistance = 0.274f;
 
                 Vector3 aimAt2 = new Vector3(aimAt.x, aimAt.y, aimAt.z + sillyDistance);
-                if (checkRayForGoal(aimAt2, distanceToGoal, layerMask))
+                if (checkRayForGoal(aimAt2, shotRange, layerMask))
                 {
                     Debug.DrawLine(transform.position, aimAt2, Color.red, 0.1f);
                     canSeeGoalTarget = false;
@@ -367,7 +366,7 @@ public class AiScript : MonoBehaviour
                 }
 
                 aimAt2 = new Vector3(aimAt.x, aimAt.y, aimAt.z - sillyDistance);
-                if (checkRayForGoal(aimAt2, distanceToGoal, layerMask))
+                if (checkRayForGoal(aimAt2, shotRange, layerMask))
                 {
                     Debug.DrawLine(transform.position, aimAt2, Color.red, 0.1f);
                     canSeeGoalTarget = false;
@@ -378,7 +377,7 @@ public class AiScript : MonoBehaviour
                 }
 
                 aimAt2 = new Vector3(aimAt.x, aimAt.y, aimAt.z);
-                if (checkRayForGoal(aimAt2, distanceToGoal, layerMask))
+                if (checkRayForGoal(aimAt2, shotRange, layerMask))
                 {
                     Debug.DrawLine(transform.position, aimAt2, Color.red, 0.1f);
                     canSeeGoalTarget = false;
@@ -390,7 +389,7 @@ public class AiScript : MonoBehaviour
 
                 if (canSeeGoalTarget)
                 {
-                    canSeeGoal = false;
+                    shotBlocked = false;
                     
                     shotPoint = aimAt;
                     break;
@@ -398,7 +397,7 @@ public class AiScript : MonoBehaviour
             }
         }
 
-        if (canSeeGoal == true)
+        if (shotBlocked == true)
         {
             aiStatus = AiStatuses.shotBlocked;
             return;
