@@ -38,10 +38,10 @@ public class SlamDunkScript : MonoBehaviour
 	private float slamDunkButtonDistanceMax;
     private float slamDunkButtonDistanceMin;
     private float perfectDunkDistance;
-    private float cpuDunkTime;
+    private float cpuDunkDistance;
 	private Clock animClock = new Clock ();
     private Clock colorClock = new Clock();
-	private Clock swishTimepieshe = new Clock ();
+	private Clock swishClock = new Clock ();
     private Clock flashClock = new Clock();
     private int controllerConfig;
     public bool Debug_ApplyDunkChanges = false;
@@ -72,8 +72,8 @@ public class SlamDunkScript : MonoBehaviour
 		animClock.Reset ();		
         colorClock.TimeUntilTick = .04f;
         colorClock.Reset();	
-		swishTimepieshe.TimeUntilTick = AnimRate;
-		swishTimepieshe.Reset ();
+		swishClock.TimeUntilTick = AnimRate;
+		swishClock.Reset ();
 
         player = p;
         ball = b;
@@ -160,13 +160,13 @@ public class SlamDunkScript : MonoBehaviour
         switch (GameGlobal.ActiveGame.CpuLevel)
         {
             case Team.CpuLevels.Pro:
-                cpuDunkTime = UnityEngine.Random.Range(slamDunkButtonDistanceMin, slamDunkButtonDistanceMax);
+                cpuDunkDistance = UnityEngine.Random.Range(slamDunkButtonDistanceMin, slamDunkButtonDistanceMax);
                 break;
             case Team.CpuLevels.Rookie:
-                cpuDunkTime = UnityEngine.Random.Range(slamDunkButtonDistanceMin - 1, slamDunkButtonDistanceMax + 1);
+                cpuDunkDistance = UnityEngine.Random.Range(slamDunkButtonDistanceMin - 1, slamDunkButtonDistanceMax + 1);
                 break;
             default:
-                cpuDunkTime = UnityEngine.Random.Range(slamDunkButtonDistanceMin -.5f, slamDunkButtonDistanceMax +.5f);
+                cpuDunkDistance = UnityEngine.Random.Range(slamDunkButtonDistanceMin -.5f, slamDunkButtonDistanceMax +.5f);
                 break;
         
         }
@@ -231,11 +231,11 @@ public class SlamDunkScript : MonoBehaviour
 			ballGameObject.transform.localPosition = new Vector3(ballGameObject.transform.localPosition.x + (scored ? 0 : Ricochet ? 20 * Time.deltaTime : -.4f * Time.deltaTime), ballGameObject.transform.localPosition.y - ballGrav + (Ricochet ? .6f : 0));
 
             if (scored == true) {
-				swishTimepieshe.Update (Time.deltaTime);
-                if (swishTimepieshe.Ticks <= 10)
+				swishClock.Update (Time.deltaTime);
+                if (swishClock.Ticks <= 10)
                 {
-                    netFront.sprite = GameResources.GetSprite("bg_net_front_" + swishTimepieshe.Ticks);
-					netBack.sprite = GameResources.GetSprite("bg_net_back_" + swishTimepieshe.Ticks);
+                    netFront.sprite = GameResources.GetSprite("bg_net_front_" + swishClock.Ticks);
+					netBack.sprite = GameResources.GetSprite("bg_net_back_" + swishClock.Ticks);
 				}
 				else {
 					netFront.sprite = GameResources.GetSprite ("bg_net_front_0");
@@ -293,7 +293,7 @@ public class SlamDunkScript : MonoBehaviour
             {
                 if (player.IsAi)
                 {
-                    if (DunkDistance < cpuDunkTime)
+                    if (DunkDistance < cpuDunkDistance)
                     {
                         button = true;
                     }
