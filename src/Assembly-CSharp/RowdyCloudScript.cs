@@ -32,7 +32,7 @@ public class RowdyCloudScript : MonoBehaviour
         get { return hasBall; }
     }
 
-    private void updateCharacters()
+    private void hideCharacters()
     {
         foreach (var c in characters)
         {
@@ -139,7 +139,7 @@ public class RowdyCloudScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        updateCharacters();
+        hideCharacters();
     }
 
     void FixedUpdate()
@@ -177,7 +177,7 @@ public class RowdyCloudScript : MonoBehaviour
                             awayScore += p.IsHomeTeam ? 0 : 1;
 
                             cloudMovements.Add(p.GetStick());
-                            character.PlaySFX(Character.SFXes.Hit, 0f, GlobalOptions.SoundVolumeLevel * 1.9f);
+                            character.PlaySFX(Character.SFXes.Hit, 0f, GlobalOptions.SoundVolumeLevel * Character.HIT_SFX_VOLUME_MODIFIER);
 
                             // particle
                             var particle = "starticles";
@@ -298,15 +298,15 @@ public class RowdyCloudScript : MonoBehaviour
             GameGlobal.SceneScript.SetFanExcitementLevel(Fans.ExcitementLevels.Excited);
             characters.Add(other);
 
-            timer++;
+            timer += FIGHT_TIMER_ADD;
             if (timer > FIGHT_TIMER_START)
             {
                 timer = FIGHT_TIMER_START;
             }
 
-            updateCharacters();
+            hideCharacters();
 
-            other.PlaySFX(Character.SFXes.Hit, 0f, GlobalOptions.SoundVolumeLevel * 1.9f);
+            other.PlaySFX(Character.SFXes.Hit, 0f, GlobalOptions.SoundVolumeLevel * Character.HIT_SFX_VOLUME_MODIFIER);
         }
     }
 }
