@@ -9,9 +9,9 @@ public class PlayerPickScript : MonoBehaviour
     private bool isHomeTeam = false;
     public PlayerPickerBaseScene SceneScript;
     public int SlotId;
-    private SpriteRenderer rendy;
+    private SpriteRenderer slotRenderer;
     private SpriteRenderer frameRenderer;
-    private SpriteRenderer locky;
+    private SpriteRenderer lockRenderer;
 
     private List<int> playersInSlot = new List<int>();
     private List<SpriteRenderer> allRenderers = new List<SpriteRenderer>();
@@ -67,9 +67,9 @@ public class PlayerPickScript : MonoBehaviour
         portraitC1 = transform.parent.Find("sprite c1").GetComponent<SpriteRenderer>();
         portraitC2 = transform.parent.Find("sprite c2").GetComponent<SpriteRenderer>();
         frameRenderer = transform.parent.Find("frame").GetComponent<SpriteRenderer>();
-        locky = transform.parent.Find("lock").GetComponent<SpriteRenderer>();
-        locky.enabled = false;
-        rendy = GetComponent<SpriteRenderer>();
+        lockRenderer = transform.parent.Find("lock").GetComponent<SpriteRenderer>();
+        lockRenderer.enabled = false;
+        slotRenderer = GetComponent<SpriteRenderer>();
 
         foreach (var item in allText)
         {
@@ -81,7 +81,7 @@ public class PlayerPickScript : MonoBehaviour
         allRenderers.Add(portraitC1);
         allRenderers.Add(portraitC2);
         allRenderers.Add(frameRenderer);
-        allRenderers.Add(rendy);
+        allRenderers.Add(slotRenderer);
 
         IsHomeTeam = isHomeTeam;
 
@@ -204,7 +204,7 @@ public class PlayerPickScript : MonoBehaviour
             Init(isHomeTeam);
         }
 
-        rendy.color = Color.Lerp(rendy.color, Color.black, Time.deltaTime * 4);
+        slotRenderer.color = Color.Lerp(slotRenderer.color, Color.black, Time.deltaTime * 4);
         spriteTextLine.Transform.localScale = Vector3.one;
         if (GameGlobal.ActiveGame != null && GameGlobal.ActiveGame.UnlockedPlayers != null && !GameGlobal.ActiveGame.UnlockedPlayers.Contains(PlayerType))
         {
@@ -219,7 +219,7 @@ public class PlayerPickScript : MonoBehaviour
                 item.Color = new Color(item.Color.r, item.Color.g, item.Color.b, 0.4f);
             }
 
-            locky.enabled = true;
+            lockRenderer.enabled = true;
         }
         else
         {
@@ -233,7 +233,7 @@ public class PlayerPickScript : MonoBehaviour
                 {
                     item.Color = new Color(item.Color.r, item.Color.g, item.Color.b, 1f);
                 }
-                locky.enabled = false;
+                lockRenderer.enabled = false;
             }
             disabled = false;
         }
@@ -258,7 +258,7 @@ public class PlayerPickScript : MonoBehaviour
             bool worked = this.SceneScript.SetPlayerToSlot(IsHomeTeam, SlotId, id);
             if (worked)
             {
-                rendy.color = Color.white;
+                slotRenderer.color = Color.white;
             }
         }
     }
