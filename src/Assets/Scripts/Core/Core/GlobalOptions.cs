@@ -27,10 +27,10 @@ public static class GlobalOptions
 		}
 		set
 		{
-			bool autoLoginOld = !AutoLogin;
+			bool wasOff = !AutoLogin;
 			autoLogin = value;
 			 
-			if (autoLogin && autoLoginOld)
+			if (autoLogin && wasOff)
 			{
 				StatsAndAchievementsBase.InitStatsAndAchievementsScriptByPlatform();
 			}
