@@ -118,7 +118,7 @@ public static class ControllerData
 					}
 
 					
-					bool result = ControllerMap.ReplaceOrCreateElementMap(ControllerConfigurationSceneScript.ToElementAssignment((customButtonAssignments[key])));
+					ControllerMap.ReplaceOrCreateElementMap(ControllerConfigurationSceneScript.ToElementAssignment((customButtonAssignments[key])));
 				}
 			}
 
