@@ -105,9 +105,8 @@ public class FreeForAllSceneScript : SceneScript {
                 break;
             case GameStates.AllReady:
                 int ballCount = GameGlobal.ActiveGame.Goalies ? 1 : 3;
-                Ball newBall;
                 for (int i = 0; i < ballCount; i++) {
-                    newBall = addBall();
+                    addBall();
                 }
                 arenaScript.SetFloorPhysics();
                 GameState = GameStates.Playing;
@@ -128,7 +127,7 @@ public class FreeForAllSceneScript : SceneScript {
                 GameState = GameStates.Playing;
                 checkForScores();
                 if (Balls.Count < 3 || (Balls.Count < 5 && Random.Range(1, 100) == 5)) {
-                    newBall = addBall();
+                    addBall();
                 }
                 break;
             case GameStates.PreGameOver:
