@@ -20,9 +20,7 @@ public class ChallengeModeSceneScript : GameplaySceneScript
 
 	protected override bool homeTeamWinConditionMet ()
 	{
-		bool homeTeamWon = GameGlobal.ActiveGame.HomeTeamScore > GameGlobal.ActiveGame.AwayTeamScore;
-
-		return homeTeamWon;
+		return GameGlobal.ActiveGame.HomeTeamScore > GameGlobal.ActiveGame.AwayTeamScore;
 	}
 	
 	public override void initGameStats()
