@@ -81,29 +81,27 @@ public class BasketballPlayer : Player
 	{
 		get
 		{
-			float num;
-			float num2;
-			float num3;
-			float num4;
-			num = Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.z), TheirHoopPosition);
+			float distanceToHoop;
+			float chargePercent;
+			float powerShortfall;
+			distanceToHoop = Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.z), TheirHoopPosition);
 			if (this.HasBall)
 			{
-				foreach (int num6 in this.ballPowerLookup[this.Ball.Type].Keys)
+				foreach (int power in this.ballPowerLookup[this.Ball.Type].Keys)
 				{
-					if (num < this.ballPowerLookup[this.Ball.Type][num6])
+					if (distanceToHoop < this.ballPowerLookup[this.Ball.Type][power])
 					{
-						num2 = this.GetShotChargePercent();
-						num3 = 0f;
-						if (num2 < 0.7f)
+						chargePercent = this.GetShotChargePercent();
+						powerShortfall = 0f;
+						if (chargePercent < 0.7f)
 						{
-							num3 = Mathf.Min(UnityEngine.Random.Range(-5f, 45f) * num2, 100f);
+							powerShortfall = Mathf.Min(UnityEngine.Random.Range(-5f, 45f) * chargePercent, 100f);
 						}
 						else
 						{
-							num3 = Mathf.Min(UnityEngine.Random.Range(-5f, 20f) * num2, 100f);
+							powerShortfall = Mathf.Min(UnityEngine.Random.Range(-5f, 20f) * chargePercent, 100f);
 						}
-						num4 = Mathf.Max(60f, (float)num6 - num3);
-						return num4;
+						return Mathf.Max(60f, power - powerShortfall);
 					}
 				}
 				return 370f;
@@ -217,20 +215,20 @@ public class BasketballPlayer : Player
 	public override float ShotGoof()
 	{
 		float shotChargePercent = this.GetShotChargePercent();
-		float num;
-		if (shotChargePercent < MAX_DESTINATION_DISTANCE)
+		float goof;
+		if (shotChargePercent < 0.2f)
 		{
-			num = Random.Range(-12.2f, 12.2f) * 2.1f;
+			goof = Random.Range(-12.2f, 12.2f) * 2.1f;
 		}
 		else if (shotChargePercent < 0.4f)
 		{
-			num = Random.Range(-9f, 9f) * (1f - this.GetShotChargePercent());
+			goof = Random.Range(-9f, 9f) * (1f - this.GetShotChargePercent());
 		}
 		else
 		{
-			num = Random.Range(-1.3f, 1.3f) * (1f - this.GetShotChargePercent());
+			goof = Random.Range(-1.3f, 1.3f) * (1f - this.GetShotChargePercent());
 		}
-		return num;
+		return goof;
 	}
 
 	public override Vector3 QuickShotSpin
@@ -403,7 +401,7 @@ public class BasketballPlayer : Player
 	{
 		get
 		{
-			return BONK_SFX_VOLUME_MODIFIER;
+			return 1.5f;
 		}
 	}
 
@@ -411,7 +409,7 @@ public class BasketballPlayer : Player
 	{
 		get
 		{
-			return MVP_POINTS_DEFLECT_ATTACK;
+			return 0.6f;
 		}
 	}
 
@@ -435,7 +433,7 @@ public class BasketballPlayer : Player
 	{
 		get
 		{
-			return new Vector3(1.4f, TURBO_KO_PERCENT, 1.1f);
+			return new Vector3(1.4f, 0.65f, 1.1f);
 		}
 	}
 
@@ -563,7 +561,7 @@ public class BasketballPlayer : Player
 			case 193:
 			case 194:
 			case 195:
-				return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.3f);
+				return new Vector3(0.2f * flipX, 0f, 0.3f);
 			default:
 				break;
 		}
@@ -572,19 +570,19 @@ public class BasketballPlayer : Player
 
 	public override Vector3 GetBallHandlingRotation(int frame, int flipX)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		bool flag = true;
-		bool flag2 = false;
+		float spinX = 0f;
+		float spinY = 0f;
+		float spinZ = 0f;
+		bool keepRotation = true;
+		bool spinAboutYOnly = false;
 		switch (frame)
 		{
 		case 49:
 		case 50:
 		case 65:
 		case 66:
-			flag = false;
-			num = -100f * Time.deltaTime;
+			keepRotation = false;
+			spinX = -100f * Time.deltaTime;
 			break;
 		case 51:
 		case 52:
@@ -594,21 +592,21 @@ public class BasketballPlayer : Player
 		case 68:
 		case 69:
 		case 70:
-			flag = false;
-			num = 500f * Time.deltaTime;
+			keepRotation = false;
+			spinX = 500f * Time.deltaTime;
 			break;
 		case 241:
 		case 242:
-			num2 = 800f * Time.deltaTime;
-			flag = false;
-			flag2 = true;
+			spinY = 800f * Time.deltaTime;
+			keepRotation = false;
+			spinAboutYOnly = true;
 			break;
 		}
-		if (flag)
+		if (keepRotation)
 		{
 			return this.ballHandlingRotation;
 		}
-		this.ballHandlingRotation = new Vector3((!flag2) ? (this.ballHandlingRotation.x + num) : 0f, this.ballHandlingRotation.y + num2, (!flag2) ? (this.ballHandlingRotation.z + num3) : 0f);
+		this.ballHandlingRotation = new Vector3((!spinAboutYOnly) ? (this.ballHandlingRotation.x + spinX) : 0f, this.ballHandlingRotation.y + spinY, (!spinAboutYOnly) ? (this.ballHandlingRotation.z + spinZ) : 0f);
 		return this.ballHandlingRotation;
 	}
 
