@@ -168,7 +168,7 @@ public class FootballPlayer : Player
 	{
 		get
 		{
-			return MAX_WAYPOINT_DISTANCE;
+			return 0.45f;
 		}
 	}
 
@@ -235,7 +235,7 @@ public class FootballPlayer : Player
 
 	public override float AttackAnimationTime()
 	{
-		return this.TimeoutAfterAttack * STUN_INVINCIBLE_TIME;
+		return this.TimeoutAfterAttack * 0.8f;
 	}
 
 	public override Player.FightBallActions StealBallAction
@@ -337,13 +337,13 @@ public class FootballPlayer : Player
 	public override Vector2 QuickShotVector()
 	{
 		float x = this.QuickShotPower * 0.85f;
-		float y = this.QuickShotPower * MAX_WAYPOINT_DISTANCE;
+		float y = this.QuickShotPower * 0.45f;
 		return new Vector2(x, y);
 	}
 
 	public override Vector2 ChargeShotVector()
 	{
-		float x = this.ChargeShotPower * TURBO_EFFECT_PERCENT;
+		float x = this.ChargeShotPower * 0.35f;
 		float y = this.ChargeShotPower * 0.95f;
 		return new Vector2(x, y);
 	}
@@ -383,15 +383,15 @@ public class FootballPlayer : Player
 		case 82:
 			return new Vector3(-0.3f * flipX, 0f, 0.3f);
 		case 83:
-			return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.1f);
+			return new Vector3(0.2f * flipX, 0f, 0.1f);
 		case 97:
 		case 98:
 		case 99:
-			return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.1f);
+			return new Vector3(0.2f * flipX, 0f, 0.1f);
 		case 193:
 		case 194:
 		case 195:
-			return new Vector3(MAX_DESTINATION_DISTANCE * flipX, 0f, 0.36f);
+			return new Vector3(0.2f * flipX, 0f, 0.36f);
 		}
 		return Vector3.zero;
 	}
