@@ -168,16 +168,16 @@ public abstract class Player : Character
     public virtual float BallReleaseHeightChargeShot { get { return this.BallReleaseHeightQuickShot; } }
     public virtual int AttacksInSet { get { return 3; } }
     public virtual float AttacksInStaminaBar { get { return AttacksInSet; } }
-    public virtual float TimeoutAfterAttack { get { return SWAP_TIME; } }
-    public virtual float TimeoutAfterAttackSet { get { return STUN_INVINCIBLE_TIME; } }
+    public virtual float TimeoutAfterAttack { get { return 0.4f; } }
+    public virtual float TimeoutAfterAttackSet { get { return 0.8f; } }
     public virtual bool FrozenDuringAttackTimeout { get { return false; } }
     public virtual float WhiffPenalty { get { return 0f; } }
     public virtual float ChargeShotTime { get { return 0.9f; } }
     public virtual bool FrozenDuringShot { get { return !SpecialMoveWhileShooting; } }
 
     public virtual float ShotGoof() { return 0f; }
-    public virtual float AttackTime() { return this.TimeoutAfterAttack * STUN_INVINCIBLE_TIME; }
-    public virtual float AttackAnimationTime() { return this.TimeoutAfterAttack * STUN_INVINCIBLE_TIME; }
+    public virtual float AttackTime() { return this.TimeoutAfterAttack * 0.8f; }
+    public virtual float AttackAnimationTime() { return this.TimeoutAfterAttack * 0.8f; }
 
     private bool passButtonTemporarilyDisabled { get { return temporarilyDisablePassButtonTimer > 0f || justPickedUpBall; } }
 
