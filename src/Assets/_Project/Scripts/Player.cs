@@ -572,11 +572,11 @@ public abstract class Player : Character
             float chargeParticleInterval = 0.02f + (ChargeShotTime - shotCharge) * 0.06f;
             if (chargeParticleTimer > chargeParticleInterval)
             {
-                GameObject fab = spriteScript.GetSprite(0);
+                GameObject baseSprite = spriteScript.GetSprite(0);
                 Vector3 deviation = new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0f, UnityEngine.Random.Range(-0.5f, 0.5f) - chargeMod);
                 chargeParticleTimer = 0f;
                 Particles.AddParticle("chargicle", 0, new List<Particles.Behaviors>() { Particles.Behaviors.AlphaFade}, 0,
-                    new Vector3(deviation.x + fab.transform.position.x, fab.transform.position.y, deviation.z + 2f + fab.transform.position.z), new Vector3(-deviation.x * 0.05f, 0f, -(deviation.z + chargeMod) * 0.05f) + GetComponent<Rigidbody>().velocity * 0.02f,
+                    new Vector3(deviation.x + baseSprite.transform.position.x, baseSprite.transform.position.y, deviation.z + 2f + baseSprite.transform.position.z), new Vector3(-deviation.x * 0.05f, 0f, -(deviation.z + chargeMod) * 0.05f) + GetComponent<Rigidbody>().velocity * 0.02f,
                     GameGlobal.SceneScript.Scale,
                     RandomUtility.Bool ? GameGlobal.ActiveGame.GetColorSet(IsHomeTeam).Primary : GameGlobal.ActiveGame.GetColorSet(IsHomeTeam).Secondary, spriteScript.GetRenderer(5).sortingOrder + UnityEngine.Random.Range(-5, 5), 0.3f, false);
             }
@@ -840,9 +840,8 @@ public abstract class Player : Character
             passForce.Normalize();
             passForce *= 25f;
             passForce = new Vector3(passForce.x, 10f, passForce.z);
-            float power = BallPassPower;
 
-            this.Ball.BallSpriteScript.gameObject.GetComponent<Rigidbody>().AddForce(power * passForce);
+            this.Ball.BallSpriteScript.gameObject.GetComponent<Rigidbody>().AddForce(BallPassPower * passForce);
             this.Ball.BallSpriteScript.gameObject.GetComponent<Rigidbody>().AddRelativeTorque(QuickShotSpin);
             LoseBall(Vector3.zero);
             CanPass = false;//must manually reset this so it doesn't play pass animation
@@ -864,7 +863,7 @@ public abstract class Player : Character
                 if (!this.HitOver)
                 {
                     bool hitSomething = false;
-                    Character characterialized = null;
+                    Character characterHit = null;
                     switch (objectCollided.gameObject.tag)
                     {
                         case "PlayerCollider":
@@ -880,7 +879,7 @@ public abstract class Player : Character
                                 else
                                 {
                                     hitSomething = true;
-                                    characterialized = playerHit;
+                                    characterHit = playerHit;
                                     attackInfo.HitSuccess();
                                 }
                             }
@@ -888,7 +887,7 @@ public abstract class Player : Character
                             break;
                         case "NpcCollider":
                             NPC npcHit = CharacterManager.GetNpc(objectCollided.gameObject);
-                            characterialized = npcHit;
+                            characterHit = npcHit;
 
                             if (npcHit != null && !npcHit.IsProtected)
                             {
@@ -900,11 +899,11 @@ public abstract class Player : Character
                     if (hitSomething)
                     {
                         metric.Hittings++;
-                        if(characterialized.HasBall)
+                        if(characterHit.HasBall)
                         {
                             if(StealBallAction == FightBallActions.Steal)
                             {
-                                GrabBall(characterialized.Ball);
+                                GrabBall(characterHit.Ball);
                                 metric.BallsStolen++;
                                 justPickedUpBall = true;
                                 temporarilyDisablePassButtonTimer = REPEATED_ATTACK_RESET_TIME;
@@ -921,15 +920,15 @@ public abstract class Player : Character
                         switch (StealPlayerAction)
                         {
                             case FightPlayerActions.Stun:
-                                attackSucceeded = characterialized.Stun(this.gameObject.transform.forward, AttackPoints);
+                                attackSucceeded = characterHit.Stun(this.gameObject.transform.forward, AttackPoints);
                                 if (attackSucceeded)
                                 {
                                     PlaySFX(SFXes.Hit, 0f, GlobalOptions.SoundVolumeLevel * HIT_SFX_VOLUME_MODIFIER);
                                 }
                                 break;
                             case FightPlayerActions.Knockdown:
-                                bool hadBall = characterialized.HasBall;
-                                attackSucceeded = characterialized.Knockdown(gameObject.transform.forward, false, false, true);
+                                bool hadBall = characterHit.HasBall;
+                                attackSucceeded = characterHit.Knockdown(gameObject.transform.forward, false, false, true);
                                 if (attackSucceeded && hadBall) //extra credit
                                 {
                                     mvpPoints += 0.3f;
@@ -940,7 +939,7 @@ public abstract class Player : Character
                         
                         if (attackSucceeded)
                         {
-                            RowdyCloudManager.AddFight(CharacterId, characterialized.CharacterId);
+                            RowdyCloudManager.AddFight(CharacterId, characterHit.CharacterId);
                             this.HitOver = true;
                         }
                     }
@@ -949,24 +948,24 @@ public abstract class Player : Character
         }
     }
 
-    private void init(User user, GameObject obby, int id, bool isHomeTeam, float scale, GameObject playerCollider)
+    private void init(User user, GameObject playerObject, int id, bool isHomeTeam, float scale, GameObject playerCollider)
     {
         Team = isHomeTeam ? Teams.Home : Teams.Away;
 
-        metric.PlayerName = obby.name;
+        metric.PlayerName = playerObject.name;
         metric.IsHomeTeam = isHomeTeam;
 
         Metrics.AddPlayerMetric(metric);
 
-        this.playerSpriteScript = obby.GetComponent<PlayerSpriteScript>();
+        this.playerSpriteScript = playerObject.GetComponent<PlayerSpriteScript>();
         animationActionManager = new AnimationActionManager(this, playerSpriteScript.Animation);
-        base.Init(obby, this.playerSpriteScript, playerCollider);
-        this.aiScript = obby.GetComponent<AiScript>();
+        base.Init(playerObject, this.playerSpriteScript, playerCollider);
+        this.aiScript = playerObject.GetComponent<AiScript>();
         aiScript.Me = this;
         aiScript.TeamManager = this.TeamManager;
         aiScript.Init();
 
-        obby.transform.position = new Vector3(0f, this.Height, -4f);
+        playerObject.transform.position = new Vector3(0f, this.Height, -4f);
         this.user = user;
         this.id = id;
 
@@ -1250,10 +1249,10 @@ public abstract class Player : Character
 
             if(IsAi && GameGlobal.ActiveGame.AlwaysControlBallCarrier && this.TeamManager.TeamCaptain != null)
             {
-                Player caption = this.TeamManager.GetTeamCaptainPlayer();
-                if (caption != null)
+                Player captain = this.TeamManager.GetTeamCaptainPlayer();
+                if (captain != null)
                 {
-                    GameGlobal.SceneScript.SwitchPlayersControl(this, caption);
+                    GameGlobal.SceneScript.SwitchPlayersControl(this, captain);
                 }
             }
         }
@@ -1433,57 +1432,57 @@ public abstract class Player : Character
     {
         User user = new User(id, isHomeTeam);//temp constructor is to populate teams with players and ai
 
-        GameObject player = MonoBehaviour.Instantiate(GameResources.GetPlayerPrefab());
-        player.name = type.ToString() + " " + (id + 1);
+        GameObject playerObject = MonoBehaviour.Instantiate(GameResources.GetPlayerPrefab());
+        playerObject.name = type.ToString() + " " + (id + 1);
 
-        GameObject playerCollider = GameObject.Find(player.name + "/Player Collider");
-        playerCollider.name = player.name + " collider";
+        GameObject playerCollider = GameObject.Find(playerObject.name + "/Player Collider");
+        playerCollider.name = playerObject.name + " collider";
 
 
-        Player play = null;
+        Player player = null;
 
         switch (type)
         {
             case PlayerTypes.Soccerman:
-                play = player.AddComponent<SoccerPlayer>();
+                player = playerObject.AddComponent<SoccerPlayer>();
                 break;
             case PlayerTypes.Hockeyman:
-                play = player.AddComponent<HockeyPlayer>();
+                player = playerObject.AddComponent<HockeyPlayer>();
                 break;
             case PlayerTypes.Eggman:
-                play = player.AddComponent<FootballPlayer>();
+                player = playerObject.AddComponent<FootballPlayer>();
                 break;
             case PlayerTypes.Basketman:
-                play = player.AddComponent<BasketballPlayer>();
+                player = playerObject.AddComponent<BasketballPlayer>();
                 if (GameGlobal.SceneScript != null)
                 {
                     Vector3 theirHoop = isHomeTeam ? GameGlobal.SceneScript.HomeTeamManager.TheirHoopPosition : GameGlobal.SceneScript.AwayTeamManager.TheirHoopPosition;
-                    ((BasketballPlayer)play).TheirHoopPosition = new Vector2(theirHoop.x, theirHoop.z);
+                    ((BasketballPlayer)player).TheirHoopPosition = new Vector2(theirHoop.x, theirHoop.z);
                 }
                 break;
             case PlayerTypes.Rollergirl:
-                play = player.AddComponent<RollerDerby>();
+                player = playerObject.AddComponent<RollerDerby>();
                 break;
             case PlayerTypes.Batsman:
-                play = player.AddComponent<BaseballPlayer>();
+                player = playerObject.AddComponent<BaseballPlayer>();
                 break;
         }
 
-        if(play != null)
+        if(player != null)
         {
-            if(play.SpecialTurboKO)
+            if(player.SpecialTurboKO)
             {
-                Transform extraColliderObject = player.transform.Find("Extra Collider");
+                Transform extraColliderObject = playerObject.transform.Find("Extra Collider");
                 extraColliderObject.gameObject.layer = LayerMask.NameToLayer("Default");
                 KOColliderScript KOScript = extraColliderObject.gameObject.AddComponent<KOColliderScript>();
-                KOScript.Player = play;
+                KOScript.Player = player;
             }
 
             if (addScript)
             {
-                PlayerSpriteScript playerSpriteScript = player.AddComponent<PlayerSpriteScript>();
-                play.init(user, player, id, isHomeTeam, GameGlobal.SceneScript.Scale, playerCollider);
-                play.attackColliderScript.MyCollider = playerCollider;
+                playerObject.AddComponent<PlayerSpriteScript>();
+                player.init(user, playerObject, id, isHomeTeam, GameGlobal.SceneScript.Scale, playerCollider);
+                player.attackColliderScript.MyCollider = playerCollider;
             }
         }
         else
@@ -1491,7 +1490,7 @@ public abstract class Player : Character
             Debug.LogError("player null???? WWWAAATTT: " + type);
         }        
 
-        return play;
+        return player;
     }
 
     public static void SetTeamColor(Color skinTone, SpriteRenderer rBase, SpriteRenderer rC1, SpriteRenderer rC1shine, SpriteRenderer rC2, SpriteRenderer rC2shine, SpriteRenderer rSkin, SpriteRenderer rBallCarrier1, SpriteRenderer rBallCarrier2, SpriteRenderer rTurboEmpty, Color c1, Color c1shine, Color c2, Color c2shine)
@@ -1523,16 +1522,16 @@ public abstract class Player : Character
 
     public void SetAiStickForPathfinding()
     {
-        bool retvar = false, Debugging = false;
+        bool finished = false, error = false;
 
-        Vector3 nextpoint = GetNextNode(out retvar, out Debugging);
+        Vector3 nextpoint = GetNextNode(out finished, out error);
 
-        if (!Debugging && !retvar)
+        if (!error && !finished)
         {
             PATH_DEBUG += "ai stick to " + nextpoint.ToString();
             aiScript.StickToPoint(nextpoint);
         }
-        else if (retvar == true)
+        else if (finished == true)
         {
             
             Destination = null;
