@@ -37,11 +37,10 @@ public class Ref : NPC
         PlaySFX(SFXes.Whistle, delay, GlobalOptions.SoundVolumeLevel * WHISTLE_MODIFIER);
     }
 
-    protected override void init(GameObject obby, float scale, System.Type spriteScriptType)
+    protected override void init(GameObject refObject, float scale, System.Type spriteScriptType)
     {
-        base.init(obby, scale, spriteScriptType);
-        float yPos = Y_POSITION;
-        obby.transform.position = new Vector3(0.0f, yPos, 0.0f);
+        base.init(refObject, scale, spriteScriptType);
+        refObject.transform.position = new Vector3(0.0f, Y_POSITION, 0.0f);
 
         AudioSource sfxWhistle = GameObject.Find("SFX Whistle").GetComponent<AudioSource>();
         sfx.Add(SFXes.Whistle, sfxWhistle);
