@@ -126,7 +126,7 @@ public class TeamManager : MonoBehaviour {
 
         float arenaWidth = GameGlobal.GetArenaWidthValue();
 
-        GameObject newGoal = (GameObject)GameObject.Instantiate(GameResources.GetGoalPrefab(isHomeTeam));
+        GameObject newGoal = GameObject.Instantiate(GameResources.GetGoalPrefab(isHomeTeam));
         newGoal.transform.parent = scene3d.transform.Find("Playfield");
         newGoal.transform.localScale = Vector3.one;
         goalScript = newGoal.transform.Find("3D GOAL-MASTER").GetComponent<GoalScript>();
@@ -202,19 +202,19 @@ public class TeamManager : MonoBehaviour {
     private GameObject addGoalie()
     {
         //the following is the parent of the model
-        GameObject myGoalie = GameObject.Instantiate(GameResources.GetPlayerPrefab());
+        GameObject goalieObject = GameObject.Instantiate(GameResources.GetPlayerPrefab());
 
-        if (myGoalie != null)
+        if (goalieObject != null)
         {
 
-            Transform transformGoalieCollider = myGoalie.transform.Find("Extra Collider");
+            Transform transformGoalieCollider = goalieObject.transform.Find("Extra Collider");
 
             GoalieColliderScript goalieColliderScript = transformGoalieCollider.gameObject.AddComponent<GoalieColliderScript>();
             transformGoalieCollider.gameObject.layer = LayerMask.NameToLayer("GoaliePlayerCollider");
-            goalieColliderScript.Direction = new Vector3(myGoalie.transform.forward.z, 0, 0); //To the defenders of the Left Side
+            goalieColliderScript.Direction = new Vector3(goalieObject.transform.forward.z, 0, 0); //To the defenders of the Left Side
             goalieColliderScript.SceneScript = sceneScript;
 
-            Goalie goalie = (Goalie)NPC.Create(NPC.NpcTypes.Goalie, myGoalie, SceneSelectorScript.GetGoalieTeam(isHomeTeam));
+            Goalie goalie = (Goalie)NPC.Create(NPC.NpcTypes.Goalie, goalieObject, SceneSelectorScript.GetGoalieTeam(isHomeTeam));
             goalie.OrientToGoalPosts();
             goalieColliderScript.Goalie = goalie;
 
@@ -224,7 +224,7 @@ public class TeamManager : MonoBehaviour {
 
             CharacterManager.AddNpc(goalie);
         }
-        return myGoalie;
+        return goalieObject;
     }
     
     public void AddPlayers(bool hardCodedAdd, int hardCodedPlayers = 2)
@@ -240,7 +240,7 @@ public class TeamManager : MonoBehaviour {
             for (int i = 0; i < hardCodedPlayers; i++)
             {
                 int key = -100 - i;
-                GameGlobal.AssignedControllers.Add(key, new GameGlobal.ControllerInfo { PlayerId = key, IsAi = true, PlayerTeam = (isHomeTeam) ? -1 : 1, PlayerType = (GameGlobal.ActiveGame != null && GameGlobal.ActiveGame.UnlockedPlayers != null) ? GameGlobal.ActiveGame.UnlockedPlayers[UnityEngine.Random.Range(0, GameGlobal.ActiveGame.UnlockedPlayers.Count)] : (Player.PlayerTypes)UnityEngine.Random.Range(0, 6) });
+                GameGlobal.AssignedControllers.Add(key, new GameGlobal.ControllerInfo { PlayerId = key, IsAi = true, PlayerTeam = (isHomeTeam) ? -1 : 1, PlayerType = (GameGlobal.ActiveGame != null && GameGlobal.ActiveGame.UnlockedPlayers != null) ? GameGlobal.ActiveGame.UnlockedPlayers[UnityEngine.Random.Range(0, GameGlobal.ActiveGame.UnlockedPlayers.Count)] : (Player.PlayerTypes)UnityEngine.Random.Range(0, (int)Player.PlayerTypes.END) });
             }
         }
 
@@ -599,9 +599,9 @@ public class TeamManager : MonoBehaviour {
             if(allColorGroups == null)
             {
                 allColorGroups = new List<ColorSetGroup>();
-                foreach (ColorSetGroup p3 in ColorSets.Values)
+                foreach (ColorSetGroup group in ColorSets.Values)
                 {
-                    allColorGroups.Add(p3);
+                    allColorGroups.Add(group);
                 }
             }
             return allColorGroups;
@@ -616,20 +616,20 @@ public class TeamManager : MonoBehaviour {
             if (unlockedSets == null)
             {
                 unlockedSets = new List<ColorSet>();
-                foreach (ColorSetGroup p3 in ColorSets.Values)
+                foreach (ColorSetGroup group in ColorSets.Values)
                 {
-                    if (p3.Locked)
+                    if (group.Locked)
                     {
                         //Skip the locked sets
                     }
                     else
                     {
 
-                        if (p3.Home != null)
-                            unlockedSets.Add(p3.Home);
+                        if (group.Home != null)
+                            unlockedSets.Add(group.Home);
 
-                        if (p3.Away != null)
-                            unlockedSets.Add(p3.Away);
+                        if (group.Away != null)
+                            unlockedSets.Add(group.Away);
                     }
                 }
             }
@@ -645,10 +645,10 @@ public class TeamManager : MonoBehaviour {
             if (primarySets == null)
             {
                 primarySets = new List<ColorSet>();
-                foreach (ColorSetGroup p3 in ColorSets.Values)
+                foreach (ColorSetGroup group in ColorSets.Values)
                 {
-                    if (p3.Home != null && !p3.Locked)
-                        primarySets.Add(p3.Home);
+                    if (group.Home != null && !group.Locked)
+                        primarySets.Add(group.Home);
                 }
             }
             return primarySets;
@@ -663,10 +663,10 @@ public class TeamManager : MonoBehaviour {
             if (secondarySets == null)
             {
                 secondarySets = new List<ColorSet>();
-                foreach (ColorSetGroup p3 in ColorSets.Values)
+                foreach (ColorSetGroup group in ColorSets.Values)
                 {
-                    if (p3.Away != null && !p3.Locked)
-                        secondarySets.Add(p3.Away);
+                    if (group.Away != null && !group.Locked)
+                        secondarySets.Add(group.Away);
                 }
             }
             return secondarySets;
@@ -705,8 +705,8 @@ public class TeamManager : MonoBehaviour {
         MyGoal.SetActive(false);
 
         //Remove 2D displays :(
-        string teamName = "GOAL SPRITES " + (isHomeTeam ? "HOME" : "AWAY");
-        GameObject GoalSprites = GameObject.Find("2D/" + teamName);
+        string goalSpritesName = "GOAL SPRITES " + (isHomeTeam ? "HOME" : "AWAY");
+        GameObject GoalSprites = GameObject.Find("2D/" + goalSpritesName);
         GoalSprites.SetActive(false);
     }
 }
