@@ -133,7 +133,7 @@ public static partial class GameResources
 		return sprites;
 	}
 
-	public static void OverrrideSpriteForTesting(string name, Sprite sprite)
+	public static void OverrideSpriteForTesting(string name, Sprite sprite)
 	{
 		sprites[name] = sprite;
 	}

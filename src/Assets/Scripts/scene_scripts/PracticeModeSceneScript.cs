@@ -21,7 +21,7 @@ public class PracticeModeSceneScript : SceneScript {
             www.LoadImageIntoTexture(texture);
 
             Sprite image = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            GameResources.OverrrideSpriteForTesting("BatsmanE-base_" + frameNumber, image);
+            GameResources.OverrideSpriteForTesting("BatsmanE-base_" + frameNumber, image);
         }
         else {
             Debug.Log("WWW Error: " + www.error);
