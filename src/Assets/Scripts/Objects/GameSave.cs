@@ -112,7 +112,7 @@ public class GameSave
 		HomeColorSet = TeamManager.ColorSets[GameResources.LanguageKeys.ColorSet_PrimaryBasic].Home;
 		AwayColorSet = TeamManager.ColorSets[GameResources.LanguageKeys.ColorSet_SecondaryBasic].Away;
 
-		for (int i=0; i<7; i++)
+		for (int i=0; i<(int)Ball.Types.END; i++)
 		{
 			BallActive.Add((Ball.Types)i, true);
 		}
@@ -296,8 +296,7 @@ public void EndQuarter(int homeTeamPointsScored, int awayTeamPointsScored)
 		}
 		if (mvps.Count > 0)
 		{
-			PlayerData mvp = mvps[UnityEngine.Random.Range(0, mvps.Count)];
-			return mvp;
+			return mvps[UnityEngine.Random.Range(0, mvps.Count)];
 		}
 		UnityEngine.Debug.LogWarning("mvps not found!");
 		return new PlayerData { IsGoalie = true };

@@ -127,7 +127,7 @@ public class PracticeModeSceneScript : SceneScript {
 
                 for(int i = 0; i < ballCount; i++)
                 {
-                    newBall = addBall((Ball.Types)Random.Range(0, 7), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
+                    newBall = addBall((Ball.Types)Random.Range(0, (int)Ball.Types.END), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
                 }
 
                 //Must be called after each time the surface is changed
@@ -146,10 +146,10 @@ public class PracticeModeSceneScript : SceneScript {
 
                 if(GameGlobal.ActiveGame.Goalies) {
                     if(Balls.Count == 0)
-                        addBall((Ball.Types)Random.Range(0, 7), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
+                        addBall((Ball.Types)Random.Range(0, (int)Ball.Types.END), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
                 } else {
                     if(Balls.Count < 3 || (Balls.Count < 5 && Random.Range(1, 100) == 5))
-                        newBall = addBall((Ball.Types)Random.Range(0, 7), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
+                        newBall = addBall((Ball.Types)Random.Range(0, (int)Ball.Types.END), new Vector3(Random.Range(-3.0f, 0.0f), 4.0f, Random.Range(-2.0f, 2.0f)));
                 }
                 break;
         }
