@@ -14,9 +14,9 @@ public class TrophyStarburstScript : MonoBehaviour {
 	void Update () {
         timer += Time.deltaTime * 10;
         
-        var ratio = (int)timer % 3;
+        var frame = (int)timer % 3;
 
-        rendy.sprite = GameResources.GetSprite("trophy-starburst_" + ratio);
+        rendy.sprite = GameResources.GetSprite("trophy-starburst_" + frame);
 
 
 

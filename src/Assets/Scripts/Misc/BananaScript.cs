@@ -10,11 +10,11 @@ public class BananaScript : MonoBehaviour {
 		transform.position = startPosition;
 		GetComponent<Rigidbody>().AddForce (new Vector3(Random.Range(-6f, 6f), 8, Random.Range(-5f, -8f)));
 
-		var obj = transform.parent.Find("BananaSprite").gameObject;
-		obj.transform.localScale = Vector3.one * scale;
+		var bananaSprite = transform.parent.Find("BananaSprite").gameObject;
+		bananaSprite.transform.localScale = Vector3.one * scale;
 		spriteScript = GetComponent<BaseSpriteScript> ();
 		spriteScript.Scale = scale;
-		spriteScript.AddSprite (obj);
+		spriteScript.AddSprite (bananaSprite);
 		spriteScript.SpriteOffsetY = -0.2f;
 		spriteScript.ShadowSprite = "shadow-med";
 		spriteScript.Init ();
@@ -25,9 +25,9 @@ public class BananaScript : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-		foreach(var temp in CharSlippers) {
-			temp.Knockdown (temp.transform.forward, true, true, true, 1, 1, false);
-			GetComponent<Rigidbody>().AddForce(-temp.transform.forward * 8 + transform.up * 8);
+		foreach(var slipper in CharSlippers) {
+			slipper.Knockdown (slipper.transform.forward, true, true, true, 1, 1, false);
+			GetComponent<Rigidbody>().AddForce(-slipper.transform.forward * 8 + transform.up * 8);
 		}
 		lock(CharSlippers) {
 			CharSlippers.Clear();
@@ -42,9 +42,9 @@ public class BananaScript : MonoBehaviour {
 			if (script == null) {
 				return;
 			}
-			var temp = script.Character;
-			CharSlippers.Add(temp);
-			temp.PlaySFX (Character.SFXes.Slip);
+			var slipper = script.Character;
+			CharSlippers.Add(slipper);
+			slipper.PlaySFX (Character.SFXes.Slip);
 		}
 
 	}

@@ -86,7 +86,7 @@ public class FanScript : MonoBehaviour {
 		}
 		animationTimer += Time.deltaTime * animationSpeed * spdMultip;
 		var intTimer = (int)animationTimer;
-		var s = 1;
+		var frame = 1;
 		if (isWaving) {
 			code = 'w';
 			switch (intTimer % 11) {
@@ -94,7 +94,7 @@ public class FanScript : MonoBehaviour {
 			case 4:
 			case 5:
 			case 6:
-				s = 2;
+				frame = 2;
 				break;
 			case 10: 
 				isWaving = false;
@@ -106,7 +106,7 @@ public class FanScript : MonoBehaviour {
 			switch (intTimer % 5) {
 			case 2:
 			case 4:
-				s = 2;
+				frame = 2;
 				break;
 			}
 		}
@@ -121,9 +121,9 @@ public class FanScript : MonoBehaviour {
 		}
 
 		if (BackerFan == Fans.BackerFans.NONE) {
-			SpriteRenderer.sprite = GameResources.GetSprite (string.Format ("fan{0}_{1}{2}{3}", Type, leftright, code, s));
+			SpriteRenderer.sprite = GameResources.GetSprite (string.Format ("fan{0}_{1}{2}{3}", Type, leftright, code, frame));
 		} else {
-			SpriteRenderer.sprite = GameResources.GetSprite (string.Format ("{0}_{1}{2}{3}", BackerFan, leftright, code, s));
+			SpriteRenderer.sprite = GameResources.GetSprite (string.Format ("{0}_{1}{2}{3}", BackerFan, leftright, code, frame));
 		}
 	}
 
