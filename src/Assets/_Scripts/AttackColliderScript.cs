@@ -27,7 +27,7 @@ public class AttackColliderScript : UnityEngine.MonoBehaviour
     public UnityEngine.GameObject HitGameObject;
     public UnityEngine.GameObject MyCollider;
 
-    private void hitty(UnityEngine.Collider other)
+    private void checkHit(UnityEngine.Collider other)
     {
         if (this.HitOver)
         {
@@ -64,12 +64,12 @@ public class AttackColliderScript : UnityEngine.MonoBehaviour
 
     private void OnTriggerEnter(UnityEngine.Collider other)
     {
-        this.hitty(other);
+        this.checkHit(other);
     }
 
     private void OnTriggerStay(UnityEngine.Collider other)
     {
-        this.hitty(other);
+        this.checkHit(other);
     }
 
     private void OnTriggerExit(UnityEngine.Collider other)

@@ -23,27 +23,27 @@ public class BallColliderScript : UnityEngine.MonoBehaviour
             }
 
             // Logic for weaponized
-            bool notCarrier = true;
-            bool isCarrier = true;
+            bool notShooter = true;
+            bool isShooter = true;
             if (this.Character is Player)
             {
-                notCarrier = ball.PlayerIdWhoShotTheBall != ((Player)this.Character).UserId;
-                isCarrier = !notCarrier;
+                notShooter = ball.PlayerIdWhoShotTheBall != ((Player)this.Character).UserId;
+                isShooter = !notShooter;
             }
-            if (notCarrier && !allowWeaponized)
+            if (notShooter && !allowWeaponized)
             {
-                notCarrier = false;
+                notShooter = false;
             }
 
 
             //Dont allow non carriers to pickup weaponized balls, bypass if this player threw the ball the ball
-            if (ball.Weaponized && notCarrier)
+            if (ball.Weaponized && notShooter)
             {
                 return;
             }
             if (!this.Character.HasBall && this.Character.CanCarryBall)
             {
-                if (!ball.Weaponized || isCarrier)
+                if (!ball.Weaponized || isShooter)
                 {
                     if (ball != null)
                     {
