@@ -71,20 +71,20 @@ public class ArenaScript : UnityEngine.MonoBehaviour
 
     private UnityEngine.Vector3 getLightPosition(int index)
     {
-        float x = 10.0f;
-        float z = -3.0f;
-        float z2 = 6.0f;
+        float z = 10.0f;
+        float x = -3.0f;
+        float x2 = 6.0f;
         switch (index)
         {
             case 0:
-                return new UnityEngine.Vector3(z, this.offsetY, -x);
+                return new UnityEngine.Vector3(x, this.offsetY, -z);
             case 1:
-                return new UnityEngine.Vector3(z2, this.offsetY, -x);
+                return new UnityEngine.Vector3(x2, this.offsetY, -z);
 
             case 2:
-                return new UnityEngine.Vector3(z, this.offsetY, x);
+                return new UnityEngine.Vector3(x, this.offsetY, z);
             case 3:
-                return new UnityEngine.Vector3(z2, this.offsetY, x);
+                return new UnityEngine.Vector3(x2, this.offsetY, z);
             default:
                 return UnityEngine.Vector3.zero;
         }
@@ -223,25 +223,25 @@ public class ArenaScript : UnityEngine.MonoBehaviour
         UnityEngine.GameObject twoDHolder = UnityEngine.GameObject.Find("2D");
         offsetY = 0;
         this.offsetY = offsetY;
-        UnityEngine.Transform hold1 = base.transform.Find("3D Floor");
+        UnityEngine.Transform floor3d = base.transform.Find("3D Floor");
         this.floor3dWidth = GameGlobal.GetArenaWidthValue();
         float modifiedScale = (scale) / base.transform.localScale.x;
         this.leftWall = base.transform.Find("3D wall-left");
         this.rightWall = base.transform.Find("3D wall-right");
         this.leftWall.localPosition = new UnityEngine.Vector3(0, this.leftWall.localPosition.y, -this.floor3dWidth * 0.5F);
         this.rightWall.localPosition = new UnityEngine.Vector3(0, this.rightWall.localPosition.y, this.floor3dWidth * 0.5F);
-        UnityEngine.Transform hold2 = base.transform.Find("3D wall-back");
-        hold2.localScale = new UnityEngine.Vector3(hold2.localScale.x, hold2.localScale.y, this.floor3dWidth);
-        UnityEngine.Transform hold2b = base.transform.Find("3D wall-front");
-        hold2b.localScale = new UnityEngine.Vector3(hold2.localScale.x, hold2.localScale.y, this.floor3dWidth);
-        UnityEngine.Transform wall2D01 = base.transform.Find("3D wall curve-back left");
-        UnityEngine.Transform wall2D02 = base.transform.Find("3D wall curve-back right");
-        wall2D01.localPosition = new UnityEngine.Vector3(wall2D01.localPosition.x, wall2D01.localPosition.y, -this.floor3dWidth * 0.5F + 7.5f);
-        wall2D02.localPosition = new UnityEngine.Vector3(wall2D02.localPosition.x, wall2D02.localPosition.y, this.floor3dWidth * 0.5F - 7.5f);
-        UnityEngine.Transform wall2D01b = base.transform.Find("3D wall curve-front left");
-        UnityEngine.Transform wall2D02b = base.transform.Find("3D wall curve-front right");
-        wall2D01b.localPosition = new UnityEngine.Vector3(wall2D01b.localPosition.x, wall2D01b.localPosition.y, -this.floor3dWidth * 0.5F + 5.18f);
-        wall2D02b.localPosition = new UnityEngine.Vector3(wall2D02b.localPosition.x, wall2D02b.localPosition.y, this.floor3dWidth * 0.5F - 5.18f);
+        UnityEngine.Transform backWall = base.transform.Find("3D wall-back");
+        backWall.localScale = new UnityEngine.Vector3(backWall.localScale.x, backWall.localScale.y, this.floor3dWidth);
+        UnityEngine.Transform frontWall = base.transform.Find("3D wall-front");
+        frontWall.localScale = new UnityEngine.Vector3(backWall.localScale.x, backWall.localScale.y, this.floor3dWidth);
+        UnityEngine.Transform backCurveLeft = base.transform.Find("3D wall curve-back left");
+        UnityEngine.Transform backCurveRight = base.transform.Find("3D wall curve-back right");
+        backCurveLeft.localPosition = new UnityEngine.Vector3(backCurveLeft.localPosition.x, backCurveLeft.localPosition.y, -this.floor3dWidth * 0.5F + 7.5f);
+        backCurveRight.localPosition = new UnityEngine.Vector3(backCurveRight.localPosition.x, backCurveRight.localPosition.y, this.floor3dWidth * 0.5F - 7.5f);
+        UnityEngine.Transform frontCurveLeft = base.transform.Find("3D wall curve-front left");
+        UnityEngine.Transform frontCurveRight = base.transform.Find("3D wall curve-front right");
+        frontCurveLeft.localPosition = new UnityEngine.Vector3(frontCurveLeft.localPosition.x, frontCurveLeft.localPosition.y, -this.floor3dWidth * 0.5F + 5.18f);
+        frontCurveRight.localPosition = new UnityEngine.Vector3(frontCurveRight.localPosition.x, frontCurveRight.localPosition.y, this.floor3dWidth * 0.5F - 5.18f);
 
         // CHANGE THE OVERLAYS TO BE REFLECT/SHADOW!
         string arenaFtname = GameGlobal.ActiveGame.ValidFloorTypeForGame().ToString().ToLower();
@@ -254,7 +254,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
                 break;
         }
 
-        this.floorCollider = hold1.GetComponent<UnityEngine.BoxCollider>();
+        this.floorCollider = floor3d.GetComponent<UnityEngine.BoxCollider>();
         this.TurfFloorPhysics();
         UnityEngine.Sprite spriteFCL = GameResources.GetSprite("center-line-" + arenaFtname);
         UnityEngine.GameObject fieldCenterLine = new UnityEngine.GameObject();
@@ -268,8 +268,8 @@ public class ArenaScript : UnityEngine.MonoBehaviour
         fieldCenterLine.transform.localPosition = new UnityEngine.Vector3(2.18f, offsetY, 0);
         this.transforms2D.Add(fieldCenterLine.transform);
 
-        UnityEngine.Sprite sprite1 = GameResources.GetSprite("floor-" + arenaFtname);
-        float bgTileWidthUnity = sprite1.rect.width * 0.01f;
+        UnityEngine.Sprite floorSprite = GameResources.GetSprite("floor-" + arenaFtname);
+        float bgTileWidthUnity = floorSprite.rect.width * 0.01f;
         float bgtileWidthWorld = bgTileWidthUnity / base.transform.localScale.x;
         float widX = this.floor3dWidth * 0.5F - bgtileWidthWorld;
         UnityEngine.SpriteRenderer spriteRendBg;
@@ -279,7 +279,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             fieldBg.transform.parent = base.transform;
             fieldBg.name = "FIELD BACKGROUND TILE";
             spriteRendBg = fieldBg.AddComponent<UnityEngine.SpriteRenderer>();
-            spriteRendBg.sprite = sprite1;
+            spriteRendBg.sprite = floorSprite;
             spriteRendBg.sortingOrder = -1000;
             fieldBg.transform.Rotate(new UnityEngine.Vector3(90.0f, 0.0f, 0.0f));
             fieldBg.transform.localScale = new UnityEngine.Vector3(modifiedScale, modifiedScale, modifiedScale);
@@ -311,10 +311,10 @@ public class ArenaScript : UnityEngine.MonoBehaviour
         }
         this.transforms2D.Add(this.lights);
 
-        UnityEngine.Sprite sprite1b = GameResources.GetSprite("stadium-tile-top-" + shadowString);
+        UnityEngine.Sprite deckSprite = GameResources.GetSprite("stadium-tile-top-" + shadowString);
 
         UnityEngine.Sprite spriteAd = GameResources.GetSprite("stadium-tile-top-" + shadowString + "-ad" + UnityEngine.Random.Range(1, 6));
-        float deckTileWidthUnity = sprite1b.rect.width * 0.02f;
+        float deckTileWidthUnity = deckSprite.rect.width * 0.02f;
         float tileWidthWorld = deckTileWidthUnity / base.transform.localScale.x;
         int widthX = (int)(this.floor3dWidth / tileWidthWorld);
         widthX = widthX % 2 == 1 ? widthX + 1 : widthX;
@@ -326,7 +326,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             if (k == 0)
             {
                 spriteAd = GameResources.GetSprite("stadium-entrance-" + shadowString);
-                sprite1b = spriteAd;
+                deckSprite = spriteAd;
                 fieldDeck.name = "ARENA ENTRANCE";
 
                 UnityEngine.GameObject entranceFloor = new UnityEngine.GameObject();
@@ -342,7 +342,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             else
             {
                 spriteAd = GameResources.GetSprite("stadium-tile-top-" + shadowString + "-ad" + UnityEngine.Random.Range(1, 6));
-                sprite1b = GameResources.GetSprite("stadium-tile-top-" + shadowString);
+                deckSprite = GameResources.GetSprite("stadium-tile-top-" + shadowString);
                 fieldDeck.name = "ARENA BACKGROUND TILE-TOP";
             }
 
@@ -350,7 +350,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             isAd = (UnityEngine.Mathf.Abs(k) % 2 == 1); //not more than 3 away to prevent skipping
             if (UnityEngine.Mathf.Abs(k) >= 3 || !SceneSelectorScript.ShowAdTiles())
             {
-                spriteRendBg.sprite = sprite1b;
+                spriteRendBg.sprite = deckSprite;
             }
             else
             {
@@ -363,8 +363,8 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             this.transforms2D.Add(fieldDeck.transform);
         }
 
-        UnityEngine.Sprite spriteCornerAda = GameResources.GetSprite("stadium-tile-bottom");
-        float endTileWidthUnity = spriteCornerAda.rect.width * 0.01f;
+        UnityEngine.Sprite bottomTileSprite = GameResources.GetSprite("stadium-tile-bottom");
+        float endTileWidthUnity = bottomTileSprite.rect.width * 0.01f;
         float endTileWidthWorld = endTileWidthUnity / base.transform.localScale.x;
         float endWidX = this.floor3dWidth * 0.5F - endTileWidthWorld;
         for (float i = -endWidX; i < endWidX + endTileWidthWorld * 2; i += endTileWidthWorld * 2)
@@ -373,7 +373,7 @@ public class ArenaScript : UnityEngine.MonoBehaviour
             fieldEnd.transform.parent = base.transform;
             fieldEnd.name = "ARENA BACKGROUND TILE-BOTTOM";
             spriteRendBg = fieldEnd.AddComponent<UnityEngine.SpriteRenderer>();
-            spriteRendBg.sprite = spriteCornerAda;
+            spriteRendBg.sprite = bottomTileSprite;
             spriteRendBg.sortingOrder = 3000;
             fieldEnd.transform.Rotate(new UnityEngine.Vector3(90.0f, 0.0f, 0.0f));
             fieldEnd.transform.localScale = new UnityEngine.Vector3(modifiedScale, modifiedScale, modifiedScale);
