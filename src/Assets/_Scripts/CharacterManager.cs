@@ -163,19 +163,19 @@ public static class CharacterManager  {
         Vector2 averagePlayerPos = GetAveragePositionForAllPlayers();
         Ray ray = new Ray(gameObject.transform.position, Vector3.zero);
         RaycastHit hit;
-        List<float> eightWayAngles = new List<float>();
+        List<float> sixteenWayAngles = new List<float>();
         for (int i = 0; i < 16; i++) {
-            eightWayAngles.Add(Mathf.PI / 16 + (i * (Mathf.PI / 8)));
+            sixteenWayAngles.Add(Mathf.PI / 16 + (i * (Mathf.PI / 8)));
         }
         
-        Vector3 chekPos = Vector3.zero;
+        Vector3 checkDirection = Vector3.zero;
         Vector3 bestPoint = Vector3.zero;
         float dist = 0;
         float distTmp = 0;
         Vector3 unitVector = new Vector3(1, 0, 1);
         for (int i = 0; i < 8; i++) {
-            chekPos = VectorUtility.RotateY(unitVector, eightWayAngles[Random.Range(0, eightWayAngles.Count)]);
-            if(Physics.Raycast(gameObject.transform.position, chekPos, out hit, 100)) {  
+            checkDirection = VectorUtility.RotateY(unitVector, sixteenWayAngles[Random.Range(0, sixteenWayAngles.Count)]);
+            if(Physics.Raycast(gameObject.transform.position, checkDirection, out hit, 100)) {  
                 Debug.DrawLine(ray.origin, hit.point);  
                 GameObject hitObject = hit.transform.gameObject;
                 if (hitObject.tag != "PlayerHome" && hitObject.tag != "PlayerAway") {
@@ -195,20 +195,20 @@ public static class CharacterManager  {
         Vector2 averagePlayerPos = GetAveragePositionForAllPlayers();
         Ray ray = new Ray(gameObject.transform.position, Vector3.zero);
         RaycastHit hit;
-        List<float> eightWayAngles = new List<float>();
+        List<float> sixteenWayAngles = new List<float>();
         for (int i = 0; i < 16; i++) {
-            eightWayAngles.Add(Mathf.PI / 16 + (i * (Mathf.PI / 8)));
+            sixteenWayAngles.Add(Mathf.PI / 16 + (i * (Mathf.PI / 8)));
         }
         
-        Vector3 chekPos = Vector3.zero;
+        Vector3 checkDirection = Vector3.zero;
         Vector3 bestPoint = Vector3.zero;
         float dist = 0;
         float distTmp = 0;
         Vector3 unitVector = new Vector3(1, 0, 1);
-        foreach (float angleRad in eightWayAngles) {
-	        chekPos = VectorUtility.RotateY(unitVector, angleRad);
-	        if ((onHomeTeamSide && chekPos.x < 0) || (!onHomeTeamSide && chekPos.x > 0)) {
-	            if(Physics.Raycast(gameObject.transform.position, chekPos, out hit, 100)) {  
+        foreach (float angleRad in sixteenWayAngles) {
+	        checkDirection = VectorUtility.RotateY(unitVector, angleRad);
+	        if ((onHomeTeamSide && checkDirection.x < 0) || (!onHomeTeamSide && checkDirection.x > 0)) {
+	            if(Physics.Raycast(gameObject.transform.position, checkDirection, out hit, 100)) {  
 	                Debug.DrawLine(ray.origin, hit.point);  
 	                GameObject hitObject = hit.transform.gameObject;
 	                if (hitObject.tag != "PlayerHome" && hitObject.tag != "PlayerAway") {
