@@ -5,7 +5,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
 {
     #region Variables
 
-    private float countDownTime = 6f;
+    private float countDownTime = TIMER_AMOUNT;
 
     private bool isCoundownGoin = false;
 
@@ -42,7 +42,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
         {
             return e.Message;
         }
-        Application.LoadLevel(5);
+        Application.LoadLevel((int)GameGlobal.SceneIds.GamePlay);
         return GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.LevelLoading);
     }
 
@@ -174,16 +174,16 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
 
             int scoreDelta = scoreHigh - scoreLow;
 
-            int losingQuarterPoints = GameGlobal.ActiveGame.GetQuarterPoints(homeTeamIsWinning, GameGlobal.ActiveGame.QuarterNumber - 1);
-            int winningQuarterPoints = GameGlobal.ActiveGame.GetQuarterPoints(!homeTeamIsWinning, GameGlobal.ActiveGame.QuarterNumber - 1);
+            int leadingTeamQuarterPoints = GameGlobal.ActiveGame.GetQuarterPoints(homeTeamIsWinning, GameGlobal.ActiveGame.QuarterNumber - 1);
+            int trailingTeamQuarterPoints = GameGlobal.ActiveGame.GetQuarterPoints(!homeTeamIsWinning, GameGlobal.ActiveGame.QuarterNumber - 1);
 
-            if (losingQuarterPoints < winningQuarterPoints)
+            if (leadingTeamQuarterPoints < trailingTeamQuarterPoints)
             {
                 // comeback
                 _spriteRenderer.sprite = GameResources.GetSprite("halftimes-headline-comeback");
                 subheadlineText = GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.FansGoBazonkers);
             }
-            else if (losingQuarterPoints > winningQuarterPoints)
+            else if (leadingTeamQuarterPoints > trailingTeamQuarterPoints)
             {
                 // maintains lead
 
@@ -243,7 +243,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
                     // takes 2nd
                     _spriteRenderer.sprite = GameResources.GetSprite("halftimes-headline-takes2nd");
                     subheadlineText =
-                        losingQuarterPoints != winningQuarterPoints
+                        leadingTeamQuarterPoints != trailingTeamQuarterPoints
                         ? GameResources.GetCurrentLanguageText(GameResources.LanguageKeys.DontCallItComeback)
                         : subheadlineText;
                     subheadlineText =
@@ -407,7 +407,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
                     startText.Active = !startText.Active;
                     blinkClock.Reset();
                 }
-                countDownTime = 6f; //reset
+                countDownTime = TIMER_AMOUNT; //reset
                 countDownText.Active = false;
                 countDownTextBg.enabled = false;
             }
@@ -447,8 +447,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
 
                 if(isCoundownGoin == false && playerIcons[i].HitCancel == true)
                 {
-                    TransitionScript transition = TransitionScript.GetScript();
-                    transition.OpenTransition(false);
+                    TransitionScript.GetScript().OpenTransition(false);
                     PlaySFX(MenuCancel);
                     playerIcons[i].ClearSlot();
                 }
@@ -458,10 +457,9 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
                     {
                         if (playerIcons[i].HitCancel == true)
                         {
-                            TransitionScript transition = TransitionScript.GetScript();
-                            transition.OpenTransition(false);
+                            TransitionScript.GetScript().OpenTransition(false);
                             isCoundownGoin = false;
-                            countDownTime = 6f;
+                            countDownTime = TIMER_AMOUNT;
                             playerIcons[i].ClearSlot();
                         }
                         if(playerIcons[i].HitStart == true)
@@ -473,8 +471,7 @@ public class HalfTimesSceneScript : PlayerPickerBaseScene
                     {
                         if (isCoundownGoin == false && playerIcons[i].HitCancel == true)
                         {
-                            TransitionScript transition = TransitionScript.GetScript();
-                            transition.OpenTransition(false);
+                            TransitionScript.GetScript().OpenTransition(false);
                             PlaySFX(MenuCancel);
                             playerIcons[i].ClearSlot();
                         }
