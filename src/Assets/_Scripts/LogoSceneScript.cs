@@ -37,8 +37,7 @@ public class LogoSceneScript : MonoBehaviour {
 		state = states.shieldLogo;
 
         fader = transform.Find("Fade").gameObject;
-        var color = new Color(1, 1, 1, 1);
-        fader.transform.GetComponent<Renderer>().material.color = color;
+        fader.transform.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 1);
 
 		switch(state)
 		{
@@ -122,7 +121,7 @@ public class LogoSceneScript : MonoBehaviour {
 				break;
 			case states.loadTitle:
                 LoadResources();
-                Application.LoadLevel(2);
+                Application.LoadLevel((int)GameGlobal.SceneIds.Title);
 				break;
 		}
 	}

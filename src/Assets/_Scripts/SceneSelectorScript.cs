@@ -224,10 +224,10 @@ public class SceneSelectorScript : MonoBehaviour {
         {
             case GameGlobal.GameModes.Expo:
             case GameGlobal.GameModes.ChallengeMode:
-                    Application.LoadLevel(4);
+                    Application.LoadLevel((int)GameGlobal.SceneIds.ControllerSelection);
             break;
             default:
-                    Application.LoadLevel(2);
+                    Application.LoadLevel((int)GameGlobal.SceneIds.Title);
             break;
         }
     }
