@@ -8,7 +8,7 @@ public class BananaPeelEvent : RandomEvent
 
 	public override void Init()
 	{
-		GameObject banana = GameObject.Instantiate( GameResources.GetMiscPrefab( "Banana" ) ) as GameObject;
+		GameObject banana = GameObject.Instantiate( GameResources.GetMiscPrefab( "Banana" ) );
 		GameGlobal.SceneScript.ClearMeshRenderer( banana );
 
 		BananaScript bScript = banana.transform.Find( "Collider" ).GetComponent<BananaScript>();
