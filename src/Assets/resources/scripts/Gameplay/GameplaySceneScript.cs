@@ -195,7 +195,7 @@ public class GameplaySceneScript : SceneScript {
 		
 		timeLeft = (int)GameGlobal.Time;
 		
-		GameObject goSign = ((GameObject)Object.Instantiate(GameResources.GetMiscPrefab("Sign")));
+		GameObject goSign = Object.Instantiate(GameResources.GetMiscPrefab("Sign"));
 		signScript = goSign.GetComponent<SignScript>();
 		
 		int startingHomeTeamScore = GameGlobal.ActiveGame.HomeTeamScore;
@@ -318,8 +318,7 @@ public class GameplaySceneScript : SceneScript {
 			                  4.0f : 1.0f)) {
 				if (Balls.Count == 0) {
 					
-					TransitionScript t = TransitionScript.GetScript();
-					t.SetMedallionSprite(TransitionScript.Medallions.ssdt);
+					TransitionScript.GetScript().SetMedallionSprite(TransitionScript.Medallions.ssdt);
 
 					arenaScript.SetFloorPhysics();
 
@@ -349,8 +348,7 @@ public class GameplaySceneScript : SceneScript {
 				tipOffBall.GetComponent<Rigidbody>().AddForce(new Vector3(0, 50, 0));
 			} 
 			else if (!Balls[0].MarkedForDeletion) {
-				int? ownerId = Balls[0].OwnerId;
-				if (ownerId.HasValue || Balls[0].HitFloor) {
+				if (Balls[0].OwnerId.HasValue || Balls[0].HitFloor) {
 					FollowBall(Balls[0]);
 					GameState = GameStates.Playing;
 					UnfreezeCharactersAndBalls();
@@ -528,7 +526,7 @@ public class GameplaySceneScript : SceneScript {
 			}
 			PauseMusic();
 
-			bool runAwayTrain = false;
+			bool hatTrick = false;
 
 			if (!b.MarkedForDeletion) {
 				if (!b.ScoreAdded) {
@@ -600,15 +598,15 @@ public class GameplaySceneScript : SceneScript {
 						}
 						scoreRecord.Add(sd);
 						if (scoreRecord.Count >= 3) {
-							runAwayTrain = true;
+							hatTrick = true;
 							for (int i = scoreRecord.Count-3; i < scoreRecord.Count; i++) {
 								// check to see if the last three board entries were correct goal point scorings for the same player
 								if (b.LastCharacterToHaveBall.CharacterId != (scoreRecord[i]).characterId || !(scoreRecord[i]).correctGoal) {
-									runAwayTrain = false;
+									hatTrick = false;
 									break;
 								}
 							}
-							if (runAwayTrain && scoringPlayer != null) {
+							if (hatTrick && scoringPlayer != null) {
 								scoringPlayer.HatTricks++;
 							}
 						}
@@ -633,7 +631,7 @@ public class GameplaySceneScript : SceneScript {
 						arenaAudioScript.Play(ArenaAudioScript.Sounds.ohNo, 0.5f, -1);
 						arenaScript.SetFanExcitementLevel(Fans.ExcitementLevels.Angry);
 					}
-					if (runAwayTrain) {
+					if (hatTrick) {
 						scoreTimer = POST_HAT_TRICK_TIMER;
 						arenaAudioScript.Play(ArenaAudioScript.Sounds.goTeam, 1.0f, GlobalOptions.MusicVolumeLevel * GO_TEAM_VOLUME_MODIFIER);
 						HatTrick.ThrowHats(b.HomeTeamScore, arenaScript);
@@ -771,10 +769,10 @@ public class GameplaySceneScript : SceneScript {
 	}
 
 	public void SetPlayersWinLose() {
-		GameObject o = ((GameObject)Object.Instantiate(GameResources.GetMiscPrefab("Trophy")));
+		GameObject o = Object.Instantiate(GameResources.GetMiscPrefab("Trophy"));
 		o.transform.localScale = new Vector3(Scale, Scale, Scale);
 		o.transform.parent = cameraObject.transform;
-		o.transform.localPosition = new Vector3(0, 0, POST_HAT_TRICK_TIMER);
+		o.transform.localPosition = new Vector3(0, 0, 10.0f);
 		
 		if (homeTeamWinConditionMet()) {
 			endGame(HomeTeamManager, AwayTeamManager);
