@@ -97,7 +97,7 @@ public abstract class Character : PlayObject
     {
         get
         {
-            return this.Height - MAX_DESTINATION_DISTANCE;
+            return this.Height - 0.2f;
         }
     }
 
@@ -105,7 +105,7 @@ public abstract class Character : PlayObject
     public virtual float SlowestMovementTimeUntilTick { get { return 1; } }
     public virtual float FastestMovementTimeUntilTick { get { return 0.1f; } }
     public virtual float MovementTimeUntilTickDecreaseAmount { get { return 0.1f; } }
-    public virtual float MovementTimeUntilTickIncreaseAmount { get { return Character.MAX_DESTINATION_DISTANCE; } }
+    public virtual float MovementTimeUntilTickIncreaseAmount { get { return 0.2f; } }
     public virtual Vector3 AttackBoxSize { get { return new Vector3(1, 1, 1); } }
     public virtual Vector3 AttackBoxPosition { get { return new Vector3(0, 0, 1); } }
     public virtual int MaxHitPoints { get { return 3; } }
@@ -211,10 +211,10 @@ public abstract class Character : PlayObject
         return Vector3.zero;
     }
 
-    public virtual void Init(GameObject obby, CharacterSpriteScript spriteScript, GameObject playerCollider)
+    public virtual void Init(GameObject characterObject, CharacterSpriteScript spriteScript, GameObject playerCollider)
     {
         CharacterId = 1 + GameGlobal.CharacterCount++;
-        GameObject attackCube = obby.transform.Find("Attack Cube").gameObject;
+        GameObject attackCube = characterObject.transform.Find("Attack Cube").gameObject;
         attackCube.transform.localScale = AttackBoxSize;
         attackCube.transform.localPosition = AttackBoxPosition;
         attackColliderScript = attackCube.GetComponent<AttackColliderScript>();
@@ -228,12 +228,12 @@ public abstract class Character : PlayObject
         ballCollider = Transform.Find("Ball Collider");
         BallColliderScript ballColliderScript = ballCollider.GetComponent<BallColliderScript>();
         ballColliderScript.Character = this;
-        obby.GetComponent<Rigidbody>().mass = Mass;
+        characterObject.GetComponent<Rigidbody>().mass = Mass;
         BallLocation = new Vector3(BallLocationX, 0f, BallLocationY);
-        obby.transform.localScale = new Vector3(Width, Height, Width);
+        characterObject.transform.localScale = new Vector3(Width, Height, Width);
         RestoreFriction();
-        obby.GetComponent<Rigidbody>().mass = Mass;
-        seeker = obby.GetComponent<Seeker>();
+        characterObject.GetComponent<Rigidbody>().mass = Mass;
+        seeker = characterObject.GetComponent<Seeker>();
         GroundDetectScript groundDetect = Transform.Find("Ground Detect").GetComponent<GroundDetectScript>();
         groundDetect.CharacterSpriteScript = spriteScript;
         if (GameGlobal.SceneScript != null)
