@@ -45,11 +45,11 @@ public class BaseSpriteScript : MonoBehaviour
 		float scale = 0.8f;
 		float bonus = 0.28f;
 		float depth = 0.6f;
-		bool first = false;
+		bool firstDone = false;
 
 		foreach (GameObject spr in sprites)
 		{
-			if (!first)
+			if (!firstDone)
 			{
 				pos.x = GetPixel(transform.position.x);
 				posZ = GetPixel(transform.position.z + OffsetZ);
@@ -67,14 +67,14 @@ public class BaseSpriteScript : MonoBehaviour
 
 			if (spr != null)
 			{
-				if (!first)
+				if (!firstDone)
 				{
 					pos.y = posZ * scale + Mathf.Floor(((transform.position.y - (transform.localScale.y * .5f)) + SpriteOffsetY) * 50f) / 50f * depth;
 					DebugSpriteZ = pos.y;
 				}
 				spr.transform.position = new Vector3(pos.x + SpriteOffsetX, offsetY, pos.y - bonus);
 			}
-			first = true;
+			firstDone = true;
 		}
 
 		int i = -1;
