@@ -404,7 +404,7 @@ public static class GameGlobal
 
     public static Dictionary<int, ControllerInfo> AssignedControllers = new Dictionary<int, ControllerInfo>();
     public static Vector3 LastKnownBallPosition = Vector3.zero;
-    public static int SolronexPlayerCount = 0;
+    public static int RewiredPlayerCount = 0;
 
     public static bool AssignedControllersContainsStick(int stickId)
     {
@@ -421,7 +421,7 @@ public static class GameGlobal
 
     public static void ClearAssignedControllers()
     {
-        SolronexPlayerCount = 0;
+        RewiredPlayerCount = 0;
         AssignedControllers.Clear();
         if (Rewired.ReInput.players == null)
         {
@@ -463,10 +463,10 @@ public static class GameGlobal
                 {
                     GameGlobal.ActiveGame.ArenaWidthIndex = 1;
                     
-                    GameGlobal.ActiveGame.PointsPerNet = 4;
-                    GameGlobal.ActiveGame.PointsPerHoop = 3;
-                    GameGlobal.ActiveGame.PointsPerDunk = 3;
-                    GameGlobal.ActiveGame.PointsPerFieldGoal = 2;
+                    GameGlobal.ActiveGame.PointsPerNet = DEFAULT_POINTS_PER_NET;
+                    GameGlobal.ActiveGame.PointsPerHoop = DEFAULT_POINTS_PER_HOOP;
+                    GameGlobal.ActiveGame.PointsPerDunk = DEFAULT_POINTS_PER_DUNK;
+                    GameGlobal.ActiveGame.PointsPerFieldGoal = DEFAULT_POINTS_PER_FIELDGOAL;
 
                     GameGlobal.ActiveGame.QuarterTimeIndex = 1;
 
@@ -605,7 +605,7 @@ public static class GameGlobal
                         GameGlobal.ActiveGame.PointsPerHoop = PlayerPrefs.GetInt(key);
                     }
 
-                    GameGlobal.ActiveGame.PointsPerDunk = 3;
+                    GameGlobal.ActiveGame.PointsPerDunk = DEFAULT_POINTS_PER_DUNK;
 
                     key = GameGlobal.GAME_OPTIONS_KEY + GameGlobal.GameMode.ToString() + GameOptions.QuarterTimeLength;
                     if(PlayerPrefs.HasKey(key))
