@@ -24,7 +24,7 @@ public class GameOptionsPlusMinus : PlusMinusOptionsScript {
 
     public void UpdateText()
     {
-        spriteTextValue.ReplaceText(value.ToString());
+        spriteTextValue.ReplaceText(value);
     }
 
     public override void Plus() 
@@ -32,11 +32,11 @@ public class GameOptionsPlusMinus : PlusMinusOptionsScript {
         switch (Action)
         {
             case PlusMinusActions.CpuPlayerLevel:
-                GameGlobal.ActiveGame.CpuLevel = Mathf.Clamp(GameGlobal.ActiveGame.CpuLevel + 1, 0, 3);
+                GameGlobal.ActiveGame.CpuLevel = Mathf.Clamp(GameGlobal.ActiveGame.CpuLevel + 1, 0, GameGlobal.MAX_CPU_LEVEL);
                 break;
 
             case PlusMinusActions.GoalieLevel:
-                GameGlobal.ActiveGame.GoalieLevel = Mathf.Clamp(GameGlobal.ActiveGame.GoalieLevel + 1, 0, 3);
+                GameGlobal.ActiveGame.GoalieLevel = Mathf.Clamp(GameGlobal.ActiveGame.GoalieLevel + 1, 0, GameGlobal.MAX_GOALIE_LEVEL);
                 break;
 
             case PlusMinusActions.Language:
@@ -70,11 +70,11 @@ public class GameOptionsPlusMinus : PlusMinusOptionsScript {
         switch (Action)
         {
             case PlusMinusActions.CpuPlayerLevel:
-                GameGlobal.ActiveGame.CpuLevel = Mathf.Clamp(GameGlobal.ActiveGame.CpuLevel - 1, 0, 3);
+                GameGlobal.ActiveGame.CpuLevel = Mathf.Clamp(GameGlobal.ActiveGame.CpuLevel - 1, 0, GameGlobal.MAX_CPU_LEVEL);
                 break;
 
             case PlusMinusActions.GoalieLevel:
-                GameGlobal.ActiveGame.GoalieLevel = Mathf.Clamp(GameGlobal.ActiveGame.GoalieLevel - 1, 0, 3);
+                GameGlobal.ActiveGame.GoalieLevel = Mathf.Clamp(GameGlobal.ActiveGame.GoalieLevel - 1, 0, GameGlobal.MAX_GOALIE_LEVEL);
                 break;
 
             case PlusMinusActions.Language:
