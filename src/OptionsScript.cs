@@ -28,8 +28,8 @@ public class OptionsScript : MonoBehaviour {
 
     public void Init()
     {
-        HomeTeamColorIndex = 0;
-        AwayTeamColorIndex = 1;
+        HomeTeamColorIndex = HOME_TEAM_DEFAULT_COLORSET;
+        AwayTeamColorIndex = AWAY_TEAM_DEFAULT_COLORSET;
         updateFloorTypeIcon();
         
         // Setup BallTypes Selection (Hardcoded)
