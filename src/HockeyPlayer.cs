@@ -80,20 +80,20 @@ public class HockeyPlayer : Player {
 	
 	public override bool FrozenDuringAttackTimeout { get { return false; }}
 	
-	public override Vector3 AttackBoxSize { get { return new Vector3(1.6f, STUN_INVINCIBLE_TIME, 0.9f); }}
-	public override Vector3 AttackBoxPosition { get { return new Vector3(0f, MAX_DESTINATION_DISTANCE, TURBO_EFFECT_PERCENT); }}
+	public override Vector3 AttackBoxSize { get { return new Vector3(1.6f, 0.8f, 0.9f); }}
+	public override Vector3 AttackBoxPosition { get { return new Vector3(0f, 0.2f, 0.35f); }}
 	public override float BallReleaseHeightQuickShot { get { return 0.18f; } }
 	
 	public override Vector2 QuickShotVector() {
 		var power1 = QuickShotPower * 0.75f;
-		var power2 = QuickShotPower * TURBO_EFFECT_PERCENT;
+		var power2 = QuickShotPower * 0.35f;
 		
 		return new Vector2(power1, power2);
 	}
 	
 	public override Vector2 ChargeShotVector() {
 		var power1 = ChargeShotPower * 0.75f;
-		var power2 = ChargeShotPower * TURBO_EFFECT_PERCENT;
+		var power2 = ChargeShotPower * 0.35f;
 		
 		return new Vector2(power1, power2);
 	}
@@ -127,9 +127,9 @@ public class HockeyPlayer : Player {
 			case 99:
 				return new Vector3(0.16f * flipX, 0f, 0.1f);
 			case 130:
-				return new Vector3(0.1f * flipX, 0f, MVP_POINTS_DEFLECT_ATTACK);
+				return new Vector3(0.1f * flipX, 0f, 0.6f);
 			case 131:
-				return new Vector3(-0.1f * flipX, 0f, STUN_INVINCIBLE_TIME);
+				return new Vector3(-0.1f * flipX, 0f, 0.8f);
 		}
 		
 		return Vector3.zero;

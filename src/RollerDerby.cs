@@ -66,7 +66,7 @@ public class RollerDerby : Player {
 	public override FightBallActions StealBallAction { get { return Player.FightBallActions.Loose; } }
 	public override FightPlayerActions StealPlayerAction { get { return Player.FightPlayerActions.Stun; } }
 	public override float FightPlayerBoost { get { return 1.0f; } }
-	public override float BallReleaseHeightQuickShot { get { return TURBO_EFFECT_PERCENT; }}
+	public override float BallReleaseHeightQuickShot { get { return 0.35f; }}
 	
 	public override int AttacksInSet { get { return 2; }}
 	public override float TimeoutAfterAttack { get { return 0.4f; }}
@@ -79,7 +79,7 @@ public class RollerDerby : Player {
 	
 	public override Vector2 QuickShotVector() {
 		var power1 = QuickShotPower * 0.85f;
-		var power2 = QuickShotPower * MAX_WAYPOINT_DISTANCE;
+		var power2 = QuickShotPower * 0.45f;
 		
 		return new Vector2(power1, power2);
 	}
@@ -91,7 +91,7 @@ public class RollerDerby : Player {
 		return new Vector2(power1, power2);
 	}
 	
-	public override float BallLocationX { get { return MAX_DESTINATION_DISTANCE; }}
+	public override float BallLocationX { get { return 0.2f; }}
 	public override float BallLocationY { get { return -0.36f; }}
 	public override Vector3 GetBallHandlingPosition(int frame, int flipX) {
 		switch (frame) {
