@@ -194,8 +194,7 @@ public class CreditsSceneScript : SceneScript
         HomeTeamManager.RemoveMyGoal();
         AwayTeamManager.RemoveMyGoal();
 
-        Transform tmp = scene3d.transform.Find("Playfield/3D wall-front");
-        tmp.gameObject.SetActive(false);
+        scene3d.transform.Find("Playfield/3D wall-front").gameObject.SetActive(false);
 
         pathfindingInit();
 
@@ -216,8 +215,7 @@ public class CreditsSceneScript : SceneScript
     protected override bool updateScene()
     {
         // Base-class stuff
-        bool baseResults = base.updateScene();
-        if (!baseResults)
+        if (!base.updateScene())
             return false;
 
         cameraScript.Target = null;
@@ -420,9 +418,7 @@ public class CreditsSceneScript : SceneScript
 
         public static Credit Create(string text1, bool super, Color color, float timeUntilNext)
         {
-            Credit credit = new Credit(text1, super, color, timeUntilNext);
-
-            return credit;
+            return new Credit(text1, super, color, timeUntilNext);
         }
     }
 }
