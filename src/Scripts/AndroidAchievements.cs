@@ -46,7 +46,7 @@ public class AndroidAchievements : StatsAndAchievementsBase
                 InitByPlatform();
                 initClock.Reset();
                 initClockTicks *= 2;
-                initClockTicks = (int)Mathf.Clamp(initClockTicks, 5, 300);
+                initClockTicks = Mathf.Clamp(initClockTicks, 5, 300);
             }
         }
         else
