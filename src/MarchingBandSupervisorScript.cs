@@ -23,7 +23,7 @@ public class MarchingBandSupervisorScript : MonoBehaviour
 
 	int bandMembersToGo = BAND_MEMBERS;
 
-	Clock clocky = new Clock();
+	Clock endClock = new Clock();
 	Clock spawnClock = new Clock();
 
 	Clock specialAnimClock = new Clock();
@@ -31,7 +31,7 @@ public class MarchingBandSupervisorScript : MonoBehaviour
 	
 	private void Start()
 	{
-		clocky.TimeUntilTick = 1.0f;
+		endClock.TimeUntilTick = 1.0f;
 		spawnClock.TimeUntilTick = 1.0f;
 		specialAnimClock.TimeUntilTick = 1.0f;
 
@@ -94,10 +94,10 @@ public class MarchingBandSupervisorScript : MonoBehaviour
 
 		if ( bandMembersToGo <= BandMemberCount )
 		{
-			clocky.Update( Time.deltaTime );
+			endClock.Update( Time.deltaTime );
 		}
 
-		if ( clocky.Ticks > 13 )
+		if ( endClock.Ticks > 13 )
 		{
 			GameGlobal.SceneScript.StopMarchingBandMusic();
 			UnityEngine.Object.Destroy( this.gameObject );
