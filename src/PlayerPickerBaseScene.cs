@@ -310,8 +310,8 @@ public class PlayerPickerBaseScene : MonoBehaviour {
 				var slotPickerPrefab = GameResources.GetMiscPrefab("PlayerPicker");
 
 				playerSlot = Instantiate(slotPickerPrefab) as GameObject;
-				GameObject phantomColumn = playerSlot.transform.FindChild("collider").gameObject;
-				PlayerPickScript script = phantomColumn.GetComponent<PlayerPickScript>();
+				GameObject slotCollider = playerSlot.transform.FindChild("collider").gameObject;
+				PlayerPickScript script = slotCollider.GetComponent<PlayerPickScript>();
 				script.PlayerType = (Player.PlayerTypes)i;
 				script.SceneScript = this;
 				script.SlotId = i;
