@@ -67,9 +67,9 @@ public class BandMember : NPC
         return knockedDown;
     }
 
-    protected override void init(GameObject obby, float scale, Type spriteScriptType)
+    protected override void init(GameObject npcObject, float scale, Type spriteScriptType)
     {
-        base.init(obby, scale, spriteScriptType);
+        base.init(npcObject, scale, spriteScriptType);
     }
 
     public static BandMember BandMemberInit(MarchingBandSupervisorScript.BandMemberTypes type, MarchingBandSupervisorScript supervisorScript, string genderChar, float xPosition, int number)
@@ -107,9 +107,9 @@ public class BandMember : NPC
         Destroy(transform.FindChild("Extra Collider").gameObject);
         Destroy(attackColliderScript);
 
-        GameObject attackColliderObby = gameObject.transform.Find("Attack Cube").gameObject;
-        attackColliderObby.SetActive(true);
-        colliderScript = attackColliderObby.AddComponent<NonPlayerKOColliderScript>();
+        GameObject attackCube = gameObject.transform.Find("Attack Cube").gameObject;
+        attackCube.SetActive(true);
+        colliderScript = attackCube.AddComponent<NonPlayerKOColliderScript>();
         colliderScript.IgnoreNamesThatStartWith = "marching band";
         colliderScript.Character = this;
     }

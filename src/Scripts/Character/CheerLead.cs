@@ -47,9 +47,9 @@ public class CheerLead : NPC
         get { return cheerId; }
     }
 
-    protected override void init(GameObject obby, float scale, Type spriteScriptType)
+    protected override void init(GameObject npcObject, float scale, Type spriteScriptType)
     {
-        base.init(obby, scale, spriteScriptType);
+        base.init(npcObject, scale, spriteScriptType);
     }
 
     public void SetTeam(bool isHomeTeam)

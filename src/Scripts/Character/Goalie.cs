@@ -183,9 +183,9 @@ public class Goalie : NPC
     Vector3 debugDestination;
     Vector3 debugPosition;
 
-    protected override void init(GameObject obby, float scale, System.Type spriteScriptType)
+    protected override void init(GameObject npcObject, float scale, System.Type spriteScriptType)
     {
-        base.init(obby, scale, spriteScriptType);
+        base.init(npcObject, scale, spriteScriptType);
         ConcentrationClock.TimeUntilTick = 5;
         goal = IsHomeTeam ? GameGlobal.SceneScript.HomeTeamManager.MyGoal : GameGlobal.SceneScript.AwayTeamManager.MyGoal;
 
@@ -193,8 +193,8 @@ public class Goalie : NPC
 
         float goalX = goal.transform.position.x;
 
-        obby.transform.position = new Vector3(goalX + ((IsHomeTeam ? 1 : -1) * 1.6f), Y_POSITION, 0);
-        obby.transform.eulerAngles = new Vector3(0, IsHomeTeam ? 180 : 0, 0);
+        npcObject.transform.position = new Vector3(goalX + ((IsHomeTeam ? 1 : -1) * 1.6f), Y_POSITION, 0);
+        npcObject.transform.eulerAngles = new Vector3(0, IsHomeTeam ? 180 : 0, 0);
 
         switch (GameGlobal.ActiveGame.GoalieLevel)
         {

@@ -6,11 +6,11 @@ public abstract class NPC : Character
     protected GameObject playerCollider;
     public NpcSpriteScript SpriteScript;
 
-    protected virtual void init(GameObject obby, float scale, Type spriteScriptType)
+    protected virtual void init(GameObject npcObject, float scale, Type spriteScriptType)
     {
-        SpriteScript = (NpcSpriteScript)obby.AddComponent(spriteScriptType);
+        SpriteScript = (NpcSpriteScript)npcObject.AddComponent(spriteScriptType);
         playerCollider = transform.Find("Player Collider").gameObject;
-        Init(obby, SpriteScript, playerCollider);
+        Init(npcObject, SpriteScript, playerCollider);
         playerCollider.tag = "NpcCollider";
         SpriteScript.Init(this, scale);
     }
@@ -59,7 +59,7 @@ public abstract class NPC : Character
         spriteScript.SetSprite(null, (int)NpcSpriteScript.SpriteLayers.ballInFront);
     }
 
-    public static NPC Create(NpcTypes type, GameObject obby, Teams team = Teams.None)
+    public static NPC Create(NpcTypes type, GameObject npcObject, Teams team = Teams.None)
     {
         Type spriteScriptType = null;
         NPC npc = null;
@@ -67,29 +67,29 @@ public abstract class NPC : Character
         switch (type)
         {
             case NpcTypes.Goalie:
-                npc = obby.AddComponent<Goalie>();
+                npc = npcObject.AddComponent<Goalie>();
                 spriteScriptType = typeof(GoalieSpriteScript);
                 break;
 
             case NpcTypes.Ref:
-                npc = obby.AddComponent<Ref>();
+                npc = npcObject.AddComponent<Ref>();
                 spriteScriptType = typeof(RefSpriteScript);
                 break;
 
             case NpcTypes.Streaker:
-                npc = obby.AddComponent<Streaker>();
+                npc = npcObject.AddComponent<Streaker>();
                 spriteScriptType = typeof(StreakerSpriteScript);
 
                 break;
 
             case NpcTypes.CheerLead:
-                npc = obby.AddComponent<CheerLead>();
+                npc = npcObject.AddComponent<CheerLead>();
                 spriteScriptType = typeof(CheerLeadSpriteScript);
 
                 break;
 
             case NpcTypes.BandMember:
-                npc = obby.AddComponent<BandMember>();
+                npc = npcObject.AddComponent<BandMember>();
                 spriteScriptType = typeof(BandMemberSpriteScript);
 
                 break;
@@ -98,7 +98,7 @@ public abstract class NPC : Character
         if (npc != null)
         {
             npc.Team = team;
-            npc.init(obby, GameGlobal.SceneScript.Scale, spriteScriptType);
+            npc.init(npcObject, GameGlobal.SceneScript.Scale, spriteScriptType);
 
             if (!(npc is Goalie))
             {
