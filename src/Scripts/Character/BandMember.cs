@@ -12,7 +12,7 @@ public class BandMember : NPC
 
     public override float MaxSpeed
     { 
-        get { return ((BONK_SFX_VOLUME_MODIFIER)); }
+        get { return ((1.5f)); }
     }
 
     public override float Mass
@@ -32,7 +32,7 @@ public class BandMember : NPC
 
     public override Vector3 AttackBoxSize
     {
-        get { return new Vector3(1, STUN_INVINCIBLE_TIME, 1); }
+        get { return new Vector3(1, 0.8f, 1); }
     }
 
     public override Vector3 AttackBoxPosition { get { return new Vector3(0, 0, 0); } }

@@ -5,12 +5,12 @@ public class CheerLead : NPC
 {
     public override float MovementForce
     {
-        get { return BONK_SFX_VOLUME_MODIFIER; }
+        get { return 1.5f; }
     }
  
     public override float MaxSpeed
     {
-        get { return BONK_SFX_VOLUME_MODIFIER; }  
+        get { return 1.5f; }  
     }
 
     public override float Mass
@@ -95,10 +95,10 @@ public class CheerLead : NPC
                         cheerLead.Destination = new Vector3(homeTeam ? 1 : -1, 0, 0);
                         break;
                     case 1:
-                        cheerLead.Destination = new Vector3(homeTeam ? BONK_SFX_VOLUME_MODIFIER : -1.5f, 0, 1);
+                        cheerLead.Destination = new Vector3(homeTeam ? 1.5f : -1.5f, 0, 1);
                         break;
                     case 2:
-                        cheerLead.Destination = new Vector3(homeTeam ? BONK_SFX_VOLUME_MODIFIER : -1.5f, 0, -1);
+                        cheerLead.Destination = new Vector3(homeTeam ? 1.5f : -1.5f, 0, -1);
                         break;
                     case 3:
                         cheerLead.Destination = new Vector3(homeTeam ? 2 : -2, 0, 0);
@@ -107,7 +107,7 @@ public class CheerLead : NPC
                 break;
 
             case 5:
-                cheerLead.Destination = new Vector3(homeTeam ? BONK_SFX_VOLUME_MODIFIER : -1.5f, 0, 0);
+                cheerLead.Destination = new Vector3(homeTeam ? 1.5f : -1.5f, 0, 0);
                 break;
 
             case 10:
@@ -138,10 +138,10 @@ public class CheerLead : NPC
                         cheerLead.Destination = new Vector3(homeTeam ? 1.2f : -1.2f, 0, -0.5f);
                         break;
                     case 2:
-                        cheerLead.Destination = new Vector3(homeTeam ? WHIF_SFX_VOLUME_MODIFIER : -1.8f, 0, 0.5f);
+                        cheerLead.Destination = new Vector3(homeTeam ? 1.8f : -1.8f, 0, 0.5f);
                         break;
                     case 3:
-                        cheerLead.Destination = new Vector3(homeTeam ? WHIF_SFX_VOLUME_MODIFIER : -1.8f, 0, BONK_SFX_VOLUME_MODIFIER);
+                        cheerLead.Destination = new Vector3(homeTeam ? 1.8f : -1.8f, 0, 1.5f);
                         break;
                 }
                 break;

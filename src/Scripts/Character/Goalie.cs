@@ -44,12 +44,12 @@ public class Goalie : NPC
 
     public override int MaxHitPoints
     {
-        get { return CONCENTRATION_INCREMENT; }
+        get { return 10; }
     }
 
     public override int AttackPoints
     {
-        get { return CONCENTRATION_INCREMENT; }
+        get { return 10; }
     }
 
     public override float Height
@@ -64,7 +64,7 @@ public class Goalie : NPC
 
     public override float BallLocationX
     {
-        get { return MAX_DESTINATION_DISTANCE; }
+        get { return .2f; }
     }
 
     public override float BallLocationY
@@ -447,7 +447,7 @@ public class Goalie : NPC
         }
         else if (Vector3.Distance(Transform.position, destination) < .5f)
         {
-            Move(MAX_DESTINATION_DISTANCE);
+            Move(.2f);
         }
         else
         {
