@@ -153,9 +153,7 @@ public class Goalie : NPC
 
             direction = new Vector3(Mathf.Abs(direction.x) * (IsHomeTeam ? 1 : -1), 12, direction.z);
 
-            var force = BallPassPower;
-
-            direction *= force;
+            direction *= BallPassPower;
 
             if (OverrideShotVectorWithDebug)
             {
