@@ -46,13 +46,13 @@ public abstract class NpcSpriteScript : CharacterSpriteScript {
     }
     
     public virtual void HideBallCarrierHighlight() {
-        GameObject ball = this.GetSprite(((int)(NpcSpriteScript.SpriteLayers.ballCarrierHighlightBack)));
-        if ((ball != null)) {
-            ball.SetActive(false);
+        GameObject highlight = this.GetSprite(((int)(NpcSpriteScript.SpriteLayers.ballCarrierHighlightBack)));
+        if ((highlight != null)) {
+            highlight.SetActive(false);
         }
-        ball = this.GetSprite(((int)(NpcSpriteScript.SpriteLayers.ballCarrierHighlightFront)));
-        if ((ball != null)) {
-            ball.SetActive(false);
+        highlight = this.GetSprite(((int)(NpcSpriteScript.SpriteLayers.ballCarrierHighlightFront)));
+        if ((highlight != null)) {
+            highlight.SetActive(false);
         }
     }
 

@@ -19,7 +19,7 @@ public class GoalieSpriteScript : NpcSpriteScript {
         base.Init(npc, scale);
         this.OffsetZ = -0.25f;
         this.SpriteOffsetY = 0.6f;
-        for (int i = 0; i < 8; i++) {
+        for (int i = 0; i < (int)GoalieSpriteScript.SpriteLayers.END; i++) {
             this.AddSprite(this.createSpriteLayer(((GoalieSpriteScript.SpriteLayers)(i))));
         }
         this.goalie = ((Goalie)(npc));
@@ -34,21 +34,21 @@ public class GoalieSpriteScript : NpcSpriteScript {
     }
     
     public override void HideBallCarrierHighlight() {
-        GameObject ball = this.GetSprite(0);
-        if ((ball != null)) {
-            ball.SetActive(false);
+        GameObject highlight = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightBack)));
+        if ((highlight != null)) {
+            highlight.SetActive(false);
         }
-        ball = this.GetSprite(7);
-        if ((ball != null)) {
-            ball.SetActive(false);
+        highlight = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightFront)));
+        if ((highlight != null)) {
+            highlight.SetActive(false);
         }
     }
     
     protected override void updateBall(float deltaTime, Vector3 ballHandlingPosition, bool isInFront, Vector3 ballHandlingRotation) {
-        GameObject ball = this.GetSprite(6);
+        GameObject ball = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballInFront)));
         if (this.Character.HasBall) {
             this.Character.Ball.gameObject.transform.position = this.transform.position;
-            GameObject npc = this.GetSprite(2);
+            GameObject npc = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.baseLayer)));
             if ((ball != null)) {
                 ball.transform.position = (this.Character.BallLocation + npc.transform.position) + ballHandlingPosition;
             }
@@ -173,12 +173,12 @@ public class GoalieSpriteScript : NpcSpriteScript {
      */
     public override void LateUpdate() {
 		if (this.Character.HasBall) {
-			GameObject hightlightBallBack_npc = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightBack)));
-			hightlightBallBack_npc.transform.position = new Vector3(this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.baseLayer))).transform.position.x, 0, (this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.baseLayer))).transform.position.z - 0.3f));
-			hightlightBallBack_npc.SetActive(true);
-			GameObject ball = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightFront)));
-			ball.transform.position = hightlightBallBack_npc.transform.position;
-			ball.SetActive(true); 
+			GameObject ballCarrierHighlightBack = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightBack)));
+			ballCarrierHighlightBack.transform.position = new Vector3(this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.baseLayer))).transform.position.x, 0, (this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.baseLayer))).transform.position.z - 0.3f));
+			ballCarrierHighlightBack.SetActive(true);
+			GameObject ballCarrierHighlightFront = this.GetSprite(((int)(GoalieSpriteScript.SpriteLayers.ballCarrierHighlightFront)));
+			ballCarrierHighlightFront.transform.position = ballCarrierHighlightBack.transform.position;
+			ballCarrierHighlightFront.SetActive(true); 
 		}
 		else {
 			// Hide the sprites

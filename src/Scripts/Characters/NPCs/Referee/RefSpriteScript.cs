@@ -24,7 +24,7 @@ public class RefSpriteScript : NpcSpriteScript {
         base.Init(npc, scale);
         this.OffsetZ = -0.25f;
         this.SpriteOffsetY = 0.46f;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < (int)NpcSpriteScript.SpriteLayers.END; i++) {
             this.AddSprite(this.createSpriteLayer(((NpcSpriteScript.SpriteLayers)(i))));
         }
         this.animation = new NPC_RefAnimations();
@@ -70,8 +70,7 @@ public class RefSpriteScript : NpcSpriteScript {
         SpriteRenderer spriteRenderer = layerGameObject.AddComponent<SpriteRenderer>();
         spriteRenderer.name = ((this.SpriteName + " ") 
                     + (layer.ToString() + " sprite"));
-        NpcSpriteScript.SpriteLayers spriteLayers = layer;
-        if ((spriteLayers == NpcSpriteScript.SpriteLayers.sprite)) {
+        if ((layer == NpcSpriteScript.SpriteLayers.sprite)) {
             spriteRenderer.sprite = GameResources.GetSprite((this.SpriteName + "_0"));
         }
         return layerGameObject;

@@ -22,7 +22,7 @@ public class StreakerSpriteScript : NpcSpriteScript {
         base.Init(npc, scale);
         this.OffsetZ = -0.25f;
         this.SpriteOffsetY = 0.6f;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < (int)NpcSpriteScript.SpriteLayers.END; i++) {
             this.AddSprite(this.createSpriteLayer(((NpcSpriteScript.SpriteLayers)(i))));
         }
         this.animation = new NPC_StreakerAnimations();
