@@ -150,9 +150,9 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
 
     private void updateJoystickUiButtons()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < (int)Actions.END; i++)
         {
-            int num = 0;
+            int assignmentNum = 0;
             Actions action = (Actions)i;
             ActionElementMap[] maps = controllerMap.GetButtonMapsWithAction(action.ToString());
             if (maps != null)
@@ -160,8 +160,8 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
                 string label = string.Empty;
                 foreach (ActionElementMap m in maps)
                 {
-                    num++;
-                    string buttonKey = string.Format("{0}-{1}", ((Actions)i).ToString(), num);
+                    assignmentNum++;
+                    string buttonKey = string.Format("{0}-{1}", ((Actions)i).ToString(), assignmentNum);
                     if (stickAssignmentUiButtons.ContainsKey(buttonKey))
                     {
                         label = m.elementIdentifierName.Length > 10 ? m.elementIdentifierName.Substring(0, 10).Trim() : m.elementIdentifierName;
@@ -175,7 +175,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
                 }
             }
 
-            for (int j = num + 1; j <= 2; j++)
+            for (int j = assignmentNum + 1; j <= 2; j++)
             {
                 string buttonKey = string.Format("{0}-{1}", ((Actions)i).ToString(), j);
                 if (stickAssignmentUiButtons.ContainsKey(buttonKey))
@@ -196,7 +196,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         int actionNum = 1;
         string label;
         int textCount = 10;
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < (int)KeyActions.END; i++)
         {
             action = (KeyActions)i;
             label = string.Empty;
@@ -410,8 +410,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         }
 
 
-        bool keyboardButtonAreDown = ReInput.controllers.Mouse.GetAnyButton();
-        return !(buttonCount > 0 || keyboardButtonAreDown);
+        return !(buttonCount > 0 || ReInput.controllers.Mouse.GetAnyButton());
     }
 
     void cancelAssignment()
@@ -764,14 +763,14 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         Dictionary<Actions, int> mbAssignments = new Dictionary<Actions, int>();
         {
             Actions mbAction;
-            string prefsKey2;
+            string mousePrefsKey;
             for (int i = 0; i < (int)Actions.END; i++)
             {
                 mbAction = (Actions)i;
-                prefsKey2 = string.Format("Mouse_{0}", mbAction.ToString());
-                if (PlayerPrefs.HasKey(prefsKey2))
+                mousePrefsKey = string.Format("Mouse_{0}", mbAction.ToString());
+                if (PlayerPrefs.HasKey(mousePrefsKey))
                 {
-                    mbAssignments.Add(mbAction, PlayerPrefs.GetInt(prefsKey2));
+                    mbAssignments.Add(mbAction, PlayerPrefs.GetInt(mousePrefsKey));
                 }
             }
         }
@@ -851,16 +850,16 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         Actions mbAction;
 
         {
-            string prefsKey2;
+            string mousePrefsKey;
             for (int i = 0; i < (int)Actions.END; i++)
             {
                 mbAction = (Actions)i;
-                prefsKey2 = string.Format("Mouse_{0}", mbAction.ToString());
-                PlayerPrefs.DeleteKey(prefsKey2);
+                mousePrefsKey = string.Format("Mouse_{0}", mbAction.ToString());
+                PlayerPrefs.DeleteKey(mousePrefsKey);
 
                 if (GameGlobal.CustomMouseButtonAssignments.ContainsKey(mbAction))
                 {
-                    PlayerPrefs.SetInt(prefsKey2, GameGlobal.CustomMouseButtonAssignments[mbAction]);
+                    PlayerPrefs.SetInt(mousePrefsKey, GameGlobal.CustomMouseButtonAssignments[mbAction]);
                 }
             }
         }
@@ -1217,7 +1216,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
 
         string buttonKey, actionName;
         GameObject go;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < (int)Actions.END; i++)
         {
             for (int j = 1; j <= 2; j++)
             {
@@ -1374,9 +1373,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
             prevButton.Show();
         }
 
-        int temp = uniqueSticks.Count;
-        temp--;
-        if (CurrentControllerIndex >= temp)
+        if (CurrentControllerIndex >= uniqueSticks.Count - 1)
         {
             if (nextButton.gameObject.activeSelf)
             {
