@@ -7,7 +7,7 @@ public class LightZoneScript : MonoBehaviour {
 
     //-----------------------
     private void drop() {
-        GameObject obj = (GameObject) Instantiate(GameResources.GetMiscPrefab("Light"));
+        GameObject obj = Instantiate(GameResources.GetMiscPrefab("Light"));
         GameGlobal.SceneScript.ClearMeshRenderer(obj);
         obj.transform.position = new Vector3(transform.position.x, transform.position.y - 2.0f, transform.position.z);
         finished = true;

@@ -26,8 +26,7 @@ public class ArenaSizeOptionsButtonScript : GameOptionsButtonScript {
                 spriteTexts[2].Active = true;
             break;
         }
-        Sprite sprite = GameResources.GetSprite("arena-icon-" + arenaWidth.ToString());
-        button.image.overrideSprite = sprite;
+        button.image.overrideSprite = GameResources.GetSprite("arena-icon-" + arenaWidth.ToString());
     }
 
     protected override void Start() {

@@ -10,7 +10,7 @@ public class BallTypeOptionsScript : CheckboxOptionsScript {
     public override void Toggle() {
         GameGlobal.ActiveGame.BallActive[BallType] = !GameGlobal.ActiveGame.BallActive[BallType];
         bool ballActive = false;
-        for(int i = 0; i < 7; i++) {
+        for(int i = 0; i < (int)Ball.Types.END; i++) {
             if(GameGlobal.ActiveGame.BallActive[(Ball.Types)i]) {
                 ballActive = true;
                 break;

@@ -59,8 +59,7 @@ public class ControllerUiScript : MonoBehaviour {
                         AugiePlayer = ReInput.players.GetPlayer(0);
                         AugiePlayer.controllers.AddController(stick, true);
                         AugiePlayer.isPlaying = true;
-                        Dictionary<string, ControllerConfigurationSceneScript.RewiredElementAssignment> buttonAssignments = GameGlobal.CustomButtonAssignments;
-                        ControllerData.Info info = ControllerData.GetControllerInfo(AugiePlayer, buttonAssignments);
+                        ControllerData.GetControllerInfo(AugiePlayer, GameGlobal.CustomButtonAssignments);
                         menuTimeout.Reset();
                     }
                 }
