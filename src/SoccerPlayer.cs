@@ -29,7 +29,7 @@ public class SoccerPlayer : Player {
 	}
 	
 	public override Vector2 QuickShotVector() {
-		var power1 = QuickShotPower * (0.55f - (GetShotChargePercent() * MAX_DESTINATION_DISTANCE));
+		var power1 = QuickShotPower * (0.55f - (GetShotChargePercent() * 0.2f));
 		var power2 = QuickShotPower * (0.5f + (GetShotChargePercent() * 0.22f));
 		
 		return new Vector2(power1, power2);
@@ -74,10 +74,10 @@ public class SoccerPlayer : Player {
 	public override int MaxHitPoints { get { return 2; } }
 	public override int AttackPoints { get { return 1; } }
 	
-	public override float FightPlayerBoost { get { return MVP_POINTS_DEFLECT_ATTACK; } }
+	public override float FightPlayerBoost { get { return 0.6f; } }
 	
 	public override int AttacksInSet { get { return 1; }}
-	public override float AttacksInStaminaBar { get { return BONK_SFX_VOLUME_MODIFIER; }}
+	public override float AttacksInStaminaBar { get { return 1.5f; }}
 	public override float TimeoutAfterAttack { get { return 0.68f; }}
 	public override float TimeoutAfterAttackSet { get { return 0.68f; } }
 	
@@ -85,7 +85,7 @@ public class SoccerPlayer : Player {
 	public override float Width { get { return 0.36f; } }
 	
 	public override float StunTimerAmount { get { return 1f; } }
-	public override float KnockdownTimerAmount { get { return WHIF_SFX_VOLUME_MODIFIER; } }
+	public override float KnockdownTimerAmount { get { return 1.8f; } }
 	
 	public override float TurboBoostAmount { get { return 0.7f; } }
 	public override int StaminaRechargeTime { get { return 126; } }
@@ -97,11 +97,11 @@ public class SoccerPlayer : Player {
 	public override bool SpecialSteal { get { return true; } }
 	public override FightPlayerActions StealPlayerAction { get { return Player.FightPlayerActions.Stun; } }
 
-	public override Vector3 AttackBoxSize { get { return new Vector3(1.1f, STUN_INVINCIBLE_TIME, 0.5f); }}
-	public override Vector3 AttackBoxPosition { get { return new Vector3(0f, -0.5f, TURBO_EFFECT_PERCENT); }}
+	public override Vector3 AttackBoxSize { get { return new Vector3(1.1f, 0.8f, 0.5f); }}
+	public override Vector3 AttackBoxPosition { get { return new Vector3(0f, -0.5f, 0.35f); }}
 	public override float BallReleaseHeightQuickShot { get { return 0.15f; } }
 	
-	public override float BallLocationX { get { return MAX_DESTINATION_DISTANCE; }}
+	public override float BallLocationX { get { return 0.2f; }}
 	public override float BallLocationY { get { return -0.56f; }}
 	public override Vector3 GetBallHandlingPosition(int frame, int flipX) {
 		switch (frame) {
