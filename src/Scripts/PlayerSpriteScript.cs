@@ -234,7 +234,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 		bool changedSpriteDirection = base.setSpriteDirection(direction);
 		if (changedSpriteDirection)
 		{
-			GameObject ballSprite;
+			GameObject unflippedSprite;
 			//Switch those layers back that should always be right-side up
 			for(int i = 0; i < SpriteCount; i++)
 			{
@@ -245,10 +245,10 @@ public class PlayerSpriteScript : CharacterSpriteScript
 					case SpriteLayers.turboMeter:
 					case SpriteLayers.aimIcon:
                     case SpriteLayers.ballBehind:
-                        ballSprite = GetSprite(i);
-						if (ballSprite != null)
+                        unflippedSprite = GetSprite(i);
+						if (unflippedSprite != null)
 						{
-							ballSprite.transform.localScale = new Vector3(Mathf.Abs(ballSprite.transform.localScale.x), ballSprite.transform.localScale.y, ballSprite.transform.localScale.z);
+							unflippedSprite.transform.localScale = new Vector3(Mathf.Abs(unflippedSprite.transform.localScale.x), unflippedSprite.transform.localScale.y, unflippedSprite.transform.localScale.z);
 						}
 						break;
 				}
@@ -606,7 +606,7 @@ public class PlayerSpriteScript : CharacterSpriteScript
 
 	private void drawPlayerSpriteInBubble(Vector3 playerPosition, Vector3 bubblePosition)
 	{
-		for (int i = 3; i <= 11; i++)
+		for (int i = (int)SpriteLayers.ballBehind; i <= (int)SpriteLayers.ballInFront; i++)
 		{
 			GetSprite(i).transform.position = playerPosition;
 		}
