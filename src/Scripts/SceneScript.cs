@@ -513,7 +513,7 @@ public abstract class SceneScript : MonoBehaviour
     protected Ball addBall(Ball.Types type, Vector3 position)
     {
         int id = ballsCount++;
-        GameObject ballGameObject = (GameObject)Instantiate(GameResources.GetBallPrefab(type));
+        GameObject ballGameObject = Instantiate(GameResources.GetBallPrefab(type));
         ballGameObject.name = type.ToString() + " " + (id + 1);
         BallSpriteScript bodyScript = ballGameObject.GetComponent<BallSpriteScript>();
         Ball ball = Ball.Create(type, ballGameObject, bodyScript, id, scale, position);
@@ -663,19 +663,19 @@ public abstract class SceneScript : MonoBehaviour
         switch (type)
         {
             case NPC.NpcTypes.Ref:
-                npcObject = (GameObject)GameObject.Instantiate(GameResources.GetPlayerPrefab());
+                npcObject = GameObject.Instantiate(GameResources.GetPlayerPrefab());
                 npcObject.transform.position = new Vector3(0, 1f, 0);
                 break;
             case NPC.NpcTypes.Streaker:
-                npcObject = (GameObject)GameObject.Instantiate(GameResources.GetPlayerPrefab());
+                npcObject = GameObject.Instantiate(GameResources.GetPlayerPrefab());
                 npcObject.transform.position = new Vector3(0, 5.0f, 0);
                 break;
             case NPC.NpcTypes.CheerLead:
-                npcObject = (GameObject)GameObject.Instantiate(GameResources.GetPlayerPrefab());
+                npcObject = GameObject.Instantiate(GameResources.GetPlayerPrefab());
                 npcObject.transform.position = new Vector3(0, 999f, 0);
                 break;
             case NPC.NpcTypes.BandMember:
-                npcObject = (GameObject)GameObject.Instantiate(GameResources.GetPlayerPrefab());
+                npcObject = GameObject.Instantiate(GameResources.GetPlayerPrefab());
                 npcObject.transform.position = new Vector3(0, 999f, 0);
                 break;
         }
@@ -919,8 +919,7 @@ public abstract class SceneScript : MonoBehaviour
         {
             lastCharacterToHaveBall = (Player)ball.LastCharacterToHaveBall;
         }
-        bool assigned = AssignBallToCharacter(ball, player);
-        return assigned;
+        return AssignBallToCharacter(ball, player);
     }
 
     public bool AssignBallToCharacter(Ball ball, Character character)
@@ -1050,7 +1049,7 @@ public abstract class SceneScript : MonoBehaviour
 
     public void AddRowdyCloud(List<int> fighters)
     {
-        GameObject rowdyCloudObject = (GameObject)Instantiate(GameResources.GetMiscPrefab("RowdyCloud"));
+        GameObject rowdyCloudObject = Instantiate(GameResources.GetMiscPrefab("RowdyCloud"));
         RowdyCloudScript rowdyCloudScript = rowdyCloudObject.transform.Find("Collider").GetComponent<RowdyCloudScript>();
         rowdyCloudScript.Init(fighters, 0f);
         RowdyCloudManager.AddCloud(rowdyCloudScript);
