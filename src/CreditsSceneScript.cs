@@ -157,15 +157,15 @@ public class CreditsSceneScript : SceneScript
             count = GameGlobal.AssignedControllers.Count;
             GameGlobal.ControllerInfo controllerInfo = new GameGlobal.ControllerInfo
             {
-                SolronexPlayer = ReInput.players.GetPlayer(count),
+                RewiredPlayer = ReInput.players.GetPlayer(count),
                 PlayerTeam = -1,
                 PlayerType = (Player.PlayerTypes)Random.Range(0, 5),
-                LastSolronexPlayerId = count,
+                LastRewiredPlayerId = count,
                 JoystickId = js.id,
                 PlayerId = count
             };
-            controllerInfo.SolronexPlayer.controllers.AddController(js, true);
-            ControllerData.Info ci = ControllerData.GetControllerInfo(controllerInfo.SolronexPlayer, GameGlobal.CustomButtonAssignments);
+            controllerInfo.RewiredPlayer.controllers.AddController(js, true);
+            ControllerData.Info ci = ControllerData.GetControllerInfo(controllerInfo.RewiredPlayer, GameGlobal.CustomButtonAssignments);
 
             GameGlobal.AssignedControllers.Add(count, controllerInfo);
 

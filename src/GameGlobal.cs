@@ -101,7 +101,7 @@ public static class GameGlobal
 
     public class ControllerInfo
     {
-        public Rewired.Player SolronexPlayer = null;
+        public Rewired.Player RewiredPlayer = null;
         public Player.PlayerTypes PlayerType = Player.PlayerTypes.Hockeyman;
         public int PlayerId;
         public int PlayerNumber;
@@ -109,7 +109,7 @@ public static class GameGlobal
         public int PlayerSlot;
         public bool SelectingPlayer = false;
         public int JoystickId;
-        public int LastSolronexPlayerId;
+        public int LastRewiredPlayerId;
         public bool IsAi = false;
         public Color SkinTone;
         public Color HairColor;
@@ -410,7 +410,7 @@ public static class GameGlobal
     {
         foreach(ControllerInfo i in AssignedControllers.Values)
         {
-            if(i.SolronexPlayer != null && i.SolronexPlayer.controllers != null && i.SolronexPlayer.controllers.joystickCount > 0 && i.SolronexPlayer.controllers.Joysticks[0].id == stickId)
+            if(i.RewiredPlayer != null && i.RewiredPlayer.controllers != null && i.RewiredPlayer.controllers.joystickCount > 0 && i.RewiredPlayer.controllers.Joysticks[0].id == stickId)
             {
                 return true;
             }

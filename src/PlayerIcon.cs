@@ -43,7 +43,7 @@ public class PlayerIcon : IconBase
 		{
 			if ( this.controllerInfo != null )
 			{
-				return new Vector3( this.controllerInfo.SolronexPlayer.GetAxis( "X" ), this.controllerInfo.SolronexPlayer.GetAxis( "Y" ) );
+				return new Vector3( this.controllerInfo.RewiredPlayer.GetAxis( "X" ), this.controllerInfo.RewiredPlayer.GetAxis( "Y" ) );
 			}
 			return Vector3.zero;
 		}
@@ -99,9 +99,9 @@ public class PlayerIcon : IconBase
 	{
 		get
 		{
-			if ( this.AugiePlayer != null )
+			if ( this.RewiredPlayer != null )
 			{
-				foreach ( var controller in AugiePlayer.controllers.Controllers )
+				foreach ( var controller in RewiredPlayer.controllers.Controllers )
 				{
 					if ( controller.type == ControllerType.Keyboard )
 					{
@@ -113,9 +113,9 @@ public class PlayerIcon : IconBase
 		}
 	}
 
-	public Rewired.Player AugiePlayer
+	public Rewired.Player RewiredPlayer
 	{
-		get { return this.controllerInfo != null ? this.controllerInfo.SolronexPlayer : null; }
+		get { return this.controllerInfo != null ? this.controllerInfo.RewiredPlayer : null; }
 	}
 
 	public bool HitStart
@@ -174,12 +174,12 @@ public class PlayerIcon : IconBase
 					playerIconScript.DebugMovement = Movement;
 				}
 
-				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) )
+				if ( this.controllerInfo.RewiredPlayer.GetButtonDown( "A" ) )
 				{
 					this.hitA = true;
 				}
 
-				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "back" ) )
+				if ( this.controllerInfo.RewiredPlayer.GetButtonDown( "B" ) || this.controllerInfo.RewiredPlayer.GetButtonDown( "back" ) )
 				{
 					this.hitStart = false;
 					this.hitCancel = true;
@@ -187,14 +187,14 @@ public class PlayerIcon : IconBase
 			}
 			else
 			{
-				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "back" ) )
+				if ( this.controllerInfo.RewiredPlayer.GetButtonDown( "B" ) || this.controllerInfo.RewiredPlayer.GetButtonDown( "back" ) )
 				{
 					this.hitCancel = true;
 				}
 			}
 
-			bool hitStart = this.controllerInfo.SolronexPlayer.GetButtonDown( "start" );
-			hitStart |= this.controllerInfo.SolronexPlayer.GetButtonDown( "A" );
+			bool hitStart = this.controllerInfo.RewiredPlayer.GetButtonDown( "start" );
+			hitStart |= this.controllerInfo.RewiredPlayer.GetButtonDown( "A" );
 			if ( hitStart )
 			{
 				this.hitStart = true;
@@ -203,7 +203,7 @@ public class PlayerIcon : IconBase
 
 			if ( this.playerIconScript.HasChild )
 			{
-				if ( this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) || this.controllerInfo.SolronexPlayer.GetButtonDown( "B" ) )
+				if ( this.controllerInfo.RewiredPlayer.GetButtonDown( "A" ) || this.controllerInfo.RewiredPlayer.GetButtonDown( "B" ) )
 				{
 					if ( this.playerIconScript.DropChild() )
 					{
@@ -214,7 +214,7 @@ public class PlayerIcon : IconBase
 					}
 				}
 			}
-			else if ( playerIconScript.TouchingCpu && this.controllerInfo.SolronexPlayer.GetButtonDown( "A" ) )
+			else if ( playerIconScript.TouchingCpu && this.controllerInfo.RewiredPlayer.GetButtonDown( "A" ) )
 			{
 				if ( this.playerIconScript.GrabChild() )
 				{
@@ -240,18 +240,18 @@ public class PlayerIcon : IconBase
 			controllerInfo.PlayerId = playerId;
 		}
 		KeyboardMap keyboardMap = keyboardSet.Map;
-		controllerInfo.SolronexPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
+		controllerInfo.RewiredPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
 
 		// add a keyboard map
-		controllerInfo.SolronexPlayer.controllers.maps.ClearAllMaps( false );
-		controllerInfo.SolronexPlayer.controllers.maps.AddMap<KeyboardMap>( keyboardMap.controllerId, keyboardMap, true );
+		controllerInfo.RewiredPlayer.controllers.maps.ClearAllMaps( false );
+		controllerInfo.RewiredPlayer.controllers.maps.AddMap<KeyboardMap>( keyboardMap.controllerId, keyboardMap, true );
 
 
 		// handle mouse maps
 		if ( keyboardSet.HasMouse )
 		{
-			controllerInfo.SolronexPlayer.controllers.maps.AddMap<MouseMap>( keyboardSet.MouseMap.controllerId, keyboardSet.MouseMap, true );
-			controllerInfo.SolronexPlayer.controllers.hasMouse = true;
+			controllerInfo.RewiredPlayer.controllers.maps.AddMap<MouseMap>( keyboardSet.MouseMap.controllerId, keyboardSet.MouseMap, true );
+			controllerInfo.RewiredPlayer.controllers.hasMouse = true;
 			Debug.Log( "mouse added" );
 		}
 
@@ -271,19 +271,19 @@ public class PlayerIcon : IconBase
 		{
 			controllerInfo.PlayerId = playerId;
 		}
-		controllerInfo.SolronexPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
+		controllerInfo.RewiredPlayer = ReInput.players.GetPlayer( controllerInfo.PlayerId );
 
 		// add joystick to player
-		controllerInfo.SolronexPlayer.controllers.maps.ClearAllMaps( false );
-		controllerInfo.SolronexPlayer.controllers.AddController( joystick, true );
+		controllerInfo.RewiredPlayer.controllers.maps.ClearAllMaps( false );
+		controllerInfo.RewiredPlayer.controllers.AddController( joystick, true );
 		// setup joystick index
 		controllerInfo.JoystickId = joystickId;
-		controllerInfo.LastSolronexPlayerId = controllerInfo.PlayerId;
+		controllerInfo.LastRewiredPlayerId = controllerInfo.PlayerId;
 
 		// load default keyboard bindings in case we need them later
-		ControllerData.Info controllerData = ControllerData.GetControllerInfo( controllerInfo.SolronexPlayer, GameGlobal.CustomButtonAssignments );
+		ControllerData.Info controllerData = ControllerData.GetControllerInfo( controllerInfo.RewiredPlayer, GameGlobal.CustomButtonAssignments );
 		// clear the keyboard and mouse, since we can't guarantee they're not overwriting the other device's buttons.
-		controllerInfo.SolronexPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
+		controllerInfo.RewiredPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
 
 		return !controllerData.Error;
 	}
@@ -305,18 +305,18 @@ public class PlayerIcon : IconBase
 	/// <returns><c>true</c>, if start was pressed, <c>false</c> otherwise.</returns>
 	internal bool HitStartExpoOverride()
 	{
-		return this.controllerInfo != null && this.controllerInfo.SolronexPlayer != null ? this.controllerInfo.SolronexPlayer.GetButtonDown( "start" ) : false;
+		return this.controllerInfo != null && this.controllerInfo.RewiredPlayer != null ? this.controllerInfo.RewiredPlayer.GetButtonDown( "start" ) : false;
 	}
 
 
 	internal void RemoveKeyboards()
 	{
-		if ( this.controllerInfo == null || this.controllerInfo.SolronexPlayer == null )
+		if ( this.controllerInfo == null || this.controllerInfo.RewiredPlayer == null )
 		{
 			return;
 		}
 
-		controllerInfo.SolronexPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
+		controllerInfo.RewiredPlayer.controllers.maps.ClearMaps<KeyboardMap>( false );
 	}
 	#endregion
 }

@@ -431,8 +431,8 @@ public class PlayerPickerBaseScene : MonoBehaviour {
 		foreach (var controllerInfo in GameGlobal.AssignedControllers.Values)
 		{
 			if (!controllerInfo.IsAi && controllerInfo.JoystickId == args.controllerId) {
-				controllerInfo.SolronexPlayer.controllers.ClearAllControllers ();
-				controllerInfo.SolronexPlayer.controllers.AddController<Joystick> (args.controllerId, true);
+				controllerInfo.RewiredPlayer.controllers.ClearAllControllers ();
+				controllerInfo.RewiredPlayer.controllers.AddController<Joystick> (args.controllerId, true);
 			}
 		}
 	}

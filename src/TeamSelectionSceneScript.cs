@@ -197,8 +197,8 @@ public class TeamSelectionSceneScript : PlayerPickerBaseScene
 				if (pi != null)
 				{
 					info.PlayerNumber = pi.PlayerNumber;
-					info.SolronexPlayer = pi.AugiePlayer;
-					info.LastSolronexPlayerId = id;
+					info.RewiredPlayer = pi.RewiredPlayer;
+					info.LastRewiredPlayerId = id;
 					info.JoystickId = pi.JoystickId;
 					info.KeyboardSet = pi.KeyboardSet;
 					info.ColorIndexOverride = pi.ColorIndexOverride;

@@ -10,7 +10,7 @@ public class InputTests
 	{
 		PlayerIcon icon = new PlayerIcon(0, (GameObject)Object.Instantiate(GameResources.GetMiscPrefab("PlayerIcon")), 1);
 		icon.SetController(set);
-		return icon.AugiePlayer;
+		return icon.RewiredPlayer;
 	}
 
 	static bool pressed(KeyCode key, Rewired.Player player)
@@ -65,14 +65,14 @@ public class InputTests
 		Assert.Same(KeyboardHelper.CustomSets[0], info.KeyboardSet);
 		Engine.HoldKey(KeyCode.Z);
 		Engine.Frame();
-		Assert.True(info.SolronexPlayer.GetButtonDown("A"));
+		Assert.True(info.RewiredPlayer.GetButtonDown("A"));
 		Controls.SportsballControllers.ResetAllButtons(id);
 		Engine.Run(3);
-		Assert.False(info.SolronexPlayer.GetButton("A"));
-		Assert.False(info.SolronexPlayer.GetButtonDown("A"));
+		Assert.False(info.RewiredPlayer.GetButton("A"));
+		Assert.False(info.RewiredPlayer.GetButtonDown("A"));
 		Engine.ReleaseKey(KeyCode.Z);
 		Engine.Frame();
-		Assert.True(pressed(KeyCode.Z, info.SolronexPlayer));
+		Assert.True(pressed(KeyCode.Z, info.RewiredPlayer));
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
     int CurrentControllerIndex;
     ControllerUiScript controllerUiScript;
     string[] suffixes = new string[] { "-A", "-B", "-C", "-D", "-start", "-back", "-deadzone" };
-    Rewired.Player AugiePlayer;
+    Rewired.Player RewiredPlayer;
     ControllerMap controllerMap;
     float scale;
     Transform twoDee;
@@ -112,22 +112,22 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         Joystick previousJoystick = null;
         if(isKeyboard)
         {
-            AugiePlayer.controllers.ClearControllersOfType<Keyboard>();
-            AugiePlayer.controllers.AddController<Keyboard>(ReInput.controllers.Keyboard.id, true);
+            RewiredPlayer.controllers.ClearControllersOfType<Keyboard>();
+            RewiredPlayer.controllers.AddController<Keyboard>(ReInput.controllers.Keyboard.id, true);
             updateKeyboardUiButtons();
             
         }
         else  
         {
-            if (AugiePlayer.controllers.joystickCount > 0)
+            if (RewiredPlayer.controllers.joystickCount > 0)
             {
-                previousJoystick = AugiePlayer.controllers.Joysticks[0];
+                previousJoystick = RewiredPlayer.controllers.Joysticks[0];
             }
 
-            AugiePlayer.controllers.ClearAllControllers();
-            AugiePlayer.controllers.AddController<Joystick>(currentStick.id, true);
+            RewiredPlayer.controllers.ClearAllControllers();
+            RewiredPlayer.controllers.AddController<Joystick>(currentStick.id, true);
 
-            ControllerData.Info info = ControllerData.GetControllerInfo(AugiePlayer, customButtonAssignments);
+            ControllerData.Info info = ControllerData.GetControllerInfo(RewiredPlayer, customButtonAssignments);
             controllerMap = info.ControllerMap;
 
             if (previousJoystick != null)
@@ -563,8 +563,8 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         ActionElementMap map = controllerMap.GetFirstButtonMapWithAction(action.ToString());
         if (map == null)
         {
-            AugiePlayer.controllers.maps.LoadMap(currentStick.type, currentStick.id, 0, 0);
-            ControllerMap conMap = AugiePlayer.controllers.maps.GetMap(currentStick.type, currentStick.id, 0, 0);
+            RewiredPlayer.controllers.maps.LoadMap(currentStick.type, currentStick.id, 0, 0);
+            ControllerMap conMap = RewiredPlayer.controllers.maps.GetMap(currentStick.type, currentStick.id, 0, 0);
             map = conMap.GetFirstButtonMapWithAction(action.ToString());
 
             LoadCustomControls();
@@ -1112,8 +1112,8 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
             updateKeyboardUiButtons();
         } else
         {
-            AugiePlayer.controllers.maps.LoadMap(currentStick.type, currentStick.id, 0, 0);
-            controllerMap = AugiePlayer.controllers.maps.GetMap(currentStick.type, currentStick.id, 0, 0);
+            RewiredPlayer.controllers.maps.LoadMap(currentStick.type, currentStick.id, 0, 0);
+            controllerMap = RewiredPlayer.controllers.maps.GetMap(currentStick.type, currentStick.id, 0, 0);
 
             for (int i = 0; i < (int)Actions.END; i++)
             {
@@ -1173,7 +1173,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         }
         customMouseButtonAssignments = new Dictionary<Actions, int>(GameGlobal.CustomMouseButtonAssignments);
 
-        AugiePlayer = ReInput.players.GetPlayer(0);
+        RewiredPlayer = ReInput.players.GetPlayer(0);
 
 
         Cursor.visible = false;
@@ -1337,7 +1337,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
         {
 
             controllerUiScript.IsActive = true;
-            if (Input.GetKeyDown(KeyCode.Escape) || AugiePlayer.GetButtonDown("back"))
+            if (Input.GetKeyDown(KeyCode.Escape) || RewiredPlayer.GetButtonDown("back"))
             {
                 SaveAndQuitConfig();
             }

@@ -138,7 +138,7 @@ public abstract class SceneScript : MonoBehaviour
         }
     }
 
-    public virtual void Pause(bool pause, Rewired.Player augiePlayer)
+    public virtual void Pause(bool pause, Rewired.Player rewiredPlayer)
     {
         if (Time.timeSinceLevelLoad < 2 || GameState == GameStates.GameOver)
         {
@@ -146,7 +146,7 @@ public abstract class SceneScript : MonoBehaviour
         }
         PlayArenaSound(ArenaAudioScript.Sounds.pause, 0f, Mathf.Clamp01(GlobalOptions.SoundVolumeLevel * 4));
 
-        currentMenu.ControllingPlayer = augiePlayer;
+        currentMenu.ControllingPlayer = rewiredPlayer;
         currentMenu.Active = pause;
 
         if (pause)
@@ -1320,8 +1320,8 @@ public abstract class SceneScript : MonoBehaviour
                     && GameGlobal.AssignedControllers[player.ControllerConfigurationId].JoystickId == args.controllerId)
             {
                 // rewire joystick to player
-                player.SolronexPlayer.controllers.ClearAllControllers();
-                player.SolronexPlayer.controllers.AddController<Rewired.Joystick>(args.controllerId, true);
+                player.RewiredPlayer.controllers.ClearAllControllers();
+                player.RewiredPlayer.controllers.AddController<Rewired.Joystick>(args.controllerId, true);
                 break;
             }
         }

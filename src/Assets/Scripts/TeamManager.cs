@@ -253,7 +253,7 @@ public class TeamManager : MonoBehaviour {
 
                 thePlayer.ColorIndexOverride = GameGlobal.AssignedControllers[key].ColorIndexOverride;
 
-                Rewired.Player player = GameGlobal.AssignedControllers[key].SolronexPlayer;
+                Rewired.Player player = GameGlobal.AssignedControllers[key].RewiredPlayer;
                 if (player != null)
                 {
                     player.isPlaying = true;

@@ -8,7 +8,7 @@ public class ControllerUiScript : MonoBehaviour {
     
     private Clock menuTimeout = new Clock();
 
-    public Rewired.Player AugiePlayer;
+    public Rewired.Player RewiredPlayer;
     public List<GameOptionsButtonScript> buttons = new List<GameOptionsButtonScript>();
     private void sortButtonsAndAssignIds() {
         buttons = (from b in buttons
@@ -32,15 +32,15 @@ public class ControllerUiScript : MonoBehaviour {
     }
 
     private void updatePlayer() {
-        if( AugiePlayer != null && menuTimeout.Ticks > 5 ) {
-            AugiePlayer.isPlaying = false;
-            AugiePlayer.controllers.ClearAllControllers();
+        if( RewiredPlayer != null && menuTimeout.Ticks > 5 ) {
+            RewiredPlayer.isPlaying = false;
+            RewiredPlayer.controllers.ClearAllControllers();
             foreach( Rewired.Player player in ReInput.players.Players ) {
                     player.controllers.ClearAllControllers();
             }
-            AugiePlayer = null;
+            RewiredPlayer = null;
         }
-        if( AugiePlayer == null ) {
+        if( RewiredPlayer == null ) {
             foreach( Joystick stick in ReInput.controllers.Joysticks ) {
                 bool update = false;
                 if( Math.Abs(stick.GetAxis(0)) > .4f || Math.Abs(stick.GetAxis(1)) > .4f ||
@@ -56,30 +56,30 @@ public class ControllerUiScript : MonoBehaviour {
                         }
                     }
                     if(update) {
-                        AugiePlayer = ReInput.players.GetPlayer(0);
-                        AugiePlayer.controllers.AddController(stick, true);
-                        AugiePlayer.isPlaying = true;
-                        ControllerData.GetControllerInfo(AugiePlayer, GameGlobal.CustomButtonAssignments);
+                        RewiredPlayer = ReInput.players.GetPlayer(0);
+                        RewiredPlayer.controllers.AddController(stick, true);
+                        RewiredPlayer.isPlaying = true;
+                        ControllerData.GetControllerInfo(RewiredPlayer, GameGlobal.CustomButtonAssignments);
                         menuTimeout.Reset();
                     }
                 }
             }
         } else {
-            if(Math.Abs(AugiePlayer.GetAxis("X")) > .4f || Math.Abs(AugiePlayer.GetAxis("Y")) > .4f) {
+            if(Math.Abs(RewiredPlayer.GetAxis("X")) > .4f || Math.Abs(RewiredPlayer.GetAxis("Y")) > .4f) {
                 menuTimeout.Reset();
             }
-            if(AugiePlayer.GetButtonDown("back") || AugiePlayer.GetButtonDown("B")) {
+            if(RewiredPlayer.GetButtonDown("back") || RewiredPlayer.GetButtonDown("B")) {
                 backButtonHit = true;
             }
         }
     }
 
     public void SetController(Joystick stick) {
-        if(AugiePlayer == null) {
+        if(RewiredPlayer == null) {
             return;
         }
-        AugiePlayer.controllers.ClearAllControllers();
-        AugiePlayer.controllers.AddController<Joystick>(stick.id, true);
+        RewiredPlayer.controllers.ClearAllControllers();
+        RewiredPlayer.controllers.AddController<Joystick>(stick.id, true);
     }
 
     public void Init(List<GameOptionsButtonScript> newButtons) {
@@ -160,13 +160,13 @@ public class ControllerUiScript : MonoBehaviour {
         menuTimeout.Update(Time.deltaTime);
 
         updatePlayer();
-        if(AugiePlayer != null) {
-            if( AugiePlayer.GetButtonDown("Y") || AugiePlayer.GetNegativeButtonDown("X")) {
+        if(RewiredPlayer != null) {
+            if( RewiredPlayer.GetButtonDown("Y") || RewiredPlayer.GetNegativeButtonDown("X")) {
                 prevKeyHit = true;
-            } else if(AugiePlayer.GetNegativeButtonDown("Y") || AugiePlayer.GetButtonDown("X")) {
+            } else if(RewiredPlayer.GetNegativeButtonDown("Y") || RewiredPlayer.GetButtonDown("X")) {
                 nextKeyHit = true;
             }
-            if( AugiePlayer.GetButtonDown("A") ) {
+            if( RewiredPlayer.GetButtonDown("A") ) {
                 selectKeyHit = true;
             }
         }

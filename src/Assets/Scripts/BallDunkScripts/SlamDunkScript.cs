@@ -300,7 +300,7 @@ public class SlamDunkScript : MonoBehaviour
                 }
                 else
                 {
-					button = player.SolronexPlayer.GetButtonDown("A");
+					button = player.RewiredPlayer.GetButtonDown("A");
                 }
             }
 

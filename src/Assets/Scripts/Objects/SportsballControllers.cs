@@ -17,9 +17,9 @@ namespace Controls
 
 			foreach (GameGlobal.ControllerInfo info in GameGlobal.AssignedControllers.Values)
 			{
-				if (!info.IsAi && info.SolronexPlayer != null && info.SolronexPlayer.GetButtonDown("start"))
+				if (!info.IsAi && info.RewiredPlayer != null && info.RewiredPlayer.GetButtonDown("start"))
 				{
-					sceneScript.Pause(true, info.SolronexPlayer);
+					sceneScript.Pause(true, info.RewiredPlayer);
 					return;
 				}
 			}
@@ -28,9 +28,9 @@ namespace Controls
 		public static void ResetAllButtons(int controllerConfigurationId)
 		{
 			GameGlobal.ControllerInfo info;
-			if (GameGlobal.AssignedControllers.TryGetValue(controllerConfigurationId, out info) && info.SolronexPlayer != null)
+			if (GameGlobal.AssignedControllers.TryGetValue(controllerConfigurationId, out info) && info.RewiredPlayer != null)
 			{
-				info.SolronexPlayer.ResetButtons();
+				info.RewiredPlayer.ResetButtons();
 			}
 		}
 

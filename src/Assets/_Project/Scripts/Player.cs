@@ -191,7 +191,7 @@ public abstract class Player : Character
 
     public bool SwapIcon { get { return swapTimer > 0.0f; } }
 
-    public Rewired.Player SolronexPlayer
+    public Rewired.Player RewiredPlayer
     {
         get
         {
@@ -201,7 +201,7 @@ public abstract class Player : Character
             }
             else
             {
-                return GameGlobal.AssignedControllers[ControllerConfigurationId].SolronexPlayer;
+                return GameGlobal.AssignedControllers[ControllerConfigurationId].RewiredPlayer;
             }
         }
     }
@@ -307,7 +307,7 @@ public abstract class Player : Character
 
     public Vector2 GetStick()
     {
-        if (SolronexPlayer == null)
+        if (RewiredPlayer == null)
         {
             return Vector2.zero;
         }
@@ -337,7 +337,7 @@ public abstract class Player : Character
                         break;
                 }
 
-                if (mouseAimState && SolronexPlayer.controllers.Mouse.GetAnyButton())
+                if (mouseAimState && RewiredPlayer.controllers.Mouse.GetAnyButton())
                 {
                     Vector2 newStick = new Vector2(MouseScript.GetActiveMouseScript.Position.x, MouseScript.GetActiveMouseScript.Position.z);
                     newStick = VectorUtility.DeadZone(newStick, 0.5f);
@@ -350,18 +350,18 @@ public abstract class Player : Character
                 }
                 else
                 {
-                    stick = new Vector2(SolronexPlayer.GetAxis("X"), SolronexPlayer.GetAxis("Y"));
+                    stick = new Vector2(RewiredPlayer.GetAxis("X"), RewiredPlayer.GetAxis("Y"));
                     MouseScript.GetActiveMouseScript.ResetToCenter();
                 }
             }
             else
             {
-                stick = new Vector2(SolronexPlayer.GetAxis("X"), SolronexPlayer.GetAxis("Y"));
+                stick = new Vector2(RewiredPlayer.GetAxis("X"), RewiredPlayer.GetAxis("Y"));
             }
         }
         else
         {
-            stick = new Vector2(SolronexPlayer.GetAxis("X"), SolronexPlayer.GetAxis("Y"));
+            stick = new Vector2(RewiredPlayer.GetAxis("X"), RewiredPlayer.GetAxis("Y"));
 
             GameGlobal.AssignedControllers[ControllerConfigurationId].MaxStickX = Mathf.Max(GameGlobal.AssignedControllers[ControllerConfigurationId].MaxStickX, Mathf.Abs(stick.x));
             GameGlobal.AssignedControllers[ControllerConfigurationId].MaxStickY = Mathf.Max(GameGlobal.AssignedControllers[ControllerConfigurationId].MaxStickY, Mathf.Abs(stick.y));
@@ -459,7 +459,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButtonDown("C");
+            return RewiredPlayer.GetButtonDown("C");
         }
     }
 
@@ -471,7 +471,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButtonDown("A");
+            return RewiredPlayer.GetButtonDown("A");
         }
     }
 
@@ -483,7 +483,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButton("A");
+            return RewiredPlayer.GetButton("A");
         }
     }
 
@@ -495,7 +495,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButtonDown("B");
+            return RewiredPlayer.GetButtonDown("B");
         }
     }
 
@@ -507,7 +507,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButton("B");
+            return RewiredPlayer.GetButton("B");
         }
     }
 
@@ -519,7 +519,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButtonUp("A");
+            return RewiredPlayer.GetButtonUp("A");
         }
     }
 
@@ -531,7 +531,7 @@ public abstract class Player : Character
         }
         else
         {
-            return SolronexPlayer.GetButtonUp("B");
+            return RewiredPlayer.GetButtonUp("B");
         }
     }
 
@@ -610,7 +610,7 @@ public abstract class Player : Character
             SwapPlayer();
         }
 
-        if (SolronexPlayer != null && !SolronexPlayer.GetButton("D"))
+        if (RewiredPlayer != null && !RewiredPlayer.GetButton("D"))
         {
             this.JustSwapped = false;
         }
@@ -785,7 +785,7 @@ public abstract class Player : Character
             }
         }
 
-        if(ControllerConfigurationId == -1 || !GameGlobal.AssignedControllers.ContainsKey(ControllerConfigurationId) || GameGlobal.AssignedControllers[ControllerConfigurationId].SolronexPlayer == null || GameGlobal.AssignedControllers[ControllerConfigurationId].SolronexPlayer.controllers.Controllers.Count() == 0 )
+        if(ControllerConfigurationId == -1 || !GameGlobal.AssignedControllers.ContainsKey(ControllerConfigurationId) || GameGlobal.AssignedControllers[ControllerConfigurationId].RewiredPlayer == null || GameGlobal.AssignedControllers[ControllerConfigurationId].RewiredPlayer.controllers.Controllers.Count() == 0 )
         {
             this.aimDirection = aiScript.GetStick();
             if (float.IsNaN(aimDirection.x) || float.IsNaN(aimDirection.y)) { Debug.LogError("delicious naan6 " + aimDirection); }
@@ -1031,7 +1031,7 @@ public abstract class Player : Character
     {
         if (allowController && !IsAi)
         {
-            if (SolronexPlayer.GetButtonDown("start"))
+            if (RewiredPlayer.GetButtonDown("start"))
                 {
                     return true;
                 }
@@ -1046,7 +1046,7 @@ public abstract class Player : Character
 
     public bool ShotButtonPressed()
     {
-        if (!IsAi && SolronexPlayer.GetButtonDown("A"))
+        if (!IsAi && RewiredPlayer.GetButtonDown("A"))
         {
             return true;
         }
@@ -1059,7 +1059,7 @@ public abstract class Player : Character
         {
             return false;
         }
-        return !JustSwapped && SolronexPlayer != null && SolronexPlayer.GetButtonDown("D");
+        return !JustSwapped && RewiredPlayer != null && RewiredPlayer.GetButtonDown("D");
     }
 
     public override void SetActive(bool active)
@@ -1581,7 +1581,7 @@ public abstract class Player : Character
 
         if (StartButtonPressed(true))
         {
-            GameGlobal.SceneScript.Pause(true, SolronexPlayer);
+            GameGlobal.SceneScript.Pause(true, RewiredPlayer);
         }
 
         Vector3 mirroredPosition = new Vector3(Mathf.Abs(Position.x), 0f, Position.z);

@@ -16,17 +16,17 @@ public class DisplayJoystickAxesAllControllers : MonoBehaviour {
             Debug.Log(c.name + " " + c.id);
         }
 
-        foreach (int AugieControllerId in GameGlobal.AssignedControllers.Keys) {
-            Rewired.Player aPlayer = GameGlobal.AssignedControllers[AugieControllerId].SolronexPlayer;
+        foreach (int controllerId in GameGlobal.AssignedControllers.Keys) {
+            Rewired.Player aPlayer = GameGlobal.AssignedControllers[controllerId].RewiredPlayer;
             aPlayer.controllers.ClearAllControllers();
         }
 
 
-        foreach (int AugieControllerId in GameGlobal.AssignedControllers.Keys) {
+        foreach (int controllerId in GameGlobal.AssignedControllers.Keys) {
             foreach (Joystick c in ReInput.controllers.Joysticks)
             {
-                if (GameGlobal.AssignedControllers[AugieControllerId].JoystickId == c.id) {
-                    Rewired.Player aPlayer = ReInput.players.GetPlayer(GameGlobal.AssignedControllers[AugieControllerId].LastSolronexPlayerId);
+                if (GameGlobal.AssignedControllers[controllerId].JoystickId == c.id) {
+                    Rewired.Player aPlayer = ReInput.players.GetPlayer(GameGlobal.AssignedControllers[controllerId].LastRewiredPlayerId);
                     aPlayer.controllers.AddController(c, true);
                     Debug.Log("joystick supposederly added for " + aPlayer.name);
                     Debug.Log("joysticks " + (aPlayer.controllers == null ? "null" : "" + aPlayer.controllers.joystickCount));

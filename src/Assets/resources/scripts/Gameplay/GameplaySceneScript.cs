@@ -760,12 +760,12 @@ public class GameplaySceneScript : SceneScript {
 		return base.AssignBallToPlayer(ball, player);
 	}
 
-	public override void Pause(bool pause, Rewired.Player augiePlayer) {
+	public override void Pause(bool pause, Rewired.Player rewiredPlayer) {
 		if (GameState == GameStates.PreQuarterUp || GameState == GameStates.QuarterUp
 		   || GameState == GameStates.PreGameOver || GameState == GameStates.GameOver) {
 			return;
 		}
-		base.Pause(pause, augiePlayer);
+		base.Pause(pause, rewiredPlayer);
 	}
 
 	public void SetPlayersWinLose() {
