@@ -315,7 +315,7 @@ public class CreditsSceneScript : SceneScript
 
         if (readyToEnd && Balls.Count == 0)
         {
-            Application.LoadLevel(2);
+            Application.LoadLevel((int)GameGlobal.SceneIds.Title);
         }
 
         return true;

@@ -51,7 +51,7 @@ public class OptionsScript : MonoBehaviour {
     // ==========================  Main Canvas  ===============================    
     public void BackToTitle()
     {
-        Application.LoadLevel(2);
+        Application.LoadLevel((int)GameGlobal.SceneIds.Title);
     }
 
     public void OpenOptions()

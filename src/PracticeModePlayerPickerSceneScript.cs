@@ -9,7 +9,7 @@ public class PracticeModePlayerPickerSceneScript : TeamSelectionSceneScript {
 		switch(GameGlobal.UI_ID)
 		{
 			case GameGlobal.UI_IDs.TeamSelection:
-				Application.LoadLevel(2);
+				Application.LoadLevel((int)GameGlobal.SceneIds.Title);
 				break;
 			default:
 				oScript.CloseOptions ();

@@ -36,7 +36,7 @@ public class StartupScript : MonoBehaviour {
 		GameGlobal.RewiredReady = true;
 		GameGlobal.SetupStatsAndAchievements ();
 		
-		Application.LoadLevel(1);
+		Application.LoadLevel((int)GameGlobal.SceneIds.LogoScreen);
 	}
 	
 	// Update is called once per frame

@@ -20,7 +20,7 @@ public class TeamSelectionSceneScript : PlayerPickerBaseScene
 	{
 		if (GameGlobal.UI_ID == GameGlobal.UI_IDs.TeamSelection)
 		{
-			Application.LoadLevel(2);
+			Application.LoadLevel((int)GameGlobal.SceneIds.Title);
 		}
 		else
 		{
@@ -223,7 +223,7 @@ public class TeamSelectionSceneScript : PlayerPickerBaseScene
 				break;
 		}
 
-		Application.LoadLevel(5);
+		Application.LoadLevel((int)GameGlobal.SceneIds.GamePlay);
 	}
 
 	private GameGlobal.ControllerInfo addController(int id, int team, Player.PlayerTypes type)

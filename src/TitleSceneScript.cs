@@ -27,12 +27,12 @@ public class TitleSceneScript : MonoBehaviour
 		mainCanvas = addCanvas("Canvas");
 		Transform panel = mainCanvas.transform.Find("Panel");
 		language = GlobalOptions.CurrentLanguage;
-		addButton(panel, GameResources.LanguageKeys.QuickMatch).onClick.AddListener(() => startMode(GameGlobal.GameModes.QuickMatch, 4));
-		addButton(panel, GameResources.LanguageKeys.Practice).onClick.AddListener(() => startMode(GameGlobal.GameModes.Practice, 4));
-		addButton(panel, GameResources.LanguageKeys.ChallengeMode).onClick.AddListener(() => startMode(GameGlobal.GameModes.ChallengeMode, 4));
-		addButton(panel, GameResources.LanguageKeys.FreeForAll).onClick.AddListener(() => startMode(GameGlobal.GameModes.FreeForAll, 4));
-		addButton(panel, GameResources.LanguageKeys.Credits).onClick.AddListener(() => startMode(GameGlobal.GameModes.Credits, 5));
-		addButton(panel, GameResources.LanguageKeys.Controls).onClick.AddListener(() => Application.LoadLevel(3));
+		addButton(panel, GameResources.LanguageKeys.QuickMatch).onClick.AddListener(() => startMode(GameGlobal.GameModes.QuickMatch, (int)GameGlobal.SceneIds.ControllerSelection));
+		addButton(panel, GameResources.LanguageKeys.Practice).onClick.AddListener(() => startMode(GameGlobal.GameModes.Practice, (int)GameGlobal.SceneIds.ControllerSelection));
+		addButton(panel, GameResources.LanguageKeys.ChallengeMode).onClick.AddListener(() => startMode(GameGlobal.GameModes.ChallengeMode, (int)GameGlobal.SceneIds.ControllerSelection));
+		addButton(panel, GameResources.LanguageKeys.FreeForAll).onClick.AddListener(() => startMode(GameGlobal.GameModes.FreeForAll, (int)GameGlobal.SceneIds.ControllerSelection));
+		addButton(panel, GameResources.LanguageKeys.Credits).onClick.AddListener(() => startMode(GameGlobal.GameModes.Credits, (int)GameGlobal.SceneIds.GamePlay));
+		addButton(panel, GameResources.LanguageKeys.Controls).onClick.AddListener(() => Application.LoadLevel((int)GameGlobal.SceneIds.ControllerConfig));
 		addButton(panel, GameResources.LanguageKeys.Options).onClick.AddListener(() => showMenu(optionsCanvas, GameGlobal.UI_IDs.TitleOptionsMenu));
 		addButton(panel, GameResources.LanguageKeys.Quit).onClick.AddListener(() =>
 		{

@@ -1150,7 +1150,7 @@ public class ControllerConfigurationSceneScript : MonoBehaviour {
     {
         SaveCustomControls(customKeyboardAssignments, customMouseButtonAssignments, customButtonAssignments, deadzones);
 
-        Application.LoadLevel(2);
+        Application.LoadLevel((int)GameGlobal.SceneIds.Title);
     }
     private void Start()
     {

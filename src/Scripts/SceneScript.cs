@@ -393,7 +393,7 @@ public abstract class SceneScript : MonoBehaviour
                         gameStats.Quit = false;
                         break;
                 }
-                Application.LoadLevel(2);
+                Application.LoadLevel((int)GameGlobal.SceneIds.Title);
                 break;
         }
 

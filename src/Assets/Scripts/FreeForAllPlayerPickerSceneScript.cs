@@ -84,7 +84,7 @@ public class FreeForAllPlayerPickerSceneScript : TeamSelectionSceneScript
 	protected override void closeOptionsMenu()
 	{
 		if (GameGlobal.UI_ID == GameGlobal.UI_IDs.TeamSelection) {
-			Application.LoadLevel(2);
+			Application.LoadLevel((int)GameGlobal.SceneIds.Title);
 		} else {
 			oScript.CloseOptions();
 		}

@@ -94,7 +94,7 @@ public class ChallengeModePlayerPickerSceneScript : TeamSelectionSceneScript
         switch ( GameGlobal.UI_ID )
         {
             case GameGlobal.UI_IDs.TeamSelection:
-            SceneManager.LoadScene( 2 );
+            SceneManager.LoadScene( (int)GameGlobal.SceneIds.Title );
             break;
             default:
             oScript.CloseOptions();
