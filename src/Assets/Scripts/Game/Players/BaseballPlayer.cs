@@ -359,7 +359,7 @@ public class BaseballPlayer : Player
 
 	public override Vector3 GetBallHandlingPosition(int frame, int flipX)
 	{
-		float num = 0f;
+		float offsetX = 0f;
 		switch (frame)
 		{
 		case 49:
@@ -373,23 +373,23 @@ public class BaseballPlayer : Player
 			return new Vector3(0.1f * flipX, 0f, 0.1f);
 		case 81:
 		case 82:
-			return new Vector3(num * flipX, 0f, 0.1f);
+			return new Vector3(offsetX * flipX, 0f, 0.1f);
 		case 83:
-			return new Vector3(num * flipX, 0f, 0.24f);
+			return new Vector3(offsetX * flipX, 0f, 0.24f);
 		case 84:
-			return new Vector3(num * flipX, 0f, 0.34f);
+			return new Vector3(offsetX * flipX, 0f, 0.34f);
 		case 85:
-			return new Vector3(num * flipX, 0f, 0.4f);
+			return new Vector3(offsetX * flipX, 0f, 0.4f);
 		case 86:
-			return new Vector3(num * flipX, 0f, 0.44f);
+			return new Vector3(offsetX * flipX, 0f, 0.44f);
 		case 87:
-			return new Vector3(num * flipX, 0f, 0.46f);
+			return new Vector3(offsetX * flipX, 0f, 0.46f);
 		case 88:
-			return new Vector3(num * flipX, 0f, 0.44f);
+			return new Vector3(offsetX * flipX, 0f, 0.44f);
 		case 89:
-			return new Vector3(num * flipX, 0f, 0.4f);
+			return new Vector3(offsetX * flipX, 0f, 0.4f);
 		case 90:
-			return new Vector3(num * flipX, 0f, 0.34f);
+			return new Vector3(offsetX * flipX, 0f, 0.34f);
 		case 97:
 		case 98:
 		case 99:
