@@ -5,7 +5,6 @@ using System.Linq;
 
 public abstract class Character : PlayObject
 {
-    public const float MAX_WAYPOINT_DISTANCE = 0.45f;
     public const float MAX_DESTINATION_DISTANCE = 0.2f;
     public const float PASS_POWER = 25f;
     public const float KO_INVINCIBLE_TIME = 2f;
@@ -13,7 +12,6 @@ public abstract class Character : PlayObject
     public const float BONK_SFX_VOLUME_MODIFIER = 1.5f;
     public const float WHIF_SFX_VOLUME_MODIFIER = 1.8f;
     public const float HIT_SFX_VOLUME_MODIFIER = 1.9f;
-    public const float MVP_POINTS_DEFLECT_ATTACK = 0.6f;
     public const float MVP_POINTS_KO_BALL_CARRIER = 0.3f;
 
     public enum SFXes
